@@ -1,0 +1,6 @@
+public class FriendClass
+{
+    public int m_nID;
+    public string m_strName;
+    public int m_nType;
+}
