@@ -182,6 +182,18 @@ namespace GameServer
 			return m;
 		}
 
+		/// <summary>A member the server keeps so the mercenary list is never empty.</summary>
+		static void MakeHelper()
+		{
+			if (FindMember("helper") != null)
+				return;
+			Member m = NewMember("helper", "Helper", string.Empty);
+			m.main_chr_sq = 1;
+			Hero h = NewHero(m, 1);
+			h.curr_lv = 5;
+			m.slot_1 = h.mhro_sq;
+		}
+
 		/* *******************************************************************************
 		 *  Replies
 		 * */

@@ -90,6 +90,11 @@ namespace GameServer
 			AddBattlePages();
 			AddShopPages();
 			AddMailPages();
+			lock (s_Lock)
+			{
+				MakeHelper();
+				SaveState();
+			}
 
 			s_Listener = new HttpListener();
 			s_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
