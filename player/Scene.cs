@@ -1,0 +1,80 @@
+// The player's stand-in for the game's scenes, which are Unity assets and not written here: the
+// objects of each scene are blank placeholders carrying the game's classes, and the run's data folder
+// gets the files the app ships (the SQLite databases built from data/, APPVERSION.txt).
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.Data.Sqlite;
+using UnityEngine;
+
+public static class Scene
+{
+    /// <summary>The first scene: the classes the loading flow reaches by `instance`.</summary>
+    public static readonly string[] LoadingScene =
+    {
+        "GameManager", "dbAccess", "CMData", "SoundManager", "SoundManager_TW", "VoiceManager", "ServerManager",
+        "DownLoadAssetBudle", "zalvanor", "LoadingPop", "LoadExitPop", "ServerCheckPop", "NewDownloadDataPopControl",
+        "NewAppVersionPopControl", "Optimization", "LoadingControl",
+    };
+
+    /// <summary>MainScene, loaded additively by LoadingControl: the managers, pages and popups.</summary>
+    public static readonly string[] MainScene =
+    {
+        "UIManager", "PageManager", "InventoryManager", "SkillManager", "MissionQuestManager", "ShopManager",
+        "ResultDataManager", "SaveLoadManager", "PartyManager", "MercenaryManager", "FriendManager", "ExptableManager",
+        "Page_StandBy", "Page_Login", "Page_SelectMainChar", "Page_Home", "Page_MainBtn", "Page_CommonMenuBtnList",
+        "Page_HeroListBox", "Page_HeroInfo", "Page_Gacha", "Page_Levelup", "Page_Evolve", "Page_MailBox", "Page_FriendList",
+        "Page_PartyInfo", "Page_ETC", "ShopCrystalBuyControl", "ShopManaRecuControl", "ShopInvenExtendControl",
+        "MissionListPanelControl", "SpecialMissionListPanelControl", "QuestPanelContol", "MercenaryPanelControl",
+        "PartyBossPanelControl", "PlayerPanelControl", "ResultPanelControl", "Obj_Popup", "MenuQuickMenuPop",
+        "MenuGameLoadPop", "MenuItemBuyPop", "InventoryWarringPop", "MaxInvenOverPop", "ItemResultPop", "WatchResultPop",
+        "ShopResultErrorPop", "FriendAddMercRewardPop", "GameCrystalShopPop", "TstoreEventListener", "Android_Debugtest",
+        "mg_dungeon", "mg_puzzle_cross", "GameUIManager", "PlayerBuffManager", "EnemyManager",
+    };
+
+    /// <summary>Empties the engine, lays out the run's folder and loads the first scene.</summary>
+    public static void Start(string runDir)
+    {
+        Engine.Reset(runDir);
+        Engine.LevelLoader = level => Load(MainScene);
+        BuildDatabase("SHDB", "SHDB.db");
+        BuildDatabase("SHDB_SAVE", "SHDB_SAVE.db");
+        string assets = Path.Combine(Application.dataPath, "Plugins", "Android", "assets");
+        Directory.CreateDirectory(assets);
+        File.Copy(Path.Combine(Engine.DataDir, "APPVERSION.txt"), Path.Combine(assets, "APPVERSION.txt"), true);
+        Load(LoadingScene);
+    }
+
+    /// <summary>Ends the run: the game server stand-in stops.</summary>
+    public static void Stop() { }
+
+    /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
+    public static void Load(string[] classes)
+    {
+        Engine.LoadObjects(() =>
+        {
+            foreach (string name in classes)
+            {
+                Type t = Engine.FindType(name);
+                if (t == null || Engine.Objects().Any(g => g.name == name)) continue;
+                GameObject go = Engine.Placeholder(name);
+                go.AddComponent(t);
+            }
+        });
+    }
+
+    /// <summary>Builds a database from data/NAME/*.sql when the run has none yet, as the app ships it.</summary>
+    static void BuildDatabase(string dir, string file)
+    {
+        string path = Path.Combine(Application.dataPath, file);
+        string src = Path.Combine(Engine.DataDir, dir);
+        if (File.Exists(path) || !Directory.Exists(src)) return;
+        using (var con = new SqliteConnection("Data Source=" + path))
+        {
+            con.Open();
+            foreach (string sql in Directory.GetFiles(src, "*.sql").OrderBy(f => f, StringComparer.Ordinal))
+                using (var cmd = con.CreateCommand()) { cmd.CommandText = File.ReadAllText(sql); cmd.ExecuteNonQuery(); }
+        }
+        SqliteConnection.ClearAllPools();
+    }
+}
