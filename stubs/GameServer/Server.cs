@@ -271,16 +271,22 @@ namespace GameServer
 
 		/// <summary>
 		/// Writes the default patch files into stateDir/patch unless they are there: the
-		/// versions "AppVersion : 1.0" and "PatchVersion : 1.0" and a patch list of one entry
-		/// ("version:number;file:size:firstload") whose file is served from download/.
+		/// versions "AppVersion : (the app's data/APPVERSION.txt, else 1.0)" and
+		/// "PatchVersion : 1.0" and a patch list of one entry ("version:number;file:size:firstload")
+		/// whose file is served from download/.
 		/// </summary>
 		static void MakePatchFiles()
 		{
 			s_sPatchDir = Path.Combine(s_sStateDir, "patch");
 			Directory.CreateDirectory(Path.Combine(s_sPatchDir, "download"));
 			string version = Path.Combine(s_sPatchDir, "version.html");
+			string appVersionFile = Path.Combine(AppContext.BaseDirectory, "data", "APPVERSION.txt");
+			string appVersion = File.Exists(appVersionFile) ? File.ReadAllText(appVersionFile).Trim() : "1.0";
+			float parsed;
+			if (!float.TryParse(appVersion, out parsed))
+				appVersion = "1.0";
 			if (!File.Exists(version))
-				File.WriteAllText(version, "AppVersion : 1.0\nPatchVersion : 1.0");
+				File.WriteAllText(version, "AppVersion : " + appVersion + "\nPatchVersion : 1.0");
 			string list = Path.Combine(s_sPatchDir, "PatchList.txt");
 			if (!File.Exists(list))
 				File.WriteAllText(list, "1.0:1;patch_base.unity3d:0:N");
