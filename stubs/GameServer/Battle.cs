@@ -1,20 +1,26 @@
 // Stand-in for the game's server: missions, mercenaries, boss and battle data, results.
 //
-// Quests: qst_sq is global; mission m holds quests (m-1)*5+1 .. m*5 (QuestsPerMission). Each
-// quest has 3 stages (stg_no 1..3), 2 + stage enemies from the partner heroes at level = qst_sq,
-// a boss (the quest's main hero, 1/11/178 by qst_sq) in the last stage, enter_mana 3.
+// Quests: the table below holds the game's TB_MST_QST_INFO rows (qst_sq, mis_sq, enter_mana,
+// stg_cnt, bonus crystal, bonus gold, exp, helper points); a quest not in it is mission m, 3
+// stages, 3 mana. Stage n has n + 1 enemies from the partner heroes at level = qst_sq; the last
+// stage holds the boss (1/11/178 by qst_sq) alone. Clearing a mission's last quest clears it.
+// Special mission 101 is open all day; event missions: none (evt_array is empty).
 // battle_data (mis_sq, qst_sq, fnd_mem_cd, slot_1_mhro_sq..slot_5_mhro_sq) takes the mana ("-14"
 // when short) and answers: bt_uuid, mem_data { curr_mana, mem_crystal, mana_chan_dttm,
 // slot_ld_mhro_sq, slot_mhro_2_sq .. 5 }, fighter_data [ { mhro_sq, hro_sq, curr_skl_lv, t_hp,
 // t_atk, t_heal, bsc_skl_sq, bsc_skl_turn, bsc_skl_type, bsc_skl_cal_op, bsc_skl_efct_val,
 // bsc_skl_dot_turn, ldr_skl_sq, ldr_skl_* } ], qst_data { qst_attr, qst_rule_op, enter_mana,
-// stg_cnt, hs_rewrd_point }, stg_data [ { stg_no, boss_yn, appr_hro_cnt, drop_gold, hro_kill_gold,
-// stg_bg } ], hero_data [ enemy: stg_no, hro_sq, curr_lv, drop_state, drop_gold, hro_id,
+// stg_cnt, hs_rewrd_point }, stg_data [ { stg_no, boss_yn ("1" boss, "0" not), appr_hro_cnt,
+// drop_gold, hro_kill_gold, stg_bg } ], hero_data [ enemy: stg_no, hro_sq, curr_lv, drop_state
+// ("H" drops a hero, "N" not), drop_gold, hro_id,
 // hro_nm_sq, attr_cd_no, cls_lv_no, tribe_type_no, cls_type_no, hro_sex, atk_turn, enmy_pos,
 // atlas_nm, curr_hp, curr_atk, curr_heal, curr_def ], battle_data { clr_qst_cnt, mission_clear,
 // bt_gold, bt_crystal, bt_exp }, mem_result_data (the member after a win: mem_exp_sq, mem_exp,
 // curr_max_exp, max_mana, mem_curr_rank, mem_curr_mis, mem_curr_qst, max_fnd_cnt, mem_gold,
 // mem_crystal), thero_result_data [ the drops: hero JSON + thro_sq, hro_nm ].
+// mercenary_list: fnd_data [ the leader hero JSON of other members + friend ("F" friend, "O"
+// other), mem_nnm, mem_exp_sq, mem_cd, fnd_help_cnt ]; the server keeps a member "helper" so
+// the list is never empty.
 // result_data (bt_uuid) or result_data_re (bt_hash = MD5 of it) applies the win once and answers
 // hero_data [ { thro_sq, mhro_sq } ]; game_fail (bt_hash) ends the battle. Skills sent in
 // fighter_data: 1 AT01, 2 AT02, 3 AC01 (turn 5, option 1, value 150), leader 69 LS01 (value 150).
@@ -28,8 +34,13 @@ namespace GameServer
 {
 	public static partial class Server
 	{
-		const int QuestsPerMission = 5;
-		const int EnterMana = 3;
+		/// <summary>qst_sq, mis_sq, enter_mana, stg_cnt, bonus crystal, bonus gold, exp, helper points.</summary>
+		static readonly int[][] s_Quests =
+		{
+			new int[] { 1, 1, 2, 3, 0, 100, 20, 5 }, new int[] { 2, 1, 2, 3, 0, 120, 25, 5 }, new int[] { 3, 1, 3, 3, 1, 150, 30, 5 },
+			new int[] { 4, 2, 3, 3, 0, 180, 35, 5 }, new int[] { 5, 2, 3, 3, 0, 200, 40, 5 }, new int[] { 6, 2, 4, 4, 1, 250, 45, 5 },
+			new int[] { 7, 3, 4, 4, 0, 300, 50, 5 }, new int[] { 8, 3, 5, 5, 1, 350, 60, 5 }, new int[] { 101, 101, 10, 5, 3, 1000, 100, 10 },
+		};
 		/// <summary>Special missions, open all day.</summary>
 		static readonly int[] SpecialMissions = { 101 };
 
@@ -61,6 +72,22 @@ namespace GameServer
 			return req.Get("bt_uuid") == m.bt_uuid || req.Get("bt_hash") == Md5(m.bt_uuid);
 		}
 
+		static int[] QuestInfo(int qst, int mis)
+		{
+			foreach (int[] q in s_Quests)
+				if (q[0] == qst)
+					return q;
+			return new int[] { qst, mis, 3, 3, 0, 10 * qst, 10 * qst, 5 };
+		}
+
+		static bool IsLastQuest(int qst, int mis)
+		{
+			foreach (int[] q in s_Quests)
+				if (q[1] == mis && q[0] > qst)
+					return false;
+			return true;
+		}
+
 		static int BossHero(int qstsq)
 		{
 			int[] boss = { 1, 11, 178 };
@@ -85,18 +112,18 @@ namespace GameServer
 			d["stg_no"] = Str(stg);
 			d["hro_sq"] = Str(hrosq);
 			d["curr_lv"] = Str(lv);
-			d["drop_state"] = drop ? "Y" : "N";
+			d["drop_state"] = drop ? "H" : "N";
 			d["drop_gold"] = Str(dropGold);
 			d["hro_id"] = row.hro_id;
 			d["hro_nm_sq"] = Str(row.hro_nm_sq);
 			d["attr_cd_no"] = row.attr;
 			d["cls_lv_no"] = Str(row.cls_lv_no);
-			d["tribe_type_no"] = "1";
-			d["cls_type_no"] = "1";
-			d["hro_sex"] = "M";
+			d["tribe_type_no"] = row.tribe;
+			d["cls_type_no"] = row.tendency;
+			d["hro_sex"] = row.sex;
 			d["atk_turn"] = "2";
 			d["enmy_pos"] = row.cls_lv_no > 1 ? "L" : "S";
-			d["atlas_nm"] = row.hro_id.Substring(0, row.hro_id.Length - 3);
+			d["atlas_nm"] = row.atlas;
 			d["curr_hp"] = Str(HeroStat(row.hp, lv) * 3);
 			d["curr_atk"] = Str(HeroStat(row.atk, lv) / 2);
 			d["curr_heal"] = Str(HeroStat(row.heal, lv));
@@ -149,7 +176,7 @@ namespace GameServer
 				if (arr.Count >= 10)
 					break;
 				JsonData d = HeroData(FindHero(other, other.slot_1));
-				d["friend"] = m.friends.Contains(other.mem_cd) ? "Y" : "N";
+				d["friend"] = m.friends.Contains(other.mem_cd) ? "F" : "O";
 				d["mem_nnm"] = other.mem_nnm;
 				d["mem_exp_sq"] = Str(other.mem_exp_sq);
 				d["mem_cd"] = other.mem_cd;
@@ -180,12 +207,14 @@ namespace GameServer
 			int qst = req.GetInt("qst_sq");
 			if (mis <= 0 || qst <= 0)
 				return Error("-11", "No quest.");
+			int[] info = QuestInfo(qst, mis);
+			int enterMana = info[2], stgCnt = info[3];
 			RefillMana(m);
-			if (m.curr_mana < EnterMana)
+			if (m.curr_mana < enterMana)
 				return Error("-14", "Not enough mana.");
 			if (m.curr_mana >= MaxMana(m.mem_exp_sq))
 				m.mana_chan_dttm = Now();
-			m.curr_mana -= EnterMana;
+			m.curr_mana -= enterMana;
 
 			// The party the game sends becomes the member's party, for heroes it owns.
 			long[] slots = new long[5];
@@ -232,32 +261,32 @@ namespace GameServer
 			JsonData quest = Obj();
 			quest["qst_attr"] = "A";
 			quest["qst_rule_op"] = "1";
-			quest["enter_mana"] = Str(EnterMana);
-			quest["stg_cnt"] = "3";
-			quest["hs_rewrd_point"] = "10";
+			quest["enter_mana"] = Str(enterMana);
+			quest["stg_cnt"] = Str(stgCnt);
+			quest["hs_rewrd_point"] = Str(info[7]);
 			d["qst_data"] = quest;
 
 			JsonData stages = Arr();
 			JsonData enemies = Arr();
 			JsonData drops = Arr();
 			int gold = 0;
-			for (int stg = 1; stg <= 3; stg++)
+			for (int stg = 1; stg <= stgCnt; stg++)
 			{
-				int count = stg == 3 ? 1 : 1 + stg;
+				int count = stg == stgCnt ? 1 : 1 + stg;
 				JsonData s = Obj();
 				s["stg_no"] = Str(stg);
-				s["boss_yn"] = stg == 3 ? "Y" : "N";
+				s["boss_yn"] = stg == stgCnt ? "1" : "0";
 				s["appr_hro_cnt"] = Str(count);
 				s["drop_gold"] = Str(10 * qst);
 				s["hro_kill_gold"] = Str(5 * qst);
-				s["stg_bg"] = "bg_" + ((mis - 1) % 3 + 1);
+				s["stg_bg"] = "bg_field";
 				stages.Add(s);
 				gold += 10 * qst + 5 * qst * count;
 				for (int e = 0; e < count; e++)
 				{
-					int hrosq = stg == 3 ? BossHero(qst) : s_HonorPool[s_Random.Next(s_HonorPool.Length)];
-					bool drop = stg != 3 && s_Random.Next(100) < 30;
-					enemies.Add(EnemyData(stg, hrosq, stg == 3 ? qst + 2 : qst, drop, 5 * qst));
+					int hrosq = stg == stgCnt ? BossHero(qst) : s_HonorPool[s_Random.Next(s_HonorPool.Length)];
+					bool drop = stg != stgCnt && s_Random.Next(100) < 30;
+					enemies.Add(EnemyData(stg, hrosq, stg == stgCnt ? qst + 2 : qst, drop, 5 * qst));
 					if (drop)
 					{
 						m.bt_drop.Add(hrosq);
@@ -283,10 +312,10 @@ namespace GameServer
 				if (q.mis_sq == mis && q.qst_state == "CLR")
 					clrCount++;
 			}
-			bool missionClear = firstClear && !m.bt_special && qst == mis * QuestsPerMission;
-			m.bt_gold = gold;
-			m.bt_exp = 10 * qst;
-			m.bt_crystal = missionClear ? 1 : 0;
+			bool missionClear = firstClear && !m.bt_special && IsLastQuest(qst, mis);
+			m.bt_gold = gold + (firstClear ? info[5] : 0);
+			m.bt_exp = info[6];
+			m.bt_crystal = firstClear ? info[4] : 0;
 
 			JsonData battle = Obj();
 			battle["clr_qst_cnt"] = Str(clrCount + (firstClear ? 1 : 0));
@@ -344,7 +373,7 @@ namespace GameServer
 			{
 				quest.qst_state = "CLR";
 				quest.qst_clear_dttm = Now();
-				int nextMis = qst >= mis * QuestsPerMission ? mis + 1 : mis;
+				int nextMis = IsLastQuest(qst, mis) ? mis + 1 : mis;
 				if (nextMis != mis)
 				{
 					MyMission done = m.missions.Find(x => x.mis_sq == mis);

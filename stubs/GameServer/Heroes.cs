@@ -19,15 +19,16 @@
 //   recall_process (re_mode G/R/L/E): the same reply again, but "mem_data" for "rmem_data" and
 //                "hero_data": [hero] (an array). "-11" when there is nothing to recover.
 // Gacha: "H" costs 100 honor points, "C" costs 3 crystals ("-12" when short, "-15" when the hero
-// inventory is full). Level-up costs base level * 100 gold per fuel ("-13" when short); each fuel
-// gives 100 * class + 20 * (level - 1) exp, times 1.5 (B) or 2 (C) on a lucky roll. Evolve costs
-// class * 500 gold and turns the base into hero hro_sq + 1 (only heroes with an "evolve" entry
-// below). Selling pays sell_money * level per hero.
+// inventory is full). Level-up costs base level * LV_UP_MIX_COST gold per fuel ("-13" when short,
+// "-18" at max level); each fuel gives its LV_UP_MIX_EXP * level exp, times 1.5 (B) or 2 (C) on a
+// lucky roll; hero max_exp = level * 100. Evolve costs EVO_COST gold and turns the base into the
+// EVO_SQ hero ("-19" when it has none). Selling pays SELL_MONEY * level per hero; party heroes
+// cannot be sold or used ("-17"), heroes not owned "-16".
+// GiveMeHero takes mhro_list, the comma-joined my-hero ids (ServerSyncProccess_SearchNoHero).
 //
-// The hero table (hro_sq, hro_id, name id, attr, class, hp, atk, heal, cost, max lv, skill, leader
-// skill, evolves to). The game's own hero table (SHDB) must hold the same hro_sq:
-//   1 F_ceasar_01_T3, 2 F_ceasar_02_T3, 11 W_william_01_T3, 12 W_william_02_T3, 178 T_robin_01_T4,
-//   179 T_robin_02_T4, 51..60 {F,W,T,L,D}_dongdong_0{1,2}_T4 (odd: 01, even: 02).
+// The hero table below holds the same rows as the game's TB_MST_HERO (data/SHDB): hro_sq 1
+// F_ceasar, 11 W_william, 178 T_robin (main heroes; main character 1/2/3 gets 1/11/178) and 51,
+// 53, 55 {F,W,T}_dongdong. Evolution here: 51 -> 1, 53 -> 11, 55 -> 178 for 500 gold.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -51,41 +52,26 @@ namespace GameServer
 		public int hro_sq;
 		public string hro_id;
 		public int hro_nm_sq;
-		public string attr;
+		public string attr, tribe, tendency, sex, atlas;
 		public int cls_lv_no;
-		public int hp, atk, heal, cost, max_lv, bsc_skl_sq, ldr_skl_sq, evolve;
+		public int hp, atk, heal, cost, max_lv, bsc_skl_sq, ldr_skl_sq, mix_exp, mix_cost, sell_money, max_sok, evolve, evo_cost;
 	}
 
 	public static partial class Server
 	{
-		static readonly HeroInfoRow[] s_HeroTable = MakeHeroTable();
-
-		static HeroInfoRow[] MakeHeroTable()
+		static readonly HeroInfoRow[] s_HeroTable =
 		{
-			List<HeroInfoRow> list = new List<HeroInfoRow>();
-			Action<int, string, string, int, int, int, int, int, int, int, int, int> add =
-				(sq, id, attr, cls, hp, atk, heal, cost, maxlv, skl, ldr, evolve) =>
-				list.Add(new HeroInfoRow { hro_sq = sq, hro_id = id, hro_nm_sq = 99999 + sq, attr = attr, cls_lv_no = cls, hp = hp, atk = atk, heal = heal, cost = cost, max_lv = maxlv, bsc_skl_sq = skl, ldr_skl_sq = ldr, evolve = evolve });
-			add(1, "F_ceasar_01_T3", "F", 2, 65, 42, 11, 4, 20, 1, 0, 2);
-			add(2, "F_ceasar_02_T3", "F", 3, 98, 63, 16, 6, 30, 1, 0, 0);
-			add(11, "W_william_01_T3", "W", 2, 62, 42, 11, 4, 20, 2, 69, 12);
-			add(12, "W_william_02_T3", "W", 3, 93, 63, 16, 6, 30, 2, 69, 0);
-			add(178, "T_robin_01_T4", "T", 2, 62, 42, 11, 4, 20, 3, 0, 179);
-			add(179, "T_robin_02_T4", "T", 3, 93, 63, 16, 6, 30, 3, 0, 0);
-			string[] attrs = { "F", "W", "T", "L", "D" };
-			int[][] stats = { new int[] { 39, 42, 9 }, new int[] { 71, 36, 11 }, new int[] { 71, 36, 11 }, new int[] { 93, 93, 10 }, new int[] { 41, 43, 8 } };
-			for (int i = 0; i < 5; i++)
-			{
-				int sq = 51 + i * 2;
-				add(sq, attrs[i] + "_dongdong_01_T4", attrs[i], 1, stats[i][0], stats[i][1], stats[i][2], 2, 10, 0, 0, sq + 1);
-				add(sq + 1, attrs[i] + "_dongdong_02_T4", attrs[i], 2, stats[i][0] * 3 / 2, stats[i][1] * 3 / 2, stats[i][2] * 3 / 2, 3, 20, 0, 0, 0);
-			}
-			return list.ToArray();
-		}
+			new HeroInfoRow { hro_sq = 1, hro_id = "F_ceasar_01_T3", hro_nm_sq = 100000, attr = "F", cls_lv_no = 2, tribe = "H", tendency = "ATK", cost = 4, bsc_skl_sq = 1, ldr_skl_sq = 0, max_lv = 20, hp = 65, atk = 42, heal = 11, mix_exp = 100, mix_cost = 200, sell_money = 150, max_sok = 2, sex = "M", atlas = "hero_atlas_01" },
+			new HeroInfoRow { hro_sq = 11, hro_id = "W_william_01_T3", hro_nm_sq = 100010, attr = "W", cls_lv_no = 2, tribe = "H", tendency = "HP", cost = 4, bsc_skl_sq = 2, ldr_skl_sq = 69, max_lv = 20, hp = 62, atk = 42, heal = 11, mix_exp = 100, mix_cost = 200, sell_money = 150, max_sok = 2, sex = "M", atlas = "hero_atlas_01" },
+			new HeroInfoRow { hro_sq = 178, hro_id = "T_robin_01_T4", hro_nm_sq = 100177, attr = "T", cls_lv_no = 2, tribe = "H", tendency = "REC", cost = 4, bsc_skl_sq = 3, ldr_skl_sq = 0, max_lv = 20, hp = 62, atk = 42, heal = 11, mix_exp = 100, mix_cost = 200, sell_money = 150, max_sok = 2, sex = "F", atlas = "hero_atlas_02" },
+			new HeroInfoRow { hro_sq = 51, hro_id = "F_dongdong_01_T4", hro_nm_sq = 100050, attr = "F", cls_lv_no = 1, tribe = "A", tendency = "ATK", cost = 2, max_lv = 10, hp = 39, atk = 42, heal = 9, mix_exp = 50, mix_cost = 100, sell_money = 60, max_sok = 1, sex = "M", atlas = "hero_atlas_02", evolve = 1, evo_cost = 500 },
+			new HeroInfoRow { hro_sq = 53, hro_id = "W_dongdong_01_T4", hro_nm_sq = 100052, attr = "W", cls_lv_no = 1, tribe = "A", tendency = "HP", cost = 2, max_lv = 10, hp = 71, atk = 36, heal = 11, mix_exp = 50, mix_cost = 100, sell_money = 60, max_sok = 1, sex = "M", atlas = "hero_atlas_02", evolve = 11, evo_cost = 500 },
+			new HeroInfoRow { hro_sq = 55, hro_id = "T_dongdong_01_T4", hro_nm_sq = 100054, attr = "T", cls_lv_no = 1, tribe = "A", tendency = "HP", cost = 2, max_lv = 10, hp = 71, atk = 36, heal = 11, mix_exp = 50, mix_cost = 100, sell_money = 60, max_sok = 1, sex = "M", atlas = "hero_atlas_02", evolve = 178, evo_cost = 500 },
+		};
 
 		/// <summary>Gacha pools: honor points draw the partners, crystals also the main heroes.</summary>
-		static readonly int[] s_HonorPool = { 51, 53, 55, 57, 59 };
-		static readonly int[] s_CrystalPool = { 1, 11, 178, 51, 53, 55, 57, 59, 52, 54 };
+		static readonly int[] s_HonorPool = { 51, 53, 55 };
+		static readonly int[] s_CrystalPool = { 1, 11, 178, 51, 53, 55 };
 
 		static void AddHeroPages()
 		{
@@ -165,9 +151,9 @@ namespace GameServer
 			d["hro_nm_sq"] = Str(row.hro_nm_sq);
 			d["attr_cd_no"] = row.attr;
 			d["cls_lv_no"] = Str(row.cls_lv_no);
-			d["tribe_type_no"] = "1";
-			d["cls_type_no"] = "1";
-			d["hro_sex"] = "M";
+			d["tribe_type_no"] = row.tribe;
+			d["cls_type_no"] = row.tendency;
+			d["hro_sex"] = row.sex;
 			d["lv_up_type_no"] = Str(row.cls_lv_no);
 			d["curr_lv"] = Str(h.curr_lv);
 			d["max_lv"] = Str(row.max_lv);
@@ -182,13 +168,13 @@ namespace GameServer
 			d["ad_hp"] = "0";
 			d["ad_atk"] = "0";
 			d["ad_heal"] = "0";
-			d["sok_cnt"] = "0";
+			d["sok_cnt"] = Str(row.max_sok);
 			for (int i = 1; i <= 5; i++)
 				d["sok_" + i + "_mhro_sq"] = "0";
-			d["sell_money"] = Str(50 * row.cls_lv_no);
+			d["sell_money"] = Str(row.sell_money);
 			d["bsc_skl_sq"] = Str(row.bsc_skl_sq);
 			d["ldr_skl_sq"] = Str(row.ldr_skl_sq);
-			d["atlas_nm"] = row.hro_id.Substring(0, row.hro_id.Length - 3);
+			d["atlas_nm"] = row.atlas;
 			d["new_yn"] = h.is_new ? "Y" : "N";
 			d["ins_dttm"] = h.ins_dttm;
 			return d;
@@ -298,7 +284,7 @@ namespace GameServer
 			}
 			foreach (Hero h in heroes)
 			{
-				m.mem_gold += 50 * HeroInfo(h.hro_sq).cls_lv_no * h.curr_lv;
+				m.mem_gold += HeroInfo(h.hro_sq).sell_money * h.curr_lv;
 				s_State.m_listHero.Remove(h);
 			}
 			JsonData d = Result("1");
@@ -332,14 +318,14 @@ namespace GameServer
 					return Error("-17", "A party hero cannot be used.");
 				fuels.Add(f);
 			}
-			int price = hero.curr_lv * 100 * fuels.Count;
+			int price = hero.curr_lv * row.mix_cost * fuels.Count;
 			if (m.mem_gold < price)
 				return Error("-13", "Not enough gold.");
 
 			int exp = 0;
 			foreach (Hero f in fuels)
 			{
-				exp += 100 * HeroInfo(f.hro_sq).cls_lv_no + 20 * (f.curr_lv - 1);
+				exp += HeroInfo(f.hro_sq).mix_exp * f.curr_lv;
 				s_State.m_listHero.Remove(f);
 			}
 			int roll = s_Random.Next(100);
@@ -391,7 +377,7 @@ namespace GameServer
 					return Error("-17", "A party hero cannot be used.");
 				fuels.Add(f);
 			}
-			int price = row.cls_lv_no * 500;
+			int price = row.evo_cost;
 			if (m.mem_gold < price)
 				return Error("-13", "Not enough gold.");
 

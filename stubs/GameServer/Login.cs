@@ -108,9 +108,11 @@ namespace GameServer
 		 *  Member rules
 		 * */
 
-		static int MaxExp(int lv) { return lv * 100; }
-		static int MaxMana(int lv) { return 20 + lv; }
-		static int MaxFriend(int lv) { return 10 + lv / 5; }
+		/// <summary>The member level table, as the game's TB_MST_EXP: mem_exp counts up, and the level rises at MAX_EXP.</summary>
+		static readonly int[] s_MaxExp = { 100, 250, 450, 700, 1000, 1400, 1900, 2500, 3200, 4000 };
+		static int MaxExp(int lv) { return lv <= s_MaxExp.Length ? s_MaxExp[lv - 1] : 4000 + (lv - s_MaxExp.Length) * 1000; }
+		static int MaxMana(int lv) { return 9 + lv; }
+		static int MaxFriend(int lv) { return 10 + (lv - 1) / 2; }
 
 		/// <summary>Mana comes back one point each ten minutes after mana_chan_dttm, up to the maximum.</summary>
 		static void RefillMana(Member m)
@@ -136,7 +138,6 @@ namespace GameServer
 			m.mem_exp += exp;
 			while (m.mem_exp >= MaxExp(m.mem_exp_sq))
 			{
-				m.mem_exp -= MaxExp(m.mem_exp_sq);
 				m.mem_exp_sq++;
 				m.curr_mana = MaxMana(m.mem_exp_sq);
 				m.mana_chan_dttm = Now();
