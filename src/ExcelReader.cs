@@ -32,7 +32,7 @@ public class ExcelReader : MonoBehaviour
 
 
 
-    public DataTable MenuData;
+    public System.Data.DataTable MenuData;
     public UILabel path;
 
 
@@ -62,7 +62,7 @@ public class ExcelReader : MonoBehaviour
         string readsql = "SELECT * FROM [Sheet1$]";    // select query문은 속도가 제일 빠른 포워드 온리, 읽기 전용
         DbCommand.CommandText = readsql;
         OdbcDataReader excelreaderer;
-        MenuData = new DataTable("MenuData");
+        MenuData = new System.Data.DataTable("MenuData");
 
         // Overwrites the folder path Start just showed; if Open or the query throws, the label
         // stays at "Open ".
