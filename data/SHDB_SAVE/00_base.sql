@@ -1,0 +1,12 @@
+-- SHDB_SAVE.db: the battle save slot SaveLoadManager reads and writes (one row, STATE 'Y' while a
+-- battle can be continued). PARTY_DATA .. GAME_DATA are base64 text.
+CREATE TABLE TBMB_SAVEDATA (
+    STATE TEXT NOT NULL DEFAULT 'N',
+    MIS_SQ INTEGER NOT NULL DEFAULT 0,
+    QST_SQ INTEGER NOT NULL DEFAULT 0,
+    PARTY_DATA TEXT NOT NULL DEFAULT '',
+    BATTLE_DATA TEXT NOT NULL DEFAULT '',
+    BUBBLE_DATA TEXT NOT NULL DEFAULT '',
+    GAME_DATA TEXT NOT NULL DEFAULT ''
+);
+INSERT INTO TBMB_SAVEDATA VALUES ('N', 0, 0, '', '', '', '');
