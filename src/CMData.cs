@@ -29,10 +29,10 @@ public class DataTable
 /// The player's data held while the game runs: the member row, the main character, the mail and
 /// friend counters, the reserved party, and the game texts of the current language.
 /// Member replies carry the row in "mem_data"; its keys are the TBMB_MEMBER columns in lower case
-/// (mem_cd, mem_nnm, main_char_sq, mem_exp_sq, mem_exp, curr_max_exp, mem_gold, mem_crystal,
+/// (mem_cd, mem_nnm, main_chr_sq, mem_exp_sq, mem_exp, curr_max_exp, mem_gold, mem_crystal,
 /// curr_mana, max_mana, mana_chan_dttm, inven_size, max_fnd_cnt, honor_point, mem_curr_rank,
 /// mem_curr_mis, mem_curr_qst, avr_cost, slot_ld_mhro_sq, slot_mhro_2_sq .. slot_mhro_5_sq,
-/// review_yn, recomm_yn); a key left out keeps the value held.
+/// is_review, is_recomm); a key left out keeps the value held.
 /// </summary>
 public class CMData : MonoBehaviour
 {
@@ -176,7 +176,7 @@ public class CMData : MonoBehaviour
 
         p.m_sUserCode = JStr(mem, "mem_cd", p.m_sUserCode);
         p.m_sNickName = JStr(mem, "mem_nnm", p.m_sNickName);
-        p.m_nMainCharSQ = JInt(mem, "main_char_sq", p.m_nMainCharSQ);
+        p.m_nMainCharSQ = JInt(mem, "main_chr_sq", p.m_nMainCharSQ);
         p.m_nLV = JInt(mem, "mem_exp_sq", p.m_nLV);
         p.m_nCurrentExp = JInt(mem, "mem_exp", p.m_nCurrentExp);
         p.m_nMaxExp = JInt(mem, "curr_max_exp", p.m_nMaxExp);
@@ -197,8 +197,8 @@ public class CMData : MonoBehaviour
         p.m_nPartySlot3_HeroMSQ = JLong(mem, "slot_mhro_3_sq", p.m_nPartySlot3_HeroMSQ);
         p.m_nPartySlot4_HeroMSQ = JLong(mem, "slot_mhro_4_sq", p.m_nPartySlot4_HeroMSQ);
         p.m_nPartySlot5_HeroMSQ = JLong(mem, "slot_mhro_5_sq", p.m_nPartySlot5_HeroMSQ);
-        p.m_isReview = JYN(mem, "review_yn", p.m_isReview);
-        p.m_isRecomm = JYN(mem, "recomm_yn", p.m_isRecomm);
+        p.m_isReview = JYN(mem, "is_review", p.m_isReview);
+        p.m_isRecomm = JYN(mem, "is_recomm", p.m_isRecomm);
 
         ResetReserveParty();
     }
@@ -212,9 +212,9 @@ public class CMData : MonoBehaviour
         dbAccess db = dbAccess.instance;
 
         db.NonQuery("DELETE FROM TBMB_MEMBER");
-        db.NonQuery("INSERT INTO TBMB_MEMBER (MEM_CD, MEM_NNM, MAIN_CHAR_SQ, MEM_EXP_SQ, MEM_EXP, CURR_MAX_EXP, MEM_GOLD, MEM_CRYSTAL, CURR_MANA, MAX_MANA, "
+        db.NonQuery("INSERT INTO TBMB_MEMBER (MEM_CD, MEM_NNM, MAIN_CHR_SQ, MEM_EXP_SQ, MEM_EXP, CURR_MAX_EXP, MEM_GOLD, MEM_CRYSTAL, CURR_MANA, MAX_MANA, "
             + "MANA_CHAN_DTTM, INVEN_SIZE, MAX_FND_CNT, HONOR_POINT, MEM_CURR_RANK, MEM_CURR_MIS, MEM_CURR_QST, AVR_COST, "
-            + "SLOT_LD_MHRO_SQ, SLOT_MHRO_2_SQ, SLOT_MHRO_3_SQ, SLOT_MHRO_4_SQ, SLOT_MHRO_5_SQ, REVIEW_YN, RECOMM_YN) VALUES "
+            + "SLOT_LD_MHRO_SQ, SLOT_MHRO_2_SQ, SLOT_MHRO_3_SQ, SLOT_MHRO_4_SQ, SLOT_MHRO_5_SQ, IS_REVIEW, IS_RECOMM) VALUES "
             + "(@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19, @p20, @p21, @p22, @p23, @p24)",
             p.m_sUserCode, p.m_sNickName, p.m_nMainCharSQ, p.m_nLV, p.m_nCurrentExp, p.m_nMaxExp, p.m_nCurrentGold, p.m_nCurrentCrystal, p.m_nCurrentMana, p.m_nMaxMana,
             p.m_ManaChangeTime, p.m_nMaxHeroInven, p.m_nMaxFriendInven, p.m_nHonorPoint, p.m_nQuestRank, p.m_nCurrentClearMission, p.m_nCurrentClearStage, p.m_nAverageCost,
@@ -242,7 +242,7 @@ public class CMData : MonoBehaviour
     }
 
     /// <summary>
-    /// The reply to the main character choice carries main_char_sq (and the starting values).
+    /// The reply to the main character choice carries main_chr_sq (and the starting values).
     /// </summary>
     public void MainCharSelectSuccess_SetPlayerInfo(string json)
     {
