@@ -36,6 +36,7 @@ public static class Scene
     public static void Start(string runDir)
     {
         Engine.Reset(runDir);
+        GameServer.Server.Start(int.Parse(Engine.Setting("server_port", "18080")), Path.Combine(Engine.RunDir, "Server"));
         Engine.LevelLoader = level => Load(MainScene);
         BuildDatabase("SHDB", "SHDB.db");
         BuildDatabase("SHDB_SAVE", "SHDB_SAVE.db");
@@ -46,7 +47,13 @@ public static class Scene
     }
 
     /// <summary>Ends the run: the game server stand-in stops.</summary>
-    public static void Stop() { }
+    public static void Stop() { GameServer.Server.Stop(); }
+
+    /// <summary>Serialized fields that the scenes set, from the settings: "Class.field" -> setting.</summary>
+    static readonly string[][] Fields =
+    {
+        new[] { "ServerManager", "mUseURL", "server_url" },
+    };
 
     /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
     public static void Load(string[] classes)
@@ -58,7 +65,9 @@ public static class Scene
                 Type t = Engine.FindType(name);
                 if (t == null || Engine.Objects().Any(g => g.name == name)) continue;
                 GameObject go = Engine.Placeholder(name);
-                go.AddComponent(t);
+                Component c = go.AddComponent(t);
+                foreach (string[] f in Fields)
+                    if (f[0] == name) t.GetField(f[1]).SetValue(c, Engine.Setting(f[2], ""));
             }
         });
     }
