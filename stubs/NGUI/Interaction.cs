@@ -8,7 +8,8 @@ public class UIButtonMessage : MonoBehaviour
 {
 	public enum Trigger { OnClick, OnPress, OnRelease }
 
-	public GameObject target;
+	// No scene sets the target here; a placeholder must not invent one (null means this object).
+	[System.NonSerialized] public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
 
@@ -39,9 +40,9 @@ public class UIImageButton : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-	[SerializeField] string mText = "";
+	string mText = "";
 	public int maxChars = 0;
-	public GameObject eventReceiver;
+	[System.NonSerialized] public GameObject eventReceiver;
 	public string functionName = "OnSubmit";
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
@@ -59,7 +60,7 @@ public class UIInput : MonoBehaviour
 
 public class UISlider : MonoBehaviour
 {
-	[SerializeField] float mValue = 1f;
+	float mValue = 1f;
 
 	public float sliderValue { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }

@@ -22,7 +22,7 @@ public class InvGameItem
 	// Twelve grades; the callers draw one with Random.Range(0, 12).
 	public enum Quality { Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary }
 
-	[SerializeField] int mBaseItemID;
+	int mBaseItemID;
 	public Quality quality = Quality.Sturdy;
 	public int itemLevel = 1;
 	InvBaseItem mBaseItem;

@@ -8,9 +8,9 @@ public abstract class UIWidget : MonoBehaviour
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
-	[SerializeField] Color mColor = Color.white;
-	[SerializeField] Pivot mPivot = Pivot.Center;
-	[SerializeField] int mDepth = 0;
+	Color mColor = Color.white;
+	Pivot mPivot = Pivot.Center;
+	int mDepth = 0;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
@@ -23,9 +23,9 @@ public abstract class UIWidget : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-	[SerializeField] string mText = "";
-	[SerializeField] UIFont mFont;
-	[SerializeField] int mLineWidth = 0;
+	string mText = "";
+	UIFont mFont;
+	int mLineWidth = 0;
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public UIFont font { get { return mFont; } set { mFont = value; } }
@@ -47,8 +47,8 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-	[SerializeField] UIAtlas mAtlas;
-	[SerializeField] string mSpriteName = "";
+	UIAtlas mAtlas;
+	string mSpriteName = "";
 
 	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
@@ -61,7 +61,7 @@ public class UITiledSprite : UISlicedSprite { }
 public class UIAtlas : MonoBehaviour
 {
 	// The sprite names the atlas holds; an atlas that no asset filled holds none.
-	[SerializeField] List<string> mSpriteNames = new List<string>();
+	List<string> mSpriteNames = new List<string>();
 
 	public List<string> GetListOfSprites() { return new List<string>(mSpriteNames); }
 }

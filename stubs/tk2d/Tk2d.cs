@@ -6,8 +6,8 @@ using UnityEngine;
 
 public class tk2dSprite : MonoBehaviour
 {
-	[SerializeField] int mSpriteId = 0;
-	[SerializeField] Color mColor = Color.white;
+	int mSpriteId = 0;
+	Color mColor = Color.white;
 
 	public int spriteId { get { return mSpriteId; } set { mSpriteId = value; } }
 	public Color color { get { return mColor; } set { mColor = value; } }
@@ -16,9 +16,6 @@ public class tk2dSprite : MonoBehaviour
 public class tk2dAnimatedSprite : tk2dSprite
 {
 	public delegate void AnimationCompleteDelegate(tk2dAnimatedSprite sprite, int clipId);
-
-	// How long any clip plays; there are no frames to count.
-	public const float ClipTime = 0.5f;
 
 	public int clipId = 0;
 	public AnimationCompleteDelegate animationCompleteDelegate;
@@ -45,7 +42,7 @@ public class tk2dAnimatedSprite : tk2dSprite
 	{
 		if (!mPlaying) return;
 		mTime += Time.deltaTime;
-		if (mTime < ClipTime) return;
+		if (mTime < Engine.ClipLength) return;
 		mPlaying = false;
 		if (animationCompleteDelegate != null) animationCompleteDelegate(this, clipId);
 		Engine.ClipEnded(gameObject, ClipName(clipId));
@@ -54,8 +51,8 @@ public class tk2dAnimatedSprite : tk2dSprite
 
 public class tk2dTextMesh : MonoBehaviour
 {
-	[SerializeField] string mText = "";
-	[SerializeField] Color mColor = Color.white;
+	string mText = "";
+	Color mColor = Color.white;
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public Color color { get { return mColor; } set { mColor = value; } }
