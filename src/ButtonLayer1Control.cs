@@ -26,7 +26,7 @@ public class ButtonLayer1Control : MonoBehaviour {
     }
 
 
-    public void SettingBtnInfo(string titletxt, bool isusealram, string alramtxt, GameObject ftarget, string fname, object fparam)
+    public void SettingBtnInfo(string titletxt, bool isusealram, string alramtxt, GameObject ftarget, string fname, object fparam = null)
     {
         mFunctionTarget = ftarget;
         mFunctionName = fname;

@@ -86,7 +86,7 @@ public class Controller_Button : MonoBehaviour {
         else if (color == "white") mlb_Label.SetColor_white();
     }
 
-    public void SetButtonFunction(GameObject ftarget, string fname, string fparam, string fdownname, string fdownparam)
+    public void SetButtonFunction(GameObject ftarget, string fname, string fparam = "", string fdownname = "", string fdownparam = "")
     {
         mFunctionTarget = ftarget;
         mFunctionName = fname;

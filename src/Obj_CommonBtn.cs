@@ -30,7 +30,7 @@ public class Obj_CommonBtn : MonoBehaviour
 		mlb_title.SetText_String(msg);
 	}
 	
-	public void SettingBtnInfo(string titletxt, bool isusealram, string alramtxt, GameObject ftarget, string fname, object fparam)
+	public void SettingBtnInfo(string titletxt, bool isusealram, string alramtxt, GameObject ftarget, string fname, object fparam = null)
 	{
 		mFunctionTarget = ftarget;
 		mFunctionName = fname;

@@ -60,7 +60,7 @@ public class Obj_Popup : MonoBehaviour {
 	  - retry, cancel => retry/cancel clicked
 	  
 	*/
-	public void ShowPopup(string msg, GameObject ftarget, string fname_yes, string fname_no, string fname_ok, string fname_retry, string fname_cancel)
+	public void ShowPopup(string msg, GameObject ftarget, string fname_yes, string fname_no, string fname_ok = "", string fname_retry = "", string fname_cancel = "")
 	{
 		// Each call replaces all five names, so a name left null for a button means that button
 		// sends nothing useful.

@@ -239,7 +239,7 @@ public class Page_HeroListBox : MonoBehaviour {
 	/// <summary>
 	/// fparam is accepted but not stored.
 	/// </summary>
-	public void SetFunctionInfo ( GameObject ftarget, string fname, System.Object fparam )
+	public void SetFunctionInfo ( GameObject ftarget, string fname, System.Object fparam = null )
 	{
 		mFunctionTarget = ftarget;
 		mFunctionName = fname;		

@@ -83,7 +83,7 @@ public class SoundManager_TW : MonoBehaviour {
 	/// excludes the max. For example, (33,4,false,5) gives 33 to 37. index+addcount-1 must stay
 	/// below the array length, and kind must be 1 to 4, otherwise nothing plays.
 	/// </summary>
-	public  void PlaySound_Kind(int index,int kind,bool bloop,int addcount)
+	public  void PlaySound_Kind(int index,int kind,bool bloop,int addcount = 1)
 	{
 		index = index + Random.Range(0,addcount);
 		// The lookup goes through the source's GameObject name. The name must match a case label
