@@ -86,9 +86,11 @@ public class TweenColor : MonoBehaviour
 	// The colour of the widget on this object (kept here as well when there is none).
 	public Color color
 	{
-		get { UIWidget w = GetComponent<UIWidget>(); return (w != null) ? w.color : mColor; }
-		set { mColor = value; UIWidget w = GetComponent<UIWidget>(); if (w != null) w.color = value; }
+		get { UIWidget w = Widget(); return (w != null) ? w.color : mColor; }
+		set { mColor = value; UIWidget w = Widget(); if (w != null) w.color = value; }
 	}
+
+	UIWidget Widget() { UIWidget[] w = GetComponents<UIWidget>(); return w.Length > 0 ? w[0] : null; }
 
 	// Forward runs from `from` to `to`, backward the other way; it stops (disables) at the end.
 	public void Play(bool forward)

@@ -1,0 +1,67 @@
+// The player's NGUI commands: `click NAME` is what NGUI's camera does for a touch on a widget's
+// collider (OnPress(true), OnPress(false), OnClick sent to the touched object), and `type NAME TEXT`
+// types into a UIInput and submits it. NAME is an object's name or the end of its path (a/b/c).
+// They join Program.Commands when the player's assembly loads.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public static class NguiCommands
+{
+    [ModuleInitializer]
+    internal static void Register()
+    {
+        Program.Commands["click"] = a => { if (a.Length > 1) Click(a[1]); else Console.WriteLine("click NAME"); };
+        Program.Commands["type"] = a =>
+        {
+            if (a.Length > 1) Type(a[1], string.Join(" ", a.Skip(2)));
+            else Console.WriteLine("type NAME TEXT");
+        };
+    }
+
+    /// <summary>The active object of that name, or whose path ends with it (a full path first).</summary>
+    public static GameObject Find(string name)
+    {
+        GameObject[] active = Engine.Objects().Where(g => g.activeInHierarchy).ToArray();
+        return active.FirstOrDefault(g => Program.PathOf(g) == name)
+            ?? active.FirstOrDefault(g => g.name == name || Program.PathOf(g).EndsWith("/" + name));
+    }
+
+    /// <summary>A touch on the object: pressed in one frame, released and clicked in the next.</summary>
+    public static bool Click(string name)
+    {
+        GameObject g = Find(name);
+        if (g == null) { Console.WriteLine("click: no active object " + name); return false; }
+        if (!Answers(g, "OnClick") && !Answers(g, "OnPress")) Console.WriteLine("click: nothing on " + Program.PathOf(g) + " answers a touch");
+        g.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        Engine.RunFrames(1);
+        if (g) g.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        if (g) g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Engine.RunFrames(1);
+        return true;
+    }
+
+    /// <summary>Types the text into the object's UIInput (cut at its maxChars, as typing is) and submits it.</summary>
+    public static bool Type(string name, string text)
+    {
+        GameObject g = Find(name);
+        UIInput input = (g != null) ? g.GetComponents<UIInput>().FirstOrDefault() : null;
+        if (input == null) { Console.WriteLine("type: no active input " + name); return false; }
+        if (input.maxChars > 0 && text.Length > input.maxChars) text = text.Substring(0, input.maxChars);
+        input.text = text;
+        input.Submit();
+        Engine.RunFrames(1);
+        return true;
+    }
+
+    static bool Answers(GameObject g, string method)
+    {
+        foreach (Component c in g.GetComponents(typeof(Component)))
+            for (Type t = c.GetType(); t != null; t = t.BaseType)
+                if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == method))
+                    return true;
+        return false;
+    }
+}
