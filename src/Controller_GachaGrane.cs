@@ -27,7 +27,7 @@ public class Controller_GachaGrane : MonoBehaviour
 	}
 
     /// <summary>
-    /// Hides every capsule first so that at most one is shown; values outside 1 to 5 leave all
+    /// Hides every capsule first so that at most one is shown; values outside 1 to 6 leave all
     /// hidden.
     /// </summary>
     public void CapsuleNum(int capnum)
@@ -44,6 +44,7 @@ public class Controller_GachaGrane : MonoBehaviour
         if (capnum == 3) mCapsule3.gameObject.SetActiveRecursively(true);
         if (capnum == 4) mCapsule4.gameObject.SetActiveRecursively(true);        
         if (capnum == 5) mCapsule5.gameObject.SetActiveRecursively(true);        
+        if (capnum == 6) mCapsule6.gameObject.SetActiveRecursively(true);
     }
 
     public void StartAni(string aniName)

@@ -105,7 +105,7 @@ public class Obj_CharThumbnail : MonoBehaviour
 	/// <summary>
 	/// fparam is ignored; the tap always sends this thumbnail's GameObject as the argument.
 	/// </summary>
-	public void SetSendMessageFunction(GameObject ftarget, string fname, object fparam)
+	public void SetSendMessageFunction(GameObject ftarget, string fname, object fparam = null)
 	{
 		mFunctionTarget = ftarget;
 		mFunctionName = fname;	

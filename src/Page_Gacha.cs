@@ -554,12 +554,12 @@ public class Page_Gacha : MonoBehaviour
             }
             else if (mJS["result"].ToString() == "-11" || mJS["result"].ToString() == string.Empty)
             {
-                mWarning_OkPopup.ShowPopup(mJS["err"].ToString().Trim(), gameObject, string.Empty, string.Empty, "ClickOk_FromPopup", string.Empty, string.Empty);
+                mWarning_OkPopup.ShowPopup(mJS["err"].ToString().Trim(), gameObject, string.Empty, string.Empty, "ReturnTitle", string.Empty, string.Empty);
             }
             else if (mJS["result"].ToString() == "-12")
             {
-                // -12 returns to the gacha title once the popup closes, while other errors go to
-                // ClickOk_FromPopup.
+                // -12 (not enough points or crystals) returns to the gacha title once the popup
+                // closes, as the other errors do.
                 mWarning_OkPopup.ShowPopup(mJS["err"].ToString().Trim(), gameObject, string.Empty, string.Empty, "ReturnTitle", string.Empty, string.Empty);
             }
             else if (mJS["result"].ToString() == "-201")
@@ -568,7 +568,7 @@ public class Page_Gacha : MonoBehaviour
             }
             else
             {
-                mWarning_OkPopup.ShowPopup(mJS["err"].ToString().Trim(), gameObject, string.Empty, string.Empty, "ClickOk_FromPopup", string.Empty, string.Empty);
+                mWarning_OkPopup.ShowPopup(mJS["err"].ToString().Trim(), gameObject, string.Empty, string.Empty, "ReturnTitle", string.Empty, string.Empty);
             }
         }
         else
@@ -588,7 +588,7 @@ public class Page_Gacha : MonoBehaviour
     void Receive_ReLogin()
     {
         Page_StandBy.instance.Hide();
-        mWarning_OkPopup.ShowPopup(CMData.instance.GetText(92062), gameObject, string.Empty, string.Empty, "ClickOk_FromPopup", string.Empty, string.Empty);
+        mWarning_OkPopup.ShowPopup(CMData.instance.GetText(92062), gameObject, string.Empty, string.Empty, "ReturnTitle", string.Empty, string.Empty);
     }
 
 
@@ -634,7 +634,7 @@ public class Page_Gacha : MonoBehaviour
             else
             {
                 mWarning_OkPopup.ShowPopup(mJS["err"].ToString().Trim(), gameObject,
-                    string.Empty, string.Empty, "ClickOk_FromPopup", string.Empty, string.Empty);
+                    string.Empty, string.Empty, "ReturnTitle", string.Empty, string.Empty);
             }
         }
         else

@@ -239,7 +239,7 @@ public class Page_HeroListBox : MonoBehaviour {
 	/// <summary>
 	/// fparam is accepted but not stored.
 	/// </summary>
-	public void SetFunctionInfo ( GameObject ftarget, string fname, System.Object fparam )
+	public void SetFunctionInfo ( GameObject ftarget, string fname, System.Object fparam = null )
 	{
 		mFunctionTarget = ftarget;
 		mFunctionName = fname;		
@@ -522,8 +522,7 @@ public class Page_HeroListBox : MonoBehaviour {
 		
 		Page_StandBy.instance.Show ();
 		
-		// Only the first id decides nocall; each later check re-tests fuel1, so ids in slots 2 to
-		// 6 never set it on their own.
+		// Any queued id of 0 or below (a hero already gone) sets nocall.
 		bool nocall = false;
 		long fuel1 = 0;
 		if ( mSelectHeroMSQlist_servercall.Count > 0 )
@@ -539,7 +538,7 @@ public class Page_HeroListBox : MonoBehaviour {
 		if ( mSelectHeroMSQlist_servercall.Count > 1 )
 		{
 			fuel2 = (long)mSelectHeroMSQlist_servercall[1];	
-			if(fuel1 <= 0) {
+			if(fuel2 <= 0) {
 				nocall = true;
 			}
 		}
@@ -548,7 +547,7 @@ public class Page_HeroListBox : MonoBehaviour {
 		if ( mSelectHeroMSQlist_servercall.Count > 2 )
 		{
 			fuel3 = (long)mSelectHeroMSQlist_servercall[2];	
-			if(fuel1 <= 0)
+			if(fuel3 <= 0)
 			{
 				nocall = true;
 			}
@@ -558,7 +557,7 @@ public class Page_HeroListBox : MonoBehaviour {
 		if ( mSelectHeroMSQlist_servercall.Count > 3 )
 		{
 			fuel4 = (long)mSelectHeroMSQlist_servercall[3];	
-			if(fuel1 <= 0)
+			if(fuel4 <= 0)
 			{
 				nocall = true;
 			}
@@ -568,7 +567,7 @@ public class Page_HeroListBox : MonoBehaviour {
 		if ( mSelectHeroMSQlist_servercall.Count > 4 )
 		{
 			fuel5 = (long)mSelectHeroMSQlist_servercall[4];	
-			if(fuel1 <= 0)
+			if(fuel5 <= 0)
 			{
 				nocall = true;
 			}
@@ -578,7 +577,7 @@ public class Page_HeroListBox : MonoBehaviour {
 		if ( mSelectHeroMSQlist_servercall.Count > 5 )
 		{
 			fuel6 = (long)mSelectHeroMSQlist_servercall[5];	
-			if(fuel1 <= 0)
+			if(fuel6 <= 0)
 			{
 				nocall = true;
 			}
