@@ -86,7 +86,7 @@ public class GameUIManager : MonoBehaviour
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			// The quick menu opens on Escape only while no puzzle move is in progress.
-			if( mg_puzzle_cross.instance.GetPMVStatus() == mg_puzzle_cross.ePUZZLE_MOVE_STATUS.NON_MOVE )
+			if( mg_puzzle_cross.instance.GetPMVStatus() == mg_puzzle_cross.PMV_STATUS.PMV_READY )
 			{
 				MenuQuickMenuPop.instance.ShowPop(true);
 			}
@@ -110,7 +110,7 @@ public class GameUIManager : MonoBehaviour
 
 				// The idle timer runs only on frames with no click, a still puzzle and no pop-up.
 				// Any other frame goes to the reset branch below.
-				if( !Input.GetMouseButtonDown(0) &&  mg_puzzle_cross.instance.GetPMVStatus() == mg_puzzle_cross.ePUZZLE_MOVE_STATUS.NON_MOVE && m_bShowPop == false )
+				if( !Input.GetMouseButtonDown(0) &&  mg_puzzle_cross.instance.GetPMVStatus() == mg_puzzle_cross.PMV_STATUS.PMV_READY && m_bShowPop == false )
 				{
 					if( m_bShowRollingHelp == false )
 					{
@@ -247,7 +247,7 @@ public class GameUIManager : MonoBehaviour
 
 		// The menu is refused while pieces are moving. It is also refused while another pop-up is
 		// open, because of the check above.
-		if( mg_puzzle_cross.instance.GetPMVStatus() != mg_puzzle_cross.ePUZZLE_MOVE_STATUS.NON_MOVE )
+		if( mg_puzzle_cross.instance.GetPMVStatus() != mg_puzzle_cross.PMV_STATUS.PMV_READY )
 		{
 			return;
 		}

@@ -609,7 +609,7 @@ public void ResetPartyBossPanel()
 				// Only main character values 1, 2 and 3 spawn a battle avatar. Any other value
 				// leaves none created here.
 				if(CMData.instance.mPlayerInfo.m_nMainCharSQ == 1){
-					GameObject	t_AirCar	=	GameObject.Find("MainChar_mini");
+					GameObject	t_AirCar	=	GameObject.Find("game_mini_set");
 					if( t_AirCar == null )
 					{
 						t_AirCar	=	Instantiate(Resources.Load("MainChar_mini")) as GameObject;
@@ -617,7 +617,7 @@ public void ResetPartyBossPanel()
 						t_AirCar.transform.position	=	new Vector3(3000f, 0f, 0f);
 					}
 				}else if(CMData.instance.mPlayerInfo.m_nMainCharSQ == 2){
-					GameObject	t_AirCar	=	GameObject.Find("MainChar_kai");
+					GameObject	t_AirCar	=	GameObject.Find("game_kai_set");
 					if( t_AirCar == null )
 					{
 						t_AirCar	=	Instantiate(Resources.Load("MainChar_kai")) as GameObject;
@@ -625,7 +625,7 @@ public void ResetPartyBossPanel()
 						t_AirCar.transform.position	=	new Vector3(3000f, 0f, 0f);
 					}
 				} else if(CMData.instance.mPlayerInfo.m_nMainCharSQ == 3){
-					GameObject	t_AirCar	=	GameObject.Find("MainChar_aria");
+					GameObject	t_AirCar	=	GameObject.Find("game_aria_set");
 					if( t_AirCar == null )
 					{
 						t_AirCar	=	Instantiate(Resources.Load("MainChar_aria")) as GameObject;

@@ -171,7 +171,7 @@ public class SaveLoadManager : MonoBehaviour
 		else strjson.Append("\"FeverMode\":\"0\",");
 		strjson.AppendFormat("\"FeverAtt\":\"{0}\",\"GetRune\":\"{1}\",\"GetGold\":\"{2}\",",m_nFeverAtt.ToString(), nRune.ToString(), nGold.ToString());
 		if( mg_dungeon.instance.m_bAT14TurnPass )
-			strjson.AppendFormat("\"AT14TurnPass\":\"1\",\"AT14TurnPassVal\":\"{0}\",",mg_dungeon.instance.m_fAT17TurnAttVal.ToString());		
+			strjson.AppendFormat("\"AT14TurnPass\":\"1\",\"AT14TurnPassVal\":\"{0}\",",mg_dungeon.instance.m_fAT14TurnPassVal.ToString());		
 		else strjson.Append("\"AT14TurnPass\":\"0\",\"AT14TurnPassVal\":\"0\",");	
 		if( mg_dungeon.instance.m_bAT17TurnAtt )
 			strjson.AppendFormat("\"AT17TurnAtt\":\"1\",\"AT17TurnAttOpt\":\"{0}\",\"AT17TurnAttVal\":\"{1}\",",mg_dungeon.instance.m_nAT17TurnAttOpt.ToString(),mg_dungeon.instance.m_fAT17TurnAttVal.ToString());		
@@ -1269,7 +1269,7 @@ public class SaveLoadManager : MonoBehaviour
                 // spawns none.
                 if (CMData.instance.mPlayerInfo.m_nMainCharSQ == 1)
                 {
-                    GameObject game_mini = GameObject.Find("MainChar_mini");
+                    GameObject game_mini = GameObject.Find("game_mini_set");
                     if (game_mini == null)
                     {
                         game_mini = (GameObject)GameObject.Instantiate(Resources.Load("MainChar_mini"));
@@ -1279,7 +1279,7 @@ public class SaveLoadManager : MonoBehaviour
                 }
                 else if (CMData.instance.mPlayerInfo.m_nMainCharSQ == 2)
                 {
-                    GameObject game_kai = GameObject.Find("MainChar_kai");
+                    GameObject game_kai = GameObject.Find("game_kai_set");
                     if (game_kai == null)
                     {
                         game_kai = (GameObject)GameObject.Instantiate(Resources.Load("MainChar_kai"));
@@ -1289,7 +1289,7 @@ public class SaveLoadManager : MonoBehaviour
                 }
                 else if (CMData.instance.mPlayerInfo.m_nMainCharSQ == 3)
                 {
-                    GameObject game_aria = GameObject.Find("MainChar_aria");
+                    GameObject game_aria = GameObject.Find("game_aria_set");
                     if (game_aria == null)
                     {
                         game_aria = (GameObject)GameObject.Instantiate(Resources.Load("MainChar_aria"));

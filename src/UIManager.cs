@@ -1059,7 +1059,7 @@ public class UIManager : MonoBehaviour
 				// screen at x = 3000 like the battle UI. Any other value creates no model.
 				if(CMData.instance.mPlayerInfo.m_nMainCharSQ == 1)
 				{
-					GameObject dummyObj = GameObject.Find("MainChar_mini");
+					GameObject dummyObj = GameObject.Find("game_mini_set");
 					if(dummyObj == null)
 					{
 						dummyObj = (GameObject)GameObject.Instantiate(Resources.Load("MainChar_mini"));
@@ -1069,7 +1069,7 @@ public class UIManager : MonoBehaviour
 				}
 				else if(CMData.instance.mPlayerInfo.m_nMainCharSQ == 2)
 				{
-					GameObject dummyObj = GameObject.Find("MainChar_kai");
+					GameObject dummyObj = GameObject.Find("game_kai_set");
 					if(dummyObj == null)
 					{
 						dummyObj = (GameObject)GameObject.Instantiate(Resources.Load("MainChar_kai"));
@@ -1079,7 +1079,7 @@ public class UIManager : MonoBehaviour
 				}
 				else if(CMData.instance.mPlayerInfo.m_nMainCharSQ == 3)
 				{
-					GameObject dummyObj = GameObject.Find("MainChar_aria");
+					GameObject dummyObj = GameObject.Find("game_aria_set");
 					if(dummyObj == null)
 					{
 						dummyObj = (GameObject)GameObject.Instantiate(Resources.Load("MainChar_aria"));
