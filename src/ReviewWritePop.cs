@@ -138,7 +138,7 @@ public class ReviewWritePop : MonoBehaviour {
 		// Any other store state opens nothing but still calls the server.
 		switch(CMDefineData.IapState)
 		{
-		case CMDefineData.IAP_STATE.IAP_ONESTORE:
+		case CMDefineData.IAP_STATE.IAP_GOOGLE:
 			Application.OpenURL("market://details?id=com.example.game");
 			break;
 		case CMDefineData.IAP_STATE.IAP_TSTORE:
