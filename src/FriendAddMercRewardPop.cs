@@ -339,12 +339,12 @@ public class FriendAddMercRewardPop : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Error popup names ClickRetry_FromPopup and ClickCancel_FromPopup as its callbacks.
+	/// Error popup names Click_RetryFromErrorPopup and Click_CancelFromErrorPopup as its callbacks.
 	/// </summary>
 	void RetryPopupCall()
 	{
 		Page_StandBy.instance.Hide();
-		mObj_ServerCallErrorPopup.ShowPopup( CMData.instance.GetText( 92062 ), this.gameObject, string.Empty, string.Empty, string.Empty, "ClickRetry_FromPopup", "ClickCancel_FromPopup");
+		mObj_ServerCallErrorPopup.ShowPopup( CMData.instance.GetText( 92062 ), this.gameObject, string.Empty, string.Empty, string.Empty, "Click_RetryFromErrorPopup", "Click_CancelFromErrorPopup");
 	}
 
 
@@ -387,13 +387,13 @@ public class FriendAddMercRewardPop : MonoBehaviour
 			else
 			{
 				Page_StandBy.instance.Hide();
-				mObj_ServerCallErrorPopup.ShowPopup( CMData.instance.GetText( 92062 ), this.gameObject, string.Empty, string.Empty, string.Empty, "ClickRetry_FromPopup", "ClickCancel_FromPopup");
+				mObj_ServerCallErrorPopup.ShowPopup( CMData.instance.GetText( 92062 ), this.gameObject, string.Empty, string.Empty, string.Empty, "Click_RetryFromErrorPopup", "Click_CancelFromErrorPopup");
 			}
 		}
 		else
 		{
 			Page_StandBy.instance.Hide();
-			mObj_ServerCallErrorPopup.ShowPopup( CMData.instance.GetText( 92062 ), this.gameObject, string.Empty, string.Empty, string.Empty, "ClickRetry_FromPopup", "ClickCancel_FromPopup");
+			mObj_ServerCallErrorPopup.ShowPopup( CMData.instance.GetText( 92062 ), this.gameObject, string.Empty, string.Empty, string.Empty, "Click_RetryFromErrorPopup", "Click_CancelFromErrorPopup");
 		}
 	}
 

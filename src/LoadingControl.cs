@@ -357,7 +357,7 @@ public class LoadingControl : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            loadClientAppVer = new WWW("file://" + Application.dataPath + "/../../Documents/" + this.name);
+            loadClientAppVer = new WWW("file://" + Application.dataPath + "/../../Documents/" + AppVerName);
         }
         else if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
         {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MailMethod;
 
 /// <summary>
 /// 메일 및 친구 버튼셋팅 클래스

@@ -630,6 +630,11 @@ public class Page_ETC : MonoBehaviour
         GoTitle();
     }
 
+    // The code and referral popups close on this; the page stays as it is, so a code can be typed again.
+    void Click_ClosePopup()
+    {
+    }
+
     void ShowMenu_CodeEvent()
     {
 		mIsAni = true;

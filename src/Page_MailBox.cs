@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 using System.Data;
+using MailMethod;
 
 public class Page_MailBox : MonoBehaviour
 {
@@ -734,6 +735,34 @@ public class Page_MailBox : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// A friend request mail ("F") is answered through the server, which drops the mail; the
+    /// reply is then handled as a delete of that mail.
+    /// </summary>
+    private void FriendAccept(GameObject obj) { FriendAnswer(obj, true); }
+    private void FriendRefuse(GameObject obj) { FriendAnswer(obj, false); }
+
+    private void FriendAnswer(GameObject obj, bool accept)
+    {
+        if (misServerCall)
+            return;
+
+        misServerCall = true;
+        Obj_MailListBtn mailObj = obj.GetComponent<Obj_MailListBtn>();
+        mReserve_DeleteMailsq = mailObj.GetMailSQ().ToString();
+        mReserve_ObjListIndex = mailObj.GetBtnIndex();
+        Page_StandBy.instance.Show();
+
+        if (accept)
+            ServerManager.instance.SCall_FriendAccept(mailObj.GetUserMemCD(), this.gameObject, "Receive_MailDelete");
+        else
+            ServerManager.instance.SCall_FriendRefuse(mailObj.GetUserMemCD(), this.gameObject, "Receive_MailDelete");
+    }
+
+    // Writing and friend requests belong to the friend page, which reads the member code of the row.
+    private void MailWrite(GameObject obj) { Page_FriendList.instance.MailWrite(obj); }
+    private void FriendRequest(GameObject obj) { Page_FriendList.instance.FriendRequest(obj); }
+
     private void MailRead(GameObject obj)
     {
         Obj_MailListBtn mailObj = obj.GetComponent<Obj_MailListBtn>();
@@ -1334,5 +1363,14 @@ public class Page_MailBox : MonoBehaviour
     /// </summary>
     private void Click_ClosePopup()
     {
+    }
+
+    /// <summary>
+    /// Popups name this method after a server error: the page slides out and goes back to its
+    /// title menu.
+    /// </summary>
+    private void StartSceneOutAni()
+    {
+        SetMenu("title");
     }
 }

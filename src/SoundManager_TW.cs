@@ -398,7 +398,7 @@ public class SoundManager_TW : MonoBehaviour {
 				case "cbt-voice029":	m_CBT_S[28].Play();		m_CBT_S[28].loop = bLoop;		break;
 				
 				case "cbt-voice030":	m_CBT_S[29].Play();		m_CBT_S[29].loop = bLoop;		break;
-				case "cbt-voice031":	m_Mai_S[30].Play();		m_Mai_S[30].loop = bLoop;		break;
+				case "cbt-voice031":	m_CBT_S[30].Play();		m_CBT_S[30].loop = bLoop;		break;
 				case "cbt-voice032":	m_CBT_S[31].Play();		m_CBT_S[31].loop = bLoop;		break;
 				case "cbt-voice033":	m_CBT_S[32].Play();		m_CBT_S[32].loop = bLoop;		break;
 				case "cbt-voice034":	m_CBT_S[33].Play();		m_CBT_S[33].loop = bLoop;		break;

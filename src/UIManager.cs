@@ -1012,7 +1012,7 @@ public class UIManager : MonoBehaviour
 	void RetryPopupCall()
 	{
 		Page_StandBy.instance.Hide();
-		mObj_ServerCallErrorPopup.ShowPopup(CMData.instance.GetText(92062), this.gameObject, string.Empty, string.Empty, string.Empty, "ClickRetry_FromPopup", "ClickCancel_FromPopup");
+		mObj_ServerCallErrorPopup.ShowPopup(CMData.instance.GetText(92062), this.gameObject, string.Empty, string.Empty, string.Empty, "Click_RetryFromErrorPopup", "Click_CancelFromErrorPopup");
 	}
 	
 	public	Obj_Popup mObj_ServerCallErrorPopup;
