@@ -96,3 +96,73 @@ public class WatchBool : WatchVar
         return _value;
     }
 }
+
+
+/// <summary>
+/// The on-screen debug console of the editor: messages with their colour and the registered
+/// watch variables. Nothing is drawn here; each message also goes to Debug.Log.
+/// </summary>
+public class DebugConsole : MonoBehaviour
+{
+    static DebugConsole s_Instance = null;
+    public static DebugConsole Instance
+    {
+        get
+        {
+            if (null == s_Instance)
+            {
+                s_Instance = FindObjectOfType(typeof(DebugConsole)) as DebugConsole;
+                if (null == s_Instance)
+                {
+                    Debug.Log("Fail to get DebugConsole Instance");
+                }
+            }
+            return s_Instance;
+        }
+    }
+
+    public class Message
+    {
+        public string m_sText;
+        public Color m_Color;
+    }
+
+    // Watch variables register in their constructors, which may run before any console exists,
+    // so the table is static.
+    static System.Collections.Generic.Dictionary<string, WatchVar> s_WatchVars = new System.Collections.Generic.Dictionary<string, WatchVar>();
+
+    public System.Collections.Generic.List<Message> m_MessageList = new System.Collections.Generic.List<Message>();
+    public int m_nMaxMessages = 30;
+
+    public static void RegisterWatchVar(string name, WatchVar watchVar)
+    {
+        // A second variable of the same name takes the place of the first.
+        s_WatchVars[name] = watchVar;
+    }
+
+    public void LogMessage(string text)
+    {
+        LogMessage(text, Color.white);
+    }
+
+    /// <summary>
+    /// Keeps the last m_nMaxMessages messages; the oldest goes first.
+    /// </summary>
+    public void LogMessage(string text, Color color)
+    {
+        Message message = new Message();
+        message.m_sText = text;
+        message.m_Color = color;
+        m_MessageList.Add(message);
+
+        while (m_MessageList.Count > m_nMaxMessages)
+            m_MessageList.RemoveAt(0);
+
+        Debug.Log("[DebugConsole] " + text);
+    }
+
+    public void ClearLog()
+    {
+        m_MessageList.Clear();
+    }
+}
