@@ -31,7 +31,7 @@ public class Obj_MailPopup : MonoBehaviour {
 	/// <summary>
 	/// 메일보기 팝업 을 보여준다.
 	/// </summary>
-	public void ShowMailReadPopup(string contents, GameObject ftarget = null, string fname = null, object fparam = null)
+	public void ShowMailReadPopup(string contents, GameObject ftarget, string fname, object fparam)
 	{
 		gameObject.SetActiveRecursively(true);
 		mObjParant_AppearAni.gameObject.animation.Play("Appear_scaleMax1.1");
