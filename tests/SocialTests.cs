@@ -1,0 +1,217 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The friend page, the party page and the mailbox, driven through the game's own pages and
+/// ServerManager against the game server stand-in.
+/// </summary>
+public class SocialTests
+{
+    /// <summary>Takes a server reply the way the game's pages do: by a message with the text.</summary>
+    class ReplyCatcher : MonoBehaviour
+    {
+        public string m_sReply = null;
+        void Got(string text) { m_sReply = text; }
+    }
+
+    static void StartMain()
+    {
+        TestRun.Start();
+        Scene.Load(Scene.MainScene);
+        Engine.RunFrames(2);
+    }
+
+    /// <summary>Joins (and so signs in) a member of that code and nickname, as Page_Login does.</summary>
+    static void Join(string memcd, string nickname)
+    {
+        CMData.instance.mPlayerInfo.m_sUserCode = memcd;
+        ReplyCatcher catcher = new GameObject("ReplyCatcher").AddComponent<ReplyCatcher>();
+        ServerManager.instance.SCall_MemberJoin(nickname, catcher.gameObject, "Got");
+        Assert.True(Engine.RunUntil(() => catcher.m_sReply != null, 120));
+        Assert.Contains("\"result\":\"1\"", catcher.m_sReply);
+        CMData.instance.InsertMember(catcher.m_sReply);
+        Object.Destroy(catcher.gameObject);
+    }
+
+    /// <summary>Plays as another joined member (the server keeps each session).</summary>
+    static void PlayAs(string memcd)
+    {
+        CMData.instance.mPlayerInfo.m_sUserCode = memcd;
+    }
+
+    static List<Obj_FriendListBtn> FriendRows()
+    {
+        return Object.FindObjectsOfType<Obj_FriendListBtn>().ToList();
+    }
+
+    static List<Obj_MailListBtn> MailRows()
+    {
+        return Object.FindObjectsOfType<Obj_MailListBtn>().ToList();
+    }
+
+    static void OpenFriendMenu(string menu)
+    {
+        Page_FriendList.instance.SetMenu("title");
+        Engine.RunFrames(60);
+        Page_FriendList.instance.SetMenu(menu);
+        Engine.RunFrames(60);
+    }
+
+    [Fact]
+    public void FriendRequestAppearsAtTheOtherMemberAndAcceptingMakesFriends()
+    {
+        StartMain();
+        Join("member-bob", "Bob");
+        Join("member-amy", "Amy");
+
+        // Amy finds Bob among the recommended members and asks him.
+        OpenFriendMenu("recommend");
+        Obj_FriendListBtn bobRow = FriendRows().Single(r => r.GetUserMemCD() == "member-bob");
+        Assert.Equal("Bob", bobRow.GetUserNickName());
+        Assert.NotEqual("F", bobRow.GetFriendType());
+        bobRow.SendMessage("ClickFriendRequest");
+        Engine.RunFrames(30);
+        // A request sent takes the member off the list.
+        Assert.DoesNotContain(FriendRows(), r => r.GetUserMemCD() == "member-bob");
+
+        // Bob gets a friend mail from Amy and accepts it in the mailbox.
+        PlayAs("member-bob");
+        Page_MailBox.instance.SetMenu("mailbox");
+        Engine.RunFrames(60);
+        Obj_MailListBtn request = MailRows().Single(r => r.GetUserMemCD() == "member-amy");
+        Assert.Equal("F", request.GetMailSendType());
+        request.SendMessage("ClickAccept");
+        Engine.RunFrames(30);
+        Assert.DoesNotContain(MailRows(), r => r.GetUserMemCD() == "member-amy");
+
+        // Each now lists the other as a friend.
+        Page_MailBox.instance.SetMenu("title");
+        Engine.RunFrames(60);
+        OpenFriendMenu("friendlist");
+        Obj_FriendListBtn amyRow = FriendRows().Single(r => r.GetUserMemCD() == "member-amy");
+        Assert.Equal("F", amyRow.GetFriendType());
+
+        PlayAs("member-amy");
+        OpenFriendMenu("friendlist");
+        Assert.Equal("F", FriendRows().Single(r => r.GetUserMemCD() == "member-bob").GetFriendType());
+    }
+
+    [Fact]
+    public void DeletingAFriendRemovesTheRowAndTheFriendship()
+    {
+        StartMain();
+        Join("member-bob", "Bob");
+        Join("member-amy", "Amy");
+        OpenFriendMenu("recommend");
+        FriendRows().Single(r => r.GetUserMemCD() == "member-bob").SendMessage("ClickFriendRequest");
+        Engine.RunFrames(30);
+        PlayAs("member-bob");
+        Page_MailBox.instance.SetMenu("mailbox");
+        Engine.RunFrames(60);
+        MailRows().Single(r => r.GetUserMemCD() == "member-amy").SendMessage("ClickAccept");
+        Engine.RunFrames(30);
+
+        OpenFriendMenu("friendlist");
+        FriendRows().Single(r => r.GetUserMemCD() == "member-amy").SendMessage("ClickDelete");
+        // The delete asks first; "yes" is the popup's CallServer_FriendDelete.
+        Page_FriendList.instance.SendMessage("CallServer_FriendDelete");
+        Engine.RunFrames(30);
+        Assert.Empty(FriendRows());
+
+        OpenFriendMenu("friendlist");
+        Assert.Empty(FriendRows());
+    }
+
+    /// <summary>One owned hero in the JSON shape InventoryManager.InsertHero reads.</summary>
+    static string HeroJson(long mhrosq, int hrosq)
+    {
+        string[] zero = { "curr_exp", "curr_def", "ad_hp", "ad_atk", "ad_heal", "sok_cnt", "sok_1_mhro_sq", "sok_2_mhro_sq",
+            "sok_3_mhro_sq", "sok_4_mhro_sq", "sok_5_mhro_sq", "bsc_skl_sq", "ldr_skl_sq" };
+        string json = "{\"mhro_sq\":\"" + mhrosq + "\",\"hro_sq\":\"" + hrosq + "\",\"hro_id\":\"F_ceasar\",\"hro_nm_sq\":\"100000\","
+            + "\"attr_cd_no\":\"F\",\"cls_lv_no\":\"1\",\"tribe_type_no\":\"A\",\"cls_type_no\":\"ATK\",\"hro_sex\":\"M\","
+            + "\"lv_up_type_no\":\"1\",\"curr_lv\":\"1\",\"max_lv\":\"10\",\"max_exp\":\"100\",\"curr_skl_lv\":\"1\","
+            + "\"curr_cost\":\"3\",\"curr_hp\":\"100\",\"curr_atk\":\"20\",\"curr_heal\":\"10\",\"sell_money\":\"10\","
+            + "\"atlas_nm\":\"hero_atlas_01\",\"new_yn\":\"N\",\"ins_dttm\":\"2024-01-01 00:00:00\"";
+        foreach (string key in zero)
+            json += ",\"" + key + "\":\"0\"";
+        return json + "}";
+    }
+
+    static long MemberSlot(string column)
+    {
+        IDataReader dr = dbAccess.instance.BasicQuery("SELECT " + column + " FROM TBMB_MEMBER");
+        Assert.True(dr.Read());
+        long value = dr.GetInt64(0);
+        dr.Close();
+        return value;
+    }
+
+    [Fact]
+    public void PartyMemberChosenInTheHeroListIsShownAndKept()
+    {
+        StartMain();
+        CMData.instance.InsertMember("{\"result\":\"1\",\"mem_data\":{\"mem_cd\":\"U1\",\"mem_nnm\":\"Tester\",\"inven_size\":\"30\",\"slot_ld_mhro_sq\":\"501\"}}");
+        InventoryManager.instance.InsertHero("{\"result\":\"1\",\"hero_data\":[" + HeroJson(501, 1) + "," + HeroJson(502, 1) + "]}");
+
+        Page_PartyInfo party = Page_PartyInfo.instance;
+        party.SettingPartyHeroList();
+        party.StartSceneInAni();
+        Engine.RunFrames(30);
+        Assert.Equal(501L, party.mPartyThumbnail_1.GetHeroInfo().m_nMyHeroSQ);
+        Assert.Null(party.mPartyThumbnail_2.GetHeroInfo());
+
+        // Tapping slot 2 opens the hero list box for a member; the hero chosen there comes back.
+        party.SendMessage("ClickPartyThumbnail", party.mPartyThumbnail_2.gameObject);
+        Engine.RunFrames(30);
+        HeroClass chosen = InventoryManager.instance.GetHero_one(502);
+        Page_HeroListBox.instance.SendMessage("CallReceive_SelectHeroInfo", chosen);
+        Engine.RunFrames(30);
+
+        Assert.Equal(502L, CMData.instance.GetDeckHeroMSQ(2));
+        Assert.Equal(502L, party.mPartyThumbnail_2.GetHeroInfo().m_nMyHeroSQ);
+        Assert.Equal(502L, MemberSlot("SLOT_MHRO_2_SQ"));
+        Assert.Equal(501L, MemberSlot("SLOT_LD_MHRO_SQ"));
+
+        // The empty card takes the member out again; the leader slot cannot be emptied.
+        HeroClass empty = new HeroClass();
+        empty.m_sHeroID = "empty";
+        party.SendMessage("Receive_PartyHero", empty);
+        Assert.Equal(0L, CMData.instance.GetDeckHeroMSQ(2));
+        party.SendMessage("ClickPartyThumbnail", party.mPartyThumbnail_1.gameObject);
+        Engine.RunFrames(30);
+        party.SendMessage("Receive_PartyHero", empty);
+        Assert.Equal(501L, CMData.instance.GetDeckHeroMSQ(1));
+    }
+
+    [Fact]
+    public void FriendMailIsListedAndRefusingDropsIt()
+    {
+        StartMain();
+        Join("member-bob", "Bob");
+        Join("member-amy", "Amy");
+        // A friend request is a mail the server holds for Bob.
+        OpenFriendMenu("recommend");
+        FriendRows().Single(r => r.GetUserMemCD() == "member-bob").SendMessage("ClickFriendRequest");
+        Engine.RunFrames(30);
+
+        PlayAs("member-bob");
+        Page_MailBox.instance.SetMenu("mailbox");
+        Engine.RunFrames(60);
+        Obj_MailListBtn mail = MailRows().Single(r => r.GetUserMemCD() == "member-amy");
+        Assert.Single(Page_MailBox.instance.mData_MailList);
+
+        // Refusing answers the request and drops the mail, here and in TBMB_MAILBOX.
+        mail.SendMessage("ClickFriendRefuse");
+        Engine.RunFrames(30);
+        Assert.Empty(MailRows());
+        Page_MailBox.instance.GetMailData();
+        Assert.Empty(Page_MailBox.instance.mData_MailList);
+
+        // Refused, they are not friends.
+        OpenFriendMenu("friendlist");
+        Assert.Empty(FriendRows());
+    }
+}
