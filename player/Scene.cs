@@ -58,6 +58,7 @@ public static class Scene
     /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
     public static void Load(string[] classes)
     {
+        System.Reflection.Assembly.Load("Game");
         Engine.LoadObjects(() =>
         {
             foreach (string name in classes)

@@ -522,7 +522,7 @@ public class LoadingControl : MonoBehaviour
 
         LoadingPop.instance.Show();
 
-        if(CMDefineData.CM_Language == CMDefineData.LANGUAGE.CH_SL)
+        if(CMDefineData.CM_Language == ELocale.KOR)
         {
             asyncOperation = Application.LoadLevelAdditiveAsync("MainScene");
         }

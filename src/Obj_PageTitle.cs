@@ -25,7 +25,7 @@ public class Obj_PageTitle : MonoBehaviour {
 	/// <summary>
 	/// 제목을 출력 해준다.
 	/// </summary>
-	public void SetTitle(bool usebackbtn, string name, GameObject ftarget, string fname, object fparam = null)
+	public void SetTitle(bool usebackbtn, string name, GameObject ftarget = null, string fname = "", object fparam = null)
 	{
 		if(usebackbtn == false)
 		{

@@ -420,6 +420,38 @@ public class ServerManager : MonoBehaviour
 		CallServer("/friend_part/friend_request.php", form, target, callback);
 	}
 
+	/// <summary>
+	/// listkind 1: the member's friends, 2: other members to ask (Page_FriendList).
+	/// </summary>
+	public void SCall_FriendList(int listkind, GameObject target, string callback)
+	{
+		WWWForm form = MakeForm();
+		form.AddField("list_kind", listkind);
+		CallServer("/friend_part/friend_list.php", form, target, callback);
+	}
+
+	public void SCall_FriendAccept(string friendmemcd, GameObject target, string callback)
+	{
+		SCall_FriendAnswer("/friend_part/friend_accept.php", friendmemcd, target, callback);
+	}
+
+	public void SCall_FriendRefuse(string friendmemcd, GameObject target, string callback)
+	{
+		SCall_FriendAnswer("/friend_part/friend_refuse.php", friendmemcd, target, callback);
+	}
+
+	public void SCall_FriendDelete(string friendmemcd, GameObject target, string callback)
+	{
+		SCall_FriendAnswer("/friend_part/friend_delete.php", friendmemcd, target, callback);
+	}
+
+	void SCall_FriendAnswer(string page, string friendmemcd, GameObject target, string callback)
+	{
+		WWWForm form = MakeForm();
+		form.AddField("fnd_mem_cd", friendmemcd == null ? string.Empty : friendmemcd);
+		CallServer(page, form, target, callback);
+	}
+
 	/* *******************************************************************************
 	 *
 	 *  Shop

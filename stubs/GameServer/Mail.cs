@@ -42,6 +42,10 @@ namespace GameServer
 			AddPage("/mail_part/take_gift_one.php", Page_TakeGiftOne, true);
 			AddPage("/mail_part/take_gift.php", Page_TakeGift, true);
 			AddPage("/friend_part/friend_request.php", Page_FriendRequest, true);
+			AddPage("/friend_part/friend_list.php", Page_FriendList, true);
+			AddPage("/friend_part/friend_accept.php", req => Page_FriendAnswer(req, true), true);
+			AddPage("/friend_part/friend_refuse.php", req => Page_FriendAnswer(req, false), true);
+			AddPage("/friend_part/friend_delete.php", Page_FriendDelete, true);
 			AddPage("/etc_part/code_event.php", Page_CodeEvent, true);
 			AddPage("/etc_part/recommend.php", Page_Recommend, true);
 			AddPage("/etc_part/review.php", Page_Review, true);
@@ -240,6 +244,62 @@ namespace GameServer
 				if (mail.mem_cd == to.mem_cd && mail.send_type == "F" && mail.from_mem_cd == m.mem_cd)
 					return Result("1");
 			SendMail(to, "F", "Friend request", m.mem_nnm + " asks to be your friend.", 0, 0, 0, 0, m);
+			return Result("1");
+		}
+
+		/// <summary>
+		/// list_kind 1: the friends ("F"); 2: members who are not friends ("O"), to ask. Each row is
+		/// the member's leader hero with mem_cd, mem_nnm, mem_exp_sq, friend and fnd_help_cnt.
+		/// </summary>
+		static JsonData Page_FriendList(Req req)
+		{
+			Member m = req.m_Member;
+			bool friends = req.GetInt("list_kind") != 2;
+			JsonData arr = Arr();
+			foreach (Member other in s_State.m_listMember)
+			{
+				Hero leader = FindHero(other, other.slot_1);
+				if (other == m || leader == null || m.friends.Contains(other.mem_cd) != friends)
+					continue;
+				JsonData d = HeroData(leader);
+				d["friend"] = friends ? "F" : "O";
+				d["mem_cd"] = other.mem_cd;
+				d["mem_nnm"] = other.mem_nnm;
+				d["mem_exp_sq"] = Str(other.mem_exp_sq);
+				d["fnd_help_cnt"] = "0";
+				arr.Add(d);
+			}
+			JsonData reply = Result("1");
+			reply["friend_data"] = arr;
+			return reply;
+		}
+
+		/// <summary>Answers the friend request mail that fnd_mem_cd sent: accepting makes both friends.</summary>
+		static JsonData Page_FriendAnswer(Req req, bool accept)
+		{
+			Member m = req.m_Member;
+			Member from = FindMember(req.Get("fnd_mem_cd"));
+			Mail ask = s_State.m_listMail.Find(mail => mail.mem_cd == m.mem_cd && mail.send_type == "F" && from != null && mail.from_mem_cd == from.mem_cd);
+			if (ask == null)
+				return Error("-11", "No such request.");
+			s_State.m_listMail.RemoveAll(mail => mail.mem_cd == m.mem_cd && mail.send_type == "F" && mail.from_mem_cd == from.mem_cd);
+			if (!accept)
+				return Result("1");
+			if (m.friends.Count >= MaxFriend(m.mem_exp_sq) || from.friends.Count >= MaxFriend(from.mem_exp_sq))
+				return Error("-42", "The friend list is full.");
+			if (!m.friends.Contains(from.mem_cd)) m.friends.Add(from.mem_cd);
+			if (!from.friends.Contains(m.mem_cd)) from.friends.Add(m.mem_cd);
+			return Result("1");
+		}
+
+		static JsonData Page_FriendDelete(Req req)
+		{
+			Member m = req.m_Member;
+			Member other = FindMember(req.Get("fnd_mem_cd"));
+			if (other == null || !m.friends.Contains(other.mem_cd))
+				return Error("-11", "Not a friend.");
+			m.friends.Remove(other.mem_cd);
+			other.friends.Remove(m.mem_cd);
 			return Result("1");
 		}
 

@@ -261,6 +261,9 @@ namespace UnityEngine
         public Font font;
         public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), onNormal = new GUIStyleState();
         public void Draw(Rect position, GUIContent content, bool isHover, bool isActive, bool on, bool hasKeyboardFocus) { }
+        public void Draw(Rect position, string text, bool isHover, bool isActive, bool on, bool hasKeyboardFocus) { }
+        /// <summary>A style named in the current skin.</summary>
+        public static implicit operator GUIStyle(string name) { return new GUIStyle(); }
         public Vector2 CalcSize(GUIContent content) { return new Vector2(content.text.Length * 8, 20); }
         public static GUIStyle none { get { return new GUIStyle(); } }
     }
