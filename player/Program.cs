@@ -69,8 +69,8 @@ public static class Program
                 }
                 else if (type.EndsWith("Pop") || type.EndsWith("Popup") || type.EndsWith("PopControl"))
                 {
-                    object shown = c.GetType().GetField("m_bShow")?.GetValue(c);
-                    if (shown is bool && !(bool)shown) continue;
+                    // the game hides a popup by moving it off the screen
+                    if (Mathf.Abs(g.transform.position.x) > 100f) continue;
                     sb.AppendLine("popup " + PathOf(g));
                 }
             }

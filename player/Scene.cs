@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Data.Sqlite;
 using UnityEngine;
 
@@ -12,21 +13,21 @@ public static class Scene
     /// <summary>The first scene: the classes the loading flow reaches by `instance`.</summary>
     public static readonly string[] LoadingScene =
     {
-        "GameManager", "dbAccess", "CMData", "SoundManager", "SoundManager_TW", "VoiceManager", "ServerManager",
+        "GameManager", "dbAccess", "CMData", "SoundManager", "SoundManager_TW", "ServerManager",
         "DownLoadAssetBudle", "zalvanor", "LoadingPop", "LoadExitPop", "ServerCheckPop", "NewDownloadDataPopControl",
-        "NewAppVersionPopControl", "Optimization", "LoadingControl",
+        "Optimization", "LoadingControl",
     };
 
     /// <summary>MainScene, loaded additively by LoadingControl: the managers, pages and popups.</summary>
     public static readonly string[] MainScene =
     {
-        "UIManager", "PageManager", "InventoryManager", "SkillManager", "MissionQuestManager", "ShopManager",
+        "UIManager", "PageManager", "VoiceManager", "InventoryManager", "SkillManager", "MissionQuestManager", "ShopManager",
         "ResultDataManager", "SaveLoadManager", "PartyManager", "MercenaryManager", "FriendManager", "ExptableManager",
         "Page_StandBy", "Page_Login", "Page_SelectMainChar", "Page_Home", "Page_MainBtn", "Page_CommonMenuBtnList",
         "Page_HeroListBox", "Page_HeroInfo", "Page_Gacha", "Page_Levelup", "Page_Evolve", "Page_MailBox", "Page_FriendList",
         "Page_PartyInfo", "Page_ETC", "ShopCrystalBuyControl", "ShopManaRecuControl", "ShopInvenExtendControl",
         "MissionListPanelControl", "SpecialMissionListPanelControl", "QuestPanelContol", "MercenaryPanelControl",
-        "PartyBossPanelControl", "PlayerPanelControl", "ResultPanelControl", "Obj_Popup", "MenuQuickMenuPop",
+        "PartyBossPanelControl", "PlayerPanelControl", "ResultPanelControl", "MenuQuickMenuPop",
         "MenuGameLoadPop", "MenuItemBuyPop", "InventoryWarringPop", "MaxInvenOverPop", "ItemResultPop", "WatchResultPop",
         "ShopResultErrorPop", "FriendAddMercRewardPop", "GameCrystalShopPop", "TstoreEventListener", "Android_Debugtest",
         "mg_dungeon", "mg_puzzle_cross", "GameUIManager", "PlayerBuffManager", "EnemyManager",
@@ -53,6 +54,7 @@ public static class Scene
     static readonly string[][] Fields =
     {
         new[] { "ServerManager", "mUseURL", "server_url" },
+        new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
     };
 
     /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
@@ -66,11 +68,29 @@ public static class Scene
                 Type t = Engine.FindType(name);
                 if (t == null || Engine.Objects().Any(g => g.name == name)) continue;
                 GameObject go = Engine.Placeholder(name);
-                Component c = go.AddComponent(t);
-                foreach (string[] f in Fields)
-                    if (f[0] == name) t.GetField(f[1]).SetValue(c, Engine.Setting(f[2], ""));
+                go.AddComponent(t);
             }
-        });
+        }, Place);
+    }
+
+    /// <summary>
+    /// What the scene sets on a component: the fields of the Fields list, and a popup waits off the
+    /// screen at its WaitUIPosX ("the first position") until it is shown.
+    /// </summary>
+    static void Place(Component c)
+    {
+        foreach (string[] f in Fields)
+            if (f[0] == c.GetType().Name) c.GetType().GetField(f[1]).SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
+        var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        string type = c.GetType().Name;
+        // a popup that a page holds in a field is shown by activating it
+        if (wait == null && c.transform.parent != null && (type.EndsWith("Pop") || type.EndsWith("Popup")))
+            c.gameObject.SetActive(false);
+        if (wait != null && wait.FieldType == typeof(float))
+        {
+            Vector3 p = c.transform.localPosition;
+            c.transform.localPosition = new Vector3((float)wait.GetValue(c), p.y, p.z);
+        }
     }
 
     /// <summary>Builds a database from data/NAME/*.sql when the run has none yet, as the app ships it.</summary>

@@ -106,7 +106,9 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogException(Exception e)
         {
-            string at = e.StackTrace == null ? "" : e.StackTrace.Split('\n').FirstOrDefault()?.Trim();
+            // the first frame of the game's own code says where it happened
+            string[] frames = (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).ToArray();
+            string at = frames.FirstOrDefault(l => !l.StartsWith("at System.") && !l.StartsWith("at UnityEngine.") && !l.StartsWith("at LitJson.")) ?? frames.FirstOrDefault();
             Write("Exception: ", e.GetType().Name + ": " + e.Message + " " + at);
         }
         public static void Break() { }
