@@ -497,7 +497,9 @@ public class GameManager : MonoBehaviour
         // The padded ciphertext is never shorter than the plaintext, so a buffer of its length
         // holds the decrypted bytes.
         byte[] PlainText = new byte[EncryptedData.Length];
-        int DecryptedCount = cryptoStream.Read(PlainText, 0, PlainText.Length);
+        // .NET's CryptoStream may return part of the data per Read, so it reads until the end.
+        int DecryptedCount = 0, nRead;
+        while ((nRead = cryptoStream.Read(PlainText, DecryptedCount, PlainText.Length - DecryptedCount)) > 0) DecryptedCount += nRead;
         memoryStream.Close();
         cryptoStream.Close();
 
