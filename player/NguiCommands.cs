@@ -32,7 +32,7 @@ public static class NguiCommands
     /// <summary>A touch on the object: pressed in one frame, released and clicked in the next.</summary>
     public static bool Click(string name)
     {
-        GameObject g = Find(name);
+        GameObject g = Find(name) ?? SceneButton(name);
         if (g == null) { Console.WriteLine("click: no active object " + name); return false; }
         if (!Answers(g, "OnClick") && !Answers(g, "OnPress")) Console.WriteLine("click: nothing on " + Program.PathOf(g) + " answers a touch");
         g.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -41,6 +41,26 @@ public static class NguiCommands
         if (g) g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         Engine.RunFrames(1);
         return true;
+    }
+
+    /// <summary>
+    /// The scene's button for a handler: "OBJECT/ClickX" names the button whose UIButtonMessage sends
+    /// ClickX to OBJECT, as the scene wires it. The scene is not here, so the button is laid the first
+    /// time it is pressed.
+    /// </summary>
+    static GameObject SceneButton(string name)
+    {
+        int slash = name.LastIndexOf('/');
+        if (slash <= 0) return null;
+        string method = name.Substring(slash + 1);
+        GameObject owner = Find(name.Substring(0, slash));
+        if (owner == null || !method.StartsWith("Click") || !Answers(owner, method)) return null;
+        GameObject button = new GameObject(method);
+        button.transform.parent = owner.transform;
+        UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+        message.target = owner;
+        message.functionName = method;
+        return button;
     }
 
     /// <summary>Types the text into the object's UIInput (cut at its maxChars, as typing is) and submits it.</summary>

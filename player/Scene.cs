@@ -39,6 +39,7 @@ public static class Scene
         Engine.Reset(runDir);
         GameServer.Server.Start(int.Parse(Engine.Setting("server_port", "18080")), Path.Combine(Engine.RunDir, "Server"));
         Engine.LevelLoader = level => Load(MainScene);
+        Plugins.Register();
         BuildDatabase("SHDB", "SHDB.db");
         BuildDatabase("SHDB_SAVE", "SHDB_SAVE.db");
         string assets = Path.Combine(Application.dataPath, "Plugins", "Android", "assets");

@@ -68,6 +68,7 @@ public class Page_Login : MonoBehaviour {
 	}
 	// Use this for initialization
 	void Start () {
+		StartLogin();
 	}
 	
 	// Update is called once per frame
