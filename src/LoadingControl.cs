@@ -357,7 +357,7 @@ public class LoadingControl : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            loadClientAppVer = new WWW("file://" + Application.dataPath + "/../../Documents/" + this.name);
+            loadClientAppVer = new WWW("file://" + Application.dataPath + "/../../Documents/" + AppVerName);
         }
         else if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
         {
@@ -522,7 +522,7 @@ public class LoadingControl : MonoBehaviour
 
         LoadingPop.instance.Show();
 
-        if(CMDefineData.CM_Language == CMDefineData.LANGUAGE.CH_SL)
+        if(CMDefineData.CM_Language == ELocale.KOR)
         {
             asyncOperation = Application.LoadLevelAdditiveAsync("MainScene");
         }

@@ -83,7 +83,7 @@ public class SoundManager_TW : MonoBehaviour {
 	/// excludes the max. For example, (33,4,false,5) gives 33 to 37. index+addcount-1 must stay
 	/// below the array length, and kind must be 1 to 4, otherwise nothing plays.
 	/// </summary>
-	public  void PlaySound_Kind(int index,int kind,bool bloop,int addcount)
+	public  void PlaySound_Kind(int index,int kind,bool bloop,int addcount = 1)
 	{
 		index = index + Random.Range(0,addcount);
 		// The lookup goes through the source's GameObject name. The name must match a case label
@@ -398,7 +398,7 @@ public class SoundManager_TW : MonoBehaviour {
 				case "cbt-voice029":	m_CBT_S[28].Play();		m_CBT_S[28].loop = bLoop;		break;
 				
 				case "cbt-voice030":	m_CBT_S[29].Play();		m_CBT_S[29].loop = bLoop;		break;
-				case "cbt-voice031":	m_Mai_S[30].Play();		m_Mai_S[30].loop = bLoop;		break;
+				case "cbt-voice031":	m_CBT_S[30].Play();		m_CBT_S[30].loop = bLoop;		break;
 				case "cbt-voice032":	m_CBT_S[31].Play();		m_CBT_S[31].loop = bLoop;		break;
 				case "cbt-voice033":	m_CBT_S[32].Play();		m_CBT_S[32].loop = bLoop;		break;
 				case "cbt-voice034":	m_CBT_S[33].Play();		m_CBT_S[33].loop = bLoop;		break;
