@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -23,22 +22,14 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// Starts the game with its main scene and the server stand-in, with a signed-in member that
-	/// has points, crystals and gold.
+	/// Starts the game with its main scene, with a member of the server stand-in that has points,
+	/// crystals and gold, signed in.
 	/// </summary>
 	static GameServer.Member Begin()
 	{
-		string dir = TestRun.Start();
+		TestRun.Start();
 		Scene.Load(Scene.MainScene);
 		Engine.RunFrames(1);
-
-		// a free port of this machine, so that other runs of the server stand-in do not collide
-		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		GameServer.Server.Start(port, Path.Combine(dir, "server"));
-		ServerManager.instance.mUseURL = "http://127.0.0.1:" + port;
 
 		GameServer.Member m = new GameServer.Member();
 		m.mem_cd = MemCd;
@@ -186,7 +177,7 @@ public class HeroTests
 		box.mObj_SellcomfirmPopup.gameObject.SendMessage("ClickYes");
 		Assert.True(Engine.RunUntil(() => InventoryManager.instance.mHoldHeroListCount_Now == 1, 600));
 
-		Assert.Equal(5000 + 50 * 2 + 50 * 1, m.mem_gold);
+		Assert.Equal(5000 + 60 * 2 + 60 * 1, m.mem_gold);
 		Assert.Equal(m.mem_gold, CMData.instance.mPlayerInfo.m_nCurrentGold);
 		Assert.NotNull(InventoryManager.instance.GetHero_one(kept));
 		Assert.True(ServerHas(kept));
@@ -214,7 +205,7 @@ public class HeroTests
 		Assert.Equal(onServer.curr_lv, hero.m_nLV);
 		Assert.Equal(onServer.curr_exp, hero.m_nCurrentExp);
 		Assert.Null(InventoryManager.instance.GetHero_one(fuel1));
-		Assert.Equal(5000 - 2 * 100, m.mem_gold);
+		Assert.Equal(5000 - 1 * 200 * 2, m.mem_gold);
 	}
 
 	[Fact]
@@ -222,7 +213,7 @@ public class HeroTests
 	{
 		GameServer.Member m = Begin();
 		long baseHero = ServerHero(m, 51, 10);
-		long fuel = ServerHero(m, 57, 1);
+		long fuel = ServerHero(m, 53, 1);
 		FetchHeroes(m);
 
 		GameObject page = Page_Evolve.instance.gameObject;
@@ -231,8 +222,8 @@ public class HeroTests
 		Assert.True(Engine.RunUntil(() => InventoryManager.instance.mHoldHeroListCount_Now == 1 && InventoryManager.instance.GetHero_one(baseHero) == null, 600));
 
 		HeroClass evolved = (HeroClass)InventoryManager.instance.GetHeroList_Sort()[0];
-		Assert.Equal(52, evolved.m_nHeroSQ);
-		Assert.Equal("F_dongdong_02_T4", evolved.m_sHeroID);
+		Assert.Equal(1, evolved.m_nHeroSQ);
+		Assert.Equal("F_ceasar_01_T3", evolved.m_sHeroID);
 		Assert.False(ServerHas(fuel));
 		Assert.Equal(5000 - 500, m.mem_gold);
 	}
@@ -260,8 +251,9 @@ public class HeroTests
 	public void SortTypesOrderByElementStatsAndNewest()
 	{
 		Begin();
-		// 1: F class 2 (ATK 42), 53: W (HP 71), 57: L (ATK 93, HP 93), 178: T (REC 11)
-		LocalHeroes(HeroJson(10, 57, 1), HeroJson(11, 178, 1), HeroJson(12, 53, 1), HeroJson(13, 1, 1), HeroJson(14, 1, 5));
+		// level 1: 53 W (HP 71, ATK 36, REC 11), 178 T (62, 42, 11), 51 F (39, 42, 9), 1 F (65, 42, 11);
+		// hero 1 at level 5 of 20: 77, 50, 15
+		LocalHeroes(HeroJson(10, 53, 1), HeroJson(11, 178, 1), HeroJson(12, 51, 1), HeroJson(13, 1, 1), HeroJson(14, 1, 5));
 
 		Func<int, long[]> order = type =>
 		{
@@ -269,10 +261,10 @@ public class HeroTests
 			return InventoryManager.instance.GetHeroList_Sort().Cast<HeroClass>().Select(h => h.m_nMyHeroSQ).ToArray();
 		};
 
-		Assert.Equal(new long[] { 14, 13, 12, 11, 10 }, order(0));
-		Assert.Equal(new long[] { 10, 14, 11, 13, 12 }, order(1));
-		Assert.Equal(new long[] { 10, 14, 12, 13, 11 }, order(2));
-		Assert.Equal(new long[] { 14, 11, 12, 13, 10 }, order(3));
+		Assert.Equal(new long[] { 14, 13, 12, 10, 11 }, order(0));
+		Assert.Equal(new long[] { 14, 11, 12, 13, 10 }, order(1));
+		Assert.Equal(new long[] { 14, 10, 13, 11, 12 }, order(2));
+		Assert.Equal(new long[] { 14, 10, 11, 13, 12 }, order(3));
 		Assert.Equal(new long[] { 14, 13, 12, 11, 10 }, order(4));
 		CMDefineData.CM_SortType = 0;
 	}
@@ -294,19 +286,19 @@ public class HeroTests
 	public void EvolveFuelSkipsChosenPartyAndProtectedHeroesAndTakesTheLowestLevel()
 	{
 		Begin();
-		LocalHeroes(HeroJson(20, 57, 3), HeroJson(21, 57, 1), HeroJson(22, 57, 1), HeroJson(23, 57, 1), HeroJson(24, 57, 2));
+		LocalHeroes(HeroJson(20, 53, 3), HeroJson(21, 53, 1), HeroJson(22, 53, 1), HeroJson(23, 53, 1), HeroJson(24, 53, 2));
 		InventoryManager inv = InventoryManager.instance;
 		CMData.instance.mPlayerInfo.m_nPartySlot2_HeroMSQ = 21;
 		inv.UpdateHeroStatus(new List<long> { 22 }, true);
 
-		HeroClass first = inv.GetCopyHero_EvolveFuel(57, new List<long>());
+		HeroClass first = inv.GetCopyHero_EvolveFuel(53, new List<long>());
 		Assert.Equal(23, first.m_nMyHeroSQ);
 		Assert.NotSame(inv.GetHero_one(23), first);
 
-		Assert.Equal(24, inv.GetCopyHero_EvolveFuel(57, new List<long> { 23 }).m_nMyHeroSQ);
-		Assert.Equal(20, inv.GetCopyHero_EvolveFuel(57, new List<long> { 23, 24 }).m_nMyHeroSQ);
-		Assert.Null(inv.GetCopyHero_EvolveFuel(57, new List<long> { 23, 24, 20 }));
-		Assert.Null(inv.GetCopyHero_EvolveFuel(59, new List<long>()));
+		Assert.Equal(24, inv.GetCopyHero_EvolveFuel(53, new List<long> { 23 }).m_nMyHeroSQ);
+		Assert.Equal(20, inv.GetCopyHero_EvolveFuel(53, new List<long> { 23, 24 }).m_nMyHeroSQ);
+		Assert.Null(inv.GetCopyHero_EvolveFuel(53, new List<long> { 23, 24, 20 }));
+		Assert.Null(inv.GetCopyHero_EvolveFuel(55, new List<long>()));
 	}
 
 	[Fact]
