@@ -64,17 +64,24 @@ public static class Program
                 if (type == "UILabel" || type == "tk2dTextMesh")
                 {
                     object text = c.GetType().GetProperty("text")?.GetValue(c) ?? c.GetType().GetField("text")?.GetValue(c);
-                    if (c is Behaviour && !((Behaviour)c).enabled || string.IsNullOrEmpty(text as string)) continue;
+                    if (c is Behaviour && !((Behaviour)c).enabled || string.IsNullOrEmpty(text as string) || !OnScreen(g)) continue;
                     sb.AppendLine("label " + PathOf(g) + ": " + text);
                 }
                 else if (type.EndsWith("Pop") || type.EndsWith("Popup") || type.EndsWith("PopControl"))
                 {
-                    // the game hides a popup by moving it off the screen
-                    if (Mathf.Abs(g.transform.position.x) > 100f) continue;
+                    if (!OnScreen(g)) continue;
                     sb.AppendLine("popup " + PathOf(g));
                 }
             }
         return sb.ToString();
+    }
+
+    /// <summary>The game hides pages and popups by moving them aside (x 750, 900, 1800, 3000).</summary>
+    static bool OnScreen(GameObject g)
+    {
+        for (Transform t = g.transform; t != null; t = t.parent)
+            if (Mathf.Abs(t.localPosition.x) >= 700f) return false;
+        return true;
     }
 
     public static string PathOf(GameObject g)
