@@ -483,6 +483,7 @@ public class Page_Login : MonoBehaviour {
 			{
 				
 				CMData.instance.InsertMember(data);
+				MissionQuestManager.instance.InsertMyMissionQuestInfo(data);//mission, quest table update
 				Debug.Log(CMData.instance.mPlayerInfo.m_nQuestRank);
 				if(CMDefineData.OPT_Game_tuto == "Y" && CMData.instance.mPlayerInfo.m_nQuestRank == 1)
 				{

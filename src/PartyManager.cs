@@ -39,6 +39,7 @@ public class PartyManager : MonoBehaviour {
 	}
 
 	void Start () {
+		InitPartyManager();
 	}
 	
 	// Update is called once per frame
