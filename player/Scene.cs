@@ -44,6 +44,7 @@ public static class Scene
         BuildDatabase("SHDB_SAVE", "SHDB_SAVE.db");
         string assets = Path.Combine(Application.dataPath, "Plugins", "Android", "assets");
         Directory.CreateDirectory(assets);
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "assetbundle"));
         File.Copy(Path.Combine(Engine.DataDir, "APPVERSION.txt"), Path.Combine(assets, "APPVERSION.txt"), true);
         Load(LoadingScene);
     }
@@ -75,6 +76,21 @@ public static class Scene
     }
 
     /// <summary>
+    /// Buttons the scene wires to a handler: { class, Controller_Button field, target object, function,
+    /// parameter }. The main tabs go to PageManager.Click_MainBtn with the page each lights
+    /// (Page_MainBtn.BtnActive_All).
+    /// </summary>
+    static readonly string[][] Buttons =
+    {
+        new[] { "Page_MainBtn", "mBtn_Mission", "PageManager", "Click_MainBtn", "gomainpage_home" },
+        new[] { "Page_MainBtn", "mBtn_Hero", "PageManager", "Click_MainBtn", "gomainpage_play" },
+        new[] { "Page_MainBtn", "mBtn_Shop", "PageManager", "Click_MainBtn", "gomainpage_hero" },
+        new[] { "Page_MainBtn", "mBtn_Gacha", "PageManager", "Click_MainBtn", "gomainpage_shop" },
+        new[] { "Page_MainBtn", "mBtn_Friend", "PageManager", "Click_MainBtn", "gomainpage_gacha" },
+        new[] { "Page_MainBtn", "mBtn_Etc", "PageManager", "Click_MainBtn", "gomainpage_etc" },
+    };
+
+    /// <summary>
     /// What the scene sets on a component: the fields of the Fields list, and a popup waits off the
     /// screen at its WaitUIPosX ("the first position") until it is shown.
     /// </summary>
@@ -82,6 +98,9 @@ public static class Scene
     {
         foreach (string[] f in Fields)
             if (f[0] == c.GetType().Name) c.GetType().GetField(f[1]).SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
+        foreach (string[] b in Buttons)
+            if (b[0] == c.GetType().Name)
+                ((Controller_Button)c.GetType().GetField(b[1]).GetValue(c)).SetButtonFunction(GameObject.Find(b[2]), b[3], b[4]);
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;
         // a popup that a page holds in a field is shown by activating it

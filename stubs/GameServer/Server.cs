@@ -272,8 +272,8 @@ namespace GameServer
 		/// <summary>
 		/// Writes the default patch files into stateDir/patch unless they are there: the
 		/// versions "AppVersion : (the app's data/APPVERSION.txt, else 1.0)" and
-		/// "PatchVersion : 1.0" and a patch list of one entry ("version:number;file:size:firstload")
-		/// whose file is served from download/.
+		/// "PatchVersion : 1.1" and a patch list ("version:number;file:size:firstload" a line) whose
+		/// files are served from download/.
 		/// </summary>
 		static void MakePatchFiles()
 		{
@@ -286,14 +286,28 @@ namespace GameServer
 			if (!float.TryParse(appVersion, out parsed))
 				appVersion = "1.0";
 			if (!File.Exists(version))
-				File.WriteAllText(version, "AppVersion : " + appVersion + "\nPatchVersion : 1.0");
+				File.WriteAllText(version, "AppVersion : " + appVersion + "\nPatchVersion : 1.1");
 			string list = Path.Combine(s_sPatchDir, "PatchList.txt");
+			List<string> lines = new List<string>();
+			for (int i = 0; i < s_PatchBundles.Length; i++)
+			{
+				string name = (i + 1) + ";" + s_PatchBundles[i] + ".unity3d";
+				lines.Add("1.1:" + name + ":0:" + (i == 0 ? "Y" : "N"));
+				string file = Path.Combine(s_sPatchDir, "download", name);
+				if (!File.Exists(file))
+					File.WriteAllBytes(file, new byte[0]);
+			}
+			// no line break after the last entry: the game reads every line as an entry
 			if (!File.Exists(list))
-				File.WriteAllText(list, "1.0:1;patch_base.unity3d:0:N");
-			string file = Path.Combine(s_sPatchDir, "download", "1;patch_base.unity3d");
-			if (!File.Exists(file))
-				File.WriteAllBytes(file, new byte[0]);
+				File.WriteAllText(list, string.Join("\n", lines.ToArray()));
 		}
+
+		/// <summary>
+		/// The asset bundles the patch brings, by the names the game loads them by (LoadAtlas, the
+		/// heroes' atlas_nm); their contents are blank. The first is loaded at start.
+		/// </summary>
+		static readonly string[] s_PatchBundles = { "patch_base", "HomeBanner_Event", "Banner_CrystalGacha",
+			"Banner_PointGacha", "UI_Attendance", "hero_atlas_01", "hero_atlas_02" };
 
 		static byte[] PatchFile(string name)
 		{
