@@ -60,10 +60,15 @@ public class UITiledSprite : UISlicedSprite { }
 
 public class UIAtlas : MonoBehaviour
 {
-	// The sprite names the atlas holds; an atlas that no asset filled holds none.
+	// The sprite names the atlas holds. The art is missing here, so an atlas on a blank placeholder
+	// holds one blank sprite named after it.
 	List<string> mSpriteNames = new List<string>();
 
-	public List<string> GetListOfSprites() { return new List<string>(mSpriteNames); }
+	public List<string> GetListOfSprites()
+	{
+		if (mSpriteNames.Count == 0 && gameObject.m_placeholder) return new List<string> { name };
+		return new List<string>(mSpriteNames);
+	}
 }
 
 public class UIFont : MonoBehaviour { }
