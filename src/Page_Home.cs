@@ -557,7 +557,7 @@ public class Page_Home : MonoBehaviour {
 			}
 			else if (json["result"].ToString() == "0")
 			{
-				ServerManager.instance.CallServer_LiteLogin(gameObject, "Receive_ResultLiteLogin");
+				ServerManager.instance.CallServer_LiteLogin(gameObject, "CallServer_Dashboard");
 			}
 			else if(json["result"].ToString() == "-201")//Json에 서버에서 받은 점검문구가 있음.
 			{
