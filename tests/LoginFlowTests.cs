@@ -101,5 +101,15 @@ public class LoginFlowTests
         Assert.Contains("label PlayerPanelControl/TextGold: " + m.mem_gold.ToString("N0"), screen);
         Assert.Contains("label PlayerPanelControl/TextCrysTal: " + m.mem_crystal, screen);
         Assert.Contains("label PlayerPanelControl/ManaText: " + m.curr_mana + "/", screen);
+
+        // a session the server has ended: the page logs in again and asks for the dashboard once more
+        m.logged_in = false;
+        int mark = Engine.Logs.Count;
+        Page_Home.instance.SendMessage("CallServer_Dashboard");
+        Run("wait 30");
+        var after = Engine.Logs.Skip(mark).ToList();
+        Assert.True(m.logged_in);
+        Assert.DoesNotContain(after, l => l.Contains("has no receiver"));
+        Assert.Equal(2, after.Count(l => l.Contains("/main_part/dashboard.php")));
     }
 }
