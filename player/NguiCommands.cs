@@ -13,7 +13,7 @@ public static class NguiCommands
     [ModuleInitializer]
     internal static void Register()
     {
-        Program.Commands["click"] = a => { if (a.Length > 1) Click(a[1]); else Console.WriteLine("click NAME"); };
+        Program.Commands["click"] = a => { if (a.Length > 1) Click(a[1], a.Length > 2 ? int.Parse(a[2]) : 1); else Console.WriteLine("click NAME [N]"); };
         Program.Commands["type"] = a =>
         {
             if (a.Length > 1) Type(a[1], string.Join(" ", a.Skip(2)));
@@ -21,18 +21,21 @@ public static class NguiCommands
         };
     }
 
-    /// <summary>The active object of that name, or whose path ends with it (a full path first).</summary>
-    public static GameObject Find(string name)
+    /// <summary>
+    /// The active object of that name, or whose path ends with it (a full path first); the nth of
+    /// them (1 = the first) where a list holds several of one name.
+    /// </summary>
+    public static GameObject Find(string name, int nth = 1)
     {
         GameObject[] active = Engine.Objects().Where(g => g.activeInHierarchy).ToArray();
-        return active.FirstOrDefault(g => Program.PathOf(g) == name)
-            ?? active.FirstOrDefault(g => g.name == name || Program.PathOf(g).EndsWith("/" + name));
+        return active.Where(g => Program.PathOf(g) == name).Skip(nth - 1).FirstOrDefault()
+            ?? active.Where(g => g.name == name || Program.PathOf(g).EndsWith("/" + name)).Skip(nth - 1).FirstOrDefault();
     }
 
-    /// <summary>A touch on the object: pressed in one frame, released and clicked in the next.</summary>
-    public static bool Click(string name)
+    /// <summary>A touch on the object (the nth of that name): pressed in one frame, released and clicked in the next.</summary>
+    public static bool Click(string name, int nth = 1)
     {
-        GameObject g = Find(name) ?? SceneButton(name);
+        GameObject g = (nth > 1 ? SceneButton(name, nth) : null) ?? Find(name, nth) ?? SceneButton(name, nth);
         if (g == null) { Console.WriteLine("click: no active object " + name); return false; }
         if (!Answers(g, "OnClick") && !Answers(g, "OnPress")) Console.WriteLine("click: nothing on " + Program.PathOf(g) + " answers a touch");
         g.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -48,13 +51,15 @@ public static class NguiCommands
     /// ClickX to OBJECT, as the scene wires it. The scene is not here, so the button is laid the first
     /// time it is pressed.
     /// </summary>
-    static GameObject SceneButton(string name)
+    static GameObject SceneButton(string name, int nth = 1)
     {
         int slash = name.LastIndexOf('/');
         if (slash <= 0) return null;
         string method = name.Substring(slash + 1);
-        GameObject owner = Find(name.Substring(0, slash));
+        GameObject owner = Find(name.Substring(0, slash), nth);
         if (owner == null || !method.StartsWith("Click") || !Answers(owner, method)) return null;
+        foreach (Transform child in owner.transform)
+            if (child.name == method && child.GetComponent<UIButtonMessage>() != null) return child.gameObject;
         GameObject button = new GameObject(method);
         button.transform.parent = owner.transform;
         UIButtonMessage message = button.AddComponent<UIButtonMessage>();
