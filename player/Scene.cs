@@ -57,6 +57,17 @@ public static class Scene
     {
         new[] { "ServerManager", "mUseURL", "server_url" },
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
+        // the shop popups each answer the page that holds them ("Page/field" is the popup's object)
+        new[] { "ShopManaRecuControl/ManaRecuPop", "PartyBossCon", null },
+        new[] { "ShopManaRecuControl/CrystalBuyPop", "ShopInvenExtendCon", null },
+        new[] { "ShopInvenExtendControl/InvenExtendPop", "InvenWarring", null },
+        new[] { "InventoryWarringPop/CrystralBuyPop", "ShopInvenExtendCon", null },
+        new[] { "InventoryWarringPop/CrystralBuyPop", "ShopManaRecuCon", null },
+        new[] { "InventoryWarringPop/InvenExtendPop", "ShopInvenExtendCon", null },
+        new[] { "PartyBossPanelControl/ManaRecuPop", "ShopManaRecuCon", null },
+        new[] { "PartyBossPanelControl/CrystalBuyPop", "ShopInvenExtendCon", null },
+        new[] { "PartyBossPanelControl/CrystalBuyPop", "ShopManaRecuCon", null },
+        new[] { "PartyBossPanelControl/CrystalBuyPop", "InvenWarring", null },
     };
 
     /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
@@ -97,7 +108,8 @@ public static class Scene
     static void Place(Component c)
     {
         foreach (string[] f in Fields)
-            if (f[0] == c.GetType().Name) c.GetType().GetField(f[1]).SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
+            if (f[0] == c.GetType().Name || f[0].Contains("/") && Program.PathOf(c.gameObject) == f[0] && c.GetType().GetField(f[1]) != null)
+                c.GetType().GetField(f[1]).SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
         foreach (string[] b in Buttons)
             if (b[0] == c.GetType().Name)
                 ((Controller_Button)c.GetType().GetField(b[1]).GetValue(c)).SetButtonFunction(GameObject.Find(b[2]), b[3], b[4]);
