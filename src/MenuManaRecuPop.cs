@@ -245,6 +245,7 @@ public class MenuManaRecuPop : MonoBehaviour {
 				CMData.instance.UpdateMember_intValue("CURR_MANA", nCurrMana);	
 					
 				PlayerPanelControl.instance.SetIncMana();
+				PlayerPanelControl.instance.SetPlayerInfo();
 				
 				if(ShopManaRecuCon != null)
 				{
