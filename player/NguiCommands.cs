@@ -57,7 +57,7 @@ public static class NguiCommands
         if (slash <= 0) return null;
         string method = name.Substring(slash + 1);
         GameObject owner = Find(name.Substring(0, slash), nth);
-        if (owner == null || !method.StartsWith("Click") || !Answers(owner, method)) return null;
+        if (owner == null || !(method.StartsWith("Click") || method.StartsWith("BTN_")) || !Answers(owner, method)) return null;
         foreach (Transform child in owner.transform)
             if (child.name == method && child.GetComponent<UIButtonMessage>() != null) return child.gameObject;
         GameObject button = new GameObject(method);
