@@ -24,7 +24,10 @@ public class SocialTests
         Engine.RunFrames(2);
     }
 
-    /// <summary>Joins (and so signs in) a member of that code and nickname, as Page_Login does.</summary>
+    /// <summary>
+    /// Joins (and so signs in) a member of that code and nickname, as Page_Login does, and chooses the
+    /// main character as Page_SelectMainChar does: a member's rows show its leader hero.
+    /// </summary>
     static void Join(string memcd, string nickname)
     {
         CMData.instance.mPlayerInfo.m_sUserCode = memcd;
@@ -33,6 +36,10 @@ public class SocialTests
         Assert.True(Engine.RunUntil(() => catcher.m_sReply != null, 120));
         Assert.Contains("\"result\":\"1\"", catcher.m_sReply);
         CMData.instance.InsertMember(catcher.m_sReply);
+        catcher.m_sReply = null;
+        ServerManager.instance.SCall_MainCharSelect(1, catcher.gameObject, "Got");
+        Assert.True(Engine.RunUntil(() => catcher.m_sReply != null, 120));
+        Assert.Contains("\"result\":\"1\"", catcher.m_sReply);
         Object.Destroy(catcher.gameObject);
     }
 
@@ -49,7 +56,8 @@ public class SocialTests
 
     static List<Obj_MailListBtn> MailRows()
     {
-        return Object.FindObjectsOfType<Obj_MailListBtn>().ToList();
+        // The page's prefab field is filled with a placeholder that is no row.
+        return Object.FindObjectsOfType<Obj_MailListBtn>().Where(r => r != Page_MailBox.instance.mObj_MailListBtnPrefab).ToList();
     }
 
     static void OpenFriendMenu(string menu)
