@@ -21,10 +21,19 @@ public static class NguiCommands
         };
     }
 
-    /// <summary>The active object of that name, or whose path ends with it (a full path first).</summary>
+    /// <summary>
+    /// The active object of that name, or whose path ends with it (a full path first); NAME#N is the
+    /// Nth of the objects of that name or path end (rows of a list share their name).
+    /// </summary>
     public static GameObject Find(string name)
     {
         GameObject[] active = Engine.Objects().Where(g => g.activeInHierarchy).ToArray();
+        int hash = name.LastIndexOf('#'), nth;
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+        {
+            string n = name.Substring(0, hash);
+            return active.Where(g => Program.PathOf(g) == n || g.name == n || Program.PathOf(g).EndsWith("/" + n)).Skip(nth - 1).FirstOrDefault();
+        }
         return active.FirstOrDefault(g => Program.PathOf(g) == name)
             ?? active.FirstOrDefault(g => g.name == name || Program.PathOf(g).EndsWith("/" + name));
     }

@@ -37,7 +37,7 @@ public static class Scene
     public static void Start(string runDir)
     {
         Engine.Reset(runDir);
-        GameServer.Server.Start(int.Parse(Engine.Setting("server_port", "18080")), Path.Combine(Engine.RunDir, "Server"));
+        GameServer.Server.Start(int.Parse(Engine.Setting("server_port", "18080")), Engine.Setting("server_state", Path.Combine(Engine.RunDir, "Server")));
         Engine.LevelLoader = level => Load(MainScene);
         Plugins.Register();
         BuildDatabase("SHDB", "SHDB.db");
@@ -88,6 +88,9 @@ public static class Scene
         new[] { "Page_MainBtn", "mBtn_Gacha", "PageManager", "Click_MainBtn", "gomainpage_shop" },
         new[] { "Page_MainBtn", "mBtn_Friend", "PageManager", "Click_MainBtn", "gomainpage_gacha" },
         new[] { "Page_MainBtn", "mBtn_Etc", "PageManager", "Click_MainBtn", "gomainpage_etc" },
+        // The pages no tab lights (PageManager.Click_MainBtn routes them): buttons of the scene, not fields.
+        new[] { "Page_MainBtn", "mBtn_Mail", "PageManager", "Click_MainBtn", "gomainpage_mail" },
+        new[] { "Page_MainBtn", "mBtn_FriendList", "PageManager", "Click_MainBtn", "gomainpage_friend" },
     };
 
     /// <summary>
@@ -100,7 +103,8 @@ public static class Scene
             if (f[0] == c.GetType().Name) c.GetType().GetField(f[1]).SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
         foreach (string[] b in Buttons)
             if (b[0] == c.GetType().Name)
-                ((Controller_Button)c.GetType().GetField(b[1]).GetValue(c)).SetButtonFunction(GameObject.Find(b[2]), b[3], b[4]);
+                ((Controller_Button)(c.GetType().GetField(b[1])?.GetValue(c) ?? c.transform.Find(b[1]).GetComponent<Controller_Button>()))
+                    .SetButtonFunction(GameObject.Find(b[2]), b[3], b[4]);
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;
         // a popup that a page holds in a field is shown by activating it

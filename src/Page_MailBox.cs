@@ -770,6 +770,10 @@ public class Page_MailBox : MonoBehaviour
         // The button index is kept so later steps can find this row in mObjList.
         mReserve_ObjListIndex = mailObj.GetBtnIndex();
 
+        // A mail read is kept as read (READ_YN), here and in the cached list.
+        dbAccess.instance.NonQuery("UPDATE TBMB_MAILBOX SET READ_YN='Y' WHERE MAIL_SQ=@p0", mailObj.GetMailSQ());
+        mData_MailList.ForEach(m => { if (m.mMail_SQ == mailObj.GetMailSQ()) m.mMailRead = "Y"; });
+
         mObj_MailPopup.ShowMailReadPopup(mailObj.GetMailContents());
     }
 
@@ -1075,6 +1079,7 @@ public class Page_MailBox : MonoBehaviour
                 CMData.instance.UpdateMember_intValue("MEM_GOLD", CMFunction.GetJsonStringToInt(jsonObject["rmem_data"]["mem_gold"].ToString()));
                 CMData.instance.UpdateMember_intValue("MEM_CRYSTAL", CMFunction.GetJsonStringToInt(jsonObject["rmem_data"]["mem_crystal"].ToString()));
                 CMData.instance.UpdateMember_intValue("HONOR_POINT", CMFunction.GetJsonStringToInt(jsonObject["rmem_data"]["honor_point"].ToString()));
+                PlayerPanelControl.instance.SetPlayerInfo();
 
 
                 // The taken row is removed and the rest are renumbered so row indexes keep
@@ -1243,6 +1248,7 @@ public class Page_MailBox : MonoBehaviour
                 CMData.instance.UpdateMember_intValue("MEM_GOLD", CMFunction.GetJsonStringToInt(jsonObject["rmem_data"]["mem_gold"].ToString()));
                 CMData.instance.UpdateMember_intValue("MEM_CRYSTAL", CMFunction.GetJsonStringToInt(jsonObject["rmem_data"]["mem_crystal"].ToString()));
                 CMData.instance.UpdateMember_intValue("HONOR_POINT", CMFunction.GetJsonStringToInt(jsonObject["rmem_data"]["honor_point"].ToString()));
+                PlayerPanelControl.instance.SetPlayerInfo();
             }
             else if (jsonObject["result"].ToString() == "0")
             {

@@ -209,14 +209,14 @@ public class SocialTests
         Page_MailBox.instance.SetMenu("mailbox");
         Engine.RunFrames(60);
         Obj_MailListBtn mail = MailRows().Single(r => r.GetUserMemCD() == "member-amy");
-        Assert.Single(Page_MailBox.instance.mData_MailList);
+        Assert.Single(Page_MailBox.instance.mData_MailList, m => m.mSend_Type == "F");
 
         // Refusing answers the request and drops the mail, here and in TBMB_MAILBOX.
         mail.SendMessage("ClickFriendRefuse");
         Engine.RunFrames(30);
-        Assert.Empty(MailRows());
+        Assert.DoesNotContain(MailRows(), r => r.GetUserMemCD() == "member-amy");
         Page_MailBox.instance.GetMailData();
-        Assert.Empty(Page_MailBox.instance.mData_MailList);
+        Assert.DoesNotContain(Page_MailBox.instance.mData_MailList, m => m.mSend_Type == "F");
 
         // Refused, they are not friends.
         OpenFriendMenu("friendlist");

@@ -180,6 +180,7 @@ namespace GameServer
 			m.quests.Add(new MyQuest { mis_sq = 1, qst_sq = 1, qst_start_dttm = Now() });
 			s_State.m_listMember.Add(m);
 			SendMail(m, "T", "Welcome", "A gift for joining.", 0, 5, 0, 0);
+			SendMail(m, "N", "Welcome", "Welcome to the game. Your gift waits in the gift box.", 0, 0, 0, 0);
 			return m;
 		}
 
@@ -311,6 +312,8 @@ namespace GameServer
 			}
 			if (req.m_Member == null)
 				return Error("-1", "No member.");
+			// The game empties its local mailbox after this answer, so mail_list sends every mail again.
+			s_State.m_listMail.ForEach(mail => { if (mail.mem_cd == req.m_Member.mem_cd) mail.sent = false; });
 			return MemberBlock("1", req.m_Member);
 		}
 
