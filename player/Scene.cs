@@ -91,6 +91,15 @@ public static class Scene
         // The pages no tab lights (PageManager.Click_MainBtn routes them): buttons of the scene, not fields.
         new[] { "Page_MainBtn", "mBtn_Mail", "PageManager", "Click_MainBtn", "gomainpage_mail" },
         new[] { "Page_MainBtn", "mBtn_FriendList", "PageManager", "Click_MainBtn", "gomainpage_friend" },
+        // The option popup's switches call the popup itself (target null: the component's own object).
+        new[] { "Obj_OptionPopup", "mbtn_BGM_on", null, "ClickBGM_On", "" },
+        new[] { "Obj_OptionPopup", "mbtn_BGM_off", null, "ClickBGM_Off", "" },
+        new[] { "Obj_OptionPopup", "mbtn_EffectM_on", null, "ClickEffectM_On", "" },
+        new[] { "Obj_OptionPopup", "mbtn_EffectM_off", null, "ClickEffectM_Off", "" },
+        new[] { "Obj_OptionPopup", "mbtn_AutoSkill_on", null, "ClickAutoSkill_On", "" },
+        new[] { "Obj_OptionPopup", "mbtn_AutoSkill_off", null, "ClickAutoSkill_Off", "" },
+        new[] { "Obj_OptionPopup", "mbtn_Help_on", null, "ClickHelp_On", "" },
+        new[] { "Obj_OptionPopup", "mbtn_Help_off", null, "ClickHelp_Off", "" },
     };
 
     /// <summary>
@@ -104,7 +113,7 @@ public static class Scene
         foreach (string[] b in Buttons)
             if (b[0] == c.GetType().Name)
                 ((Controller_Button)(c.GetType().GetField(b[1])?.GetValue(c) ?? c.transform.Find(b[1]).GetComponent<Controller_Button>()))
-                    .SetButtonFunction(GameObject.Find(b[2]), b[3], b[4]);
+                    .SetButtonFunction(b[2] == null ? c.gameObject : GameObject.Find(b[2]), b[3], b[4]);
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;
         // a popup that a page holds in a field is shown by activating it
