@@ -222,4 +222,121 @@ public class SocialTests
         OpenFriendMenu("friendlist");
         Assert.Empty(FriendRows());
     }
+
+    // ---- the pages as the player reaches them, from the program's start -------------------------
+
+    static void Run(params string[] lines)
+    {
+        foreach (string line in lines) Program.Run(line.Split(' '));
+    }
+
+    /// <summary>A member joins and chooses a character; the second start logs in and shows the home page.</summary>
+    static string StartHome()
+    {
+        string dir = TestRun.Start();
+        Run("wait 30", "tap", "wait 30", "click NewDownloadDataPopControl/ClickYesBTN", "wait 120", "type mObj_Input Amy", "wait 30",
+            "click mComfirmPopup_yesno/ClickYes", "wait 60", "click Page_SelectMainChar/ClickChar_Aria",
+            "click Page_SelectMainChar/ClickSelectCheck", "wait 10", "click mSelectConfirmPopup_yesno/ClickYes", "wait 120");
+        Restart(dir);
+        return dir;
+    }
+
+    static void Restart(string dir)
+    {
+        Scene.Start(dir);
+        Run("wait 30", "tap", "wait 200", "click MenuGameLoadPop/ClickNoBTN", "wait 60", "click mBtn_Mission", "wait 30",
+            "click mObj_NoticePopup/ClickOk", "wait 60");
+    }
+
+    static string MailReadYN(int mailsq)
+    {
+        IDataReader dr = dbAccess.instance.ParamQuery("SELECT READ_YN FROM TBMB_MAILBOX WHERE MAIL_SQ=@p0", mailsq);
+        string yn = dr.Read() ? dr.GetString(0) : null;
+        dr.Close();
+        return yn;
+    }
+
+    [Fact]
+    public void MailboxListsTheServersMailReadsTakesTheGiftAndDeletes()
+    {
+        StartHome();
+        GameServer.Member amy = GameServer.Server.state.m_listMember.Single(m => m.mem_nnm == "Amy");
+        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)#1/ClickMe", "wait 60");
+        Obj_MailListBtn welcome = MailRows().Single();
+        Assert.Equal("N", welcome.GetMailSendType());
+
+        Run("click Obj_MailListbtn(Clone)#1/ClickMailRead", "wait 30");
+        Assert.Contains("mObj_MailPopup/mlb_Contents/mlb_MainTxt: " + welcome.GetMailContents(), Program.ScreenText());
+        Assert.Equal("Y", MailReadYN(welcome.GetMailSQ()));
+
+        Run("click mObj_MailPopup/ClickOk", "wait 30", "click Obj_MailListbtn(Clone)#1/ClickDelete", "wait 30",
+            "click mObj_ConfirmPopup_yesno/ClickYes", "wait 60");
+        Assert.Empty(MailRows());
+        Assert.Null(MailReadYN(welcome.GetMailSQ()));
+        Assert.DoesNotContain(GameServer.Server.state.m_listMail, m => m.mem_cd == amy.mem_cd && m.send_type == "N");
+
+        // The welcome gift: 5 crystals.
+        int crystals = CMData.instance.mPlayerInfo.m_nCurrentCrystal;
+        Run("click Page_MailBox/Click_GiftList", "wait 60", "click Obj_MailListbtn(Clone)#1/ClickTakeGift", "wait 60");
+        Assert.Equal(crystals + 5, CMData.instance.mPlayerInfo.m_nCurrentCrystal);
+        Assert.Contains("label PlayerPanelControl/TextCrysTal: " + (crystals + 5), Program.ScreenText());
+        Assert.Equal(crystals + 5, amy.mem_crystal);
+    }
+
+    [Fact]
+    public void MailIsListedAgainInTheNextSession()
+    {
+        string dir = StartHome();
+        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)#1/ClickMe", "wait 60");
+        Assert.Single(MailRows());
+
+        // The login empties the local mailbox, so the server sends its mail again.
+        Restart(dir);
+        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)#1/ClickMe", "wait 60");
+        Assert.Single(MailRows());
+    }
+
+    [Fact]
+    public void EtcOptionsAreSavedAndSurviveARestart()
+    {
+        string dir = StartHome();
+        Assert.True(SoundManager.instance.m_bPlaySoundBG);
+        Assert.False(GameManager.instance.m_bAutoSkill);
+        Run("click mBtn_Etc", "wait 60", "click Page_ETC/Click_Option", "wait 60", "click mbtn_BGM_off", "click mbtn_AutoSkill_on",
+            "click mOptionPopup/ClickOk", "wait 60");
+
+        Restart(dir);
+        Assert.False(SoundManager.instance.m_bPlaySoundBG);
+        Assert.True(GameManager.instance.m_bAutoSkill);
+    }
+
+    [Fact]
+    public void EventCodeIsSentAndAWrongOneRefused()
+    {
+        StartHome();
+        int heroes = InventoryManager.instance.mHoldHeroListCount_Now;
+        Run("click mBtn_Etc", "wait 60", "click Page_ETC/Click_CodeEvent", "wait 60", "type InputBox(Clone) WRONG",
+            "click Page_ETC/Click_CheckEventCode", "wait 30");
+        Assert.Contains("mObj_WarningPopup_ok/mlb_GuideMessage/mlb_MainTxt: The code is wrong.", Program.ScreenText());
+
+        Run("click mObj_WarningPopup_ok/ClickOk", "wait 30", "type InputBox(Clone) HERO", "click Page_ETC/Click_CheckEventCode", "wait 30");
+        InventoryManager.instance.DBLoad_HoldHeroList();
+        Assert.Equal(heroes + 1, InventoryManager.instance.mHoldHeroListCount_Now);
+    }
+
+    [Fact]
+    public void LogoutFromTheQuickMenuEndsTheSession()
+    {
+        StartHome();
+        Run("click mBtn_Etc", "wait 60", "click Obj_CommonMenuBtn(Clone)#7/ClickMe", "wait 30");
+        Assert.Contains("popup MenuQuickMenuPop", Program.ScreenText());
+
+        Run("click MenuQuickMenuPop/ClickYesBTN", "wait 120");
+        Assert.True(Engine.QuitRequested);
+        Assert.False(GameServer.Server.state.m_listMember.Single(m => m.mem_nnm == "Amy").logged_in);
+        IDataReader dr = dbAccess.instance.BasicQuery("SELECT COUNT(*) FROM TBMB_MEMBER");
+        dr.Read();
+        Assert.Equal(0L, dr.GetInt64(0));
+        dr.Close();
+    }
 }
