@@ -5,7 +5,9 @@
 // gift_crystal, gift_gold, gift_point, gift_hro_sq, mem_cd, mem_nnm, mem_exp_sq (the sender) and
 // the sender's leader hero: hro_sq, curr_lv, curr_exp, max_exp, curr_skl_lv, curr_cost, curr_hp,
 // curr_atk, curr_heal; send_dttm.
-// mail_list gives up to mail_cnt normal and friend mails not sent before (the game keeps them);
+// mail_list gives up to mail_cnt normal and friend mails not sent before (the game keeps them;
+// login.php marks them unsent again, as the game then empties its mailbox); a new member holds a
+// welcome mail and a welcome gift of 5 crystals;
 // gift_list gives every gift not taken; take_gift_one / take_gift answer rmem_data { mem_gold,
 // mem_crystal, honor_point }, hero_data [ hero gifts ], mail_msg, and take_gift the gifts left
 // in mail_data. Event codes (code_event, each once per member): "HERO" gives hero 1 (hero_data is
