@@ -261,15 +261,15 @@ public class SocialTests
     {
         StartHome();
         GameServer.Member amy = GameServer.Server.state.m_listMember.Single(m => m.mem_nnm == "Amy");
-        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)#1/ClickMe", "wait 60");
+        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)/ClickMe", "wait 60");
         Obj_MailListBtn welcome = MailRows().Single();
         Assert.Equal("N", welcome.GetMailSendType());
 
-        Run("click Obj_MailListbtn(Clone)#1/ClickMailRead", "wait 30");
+        Run("click Obj_MailListbtn(Clone)/ClickMailRead", "wait 30");
         Assert.Contains("mObj_MailPopup/mlb_Contents/mlb_MainTxt: " + welcome.GetMailContents(), Program.ScreenText());
         Assert.Equal("Y", MailReadYN(welcome.GetMailSQ()));
 
-        Run("click mObj_MailPopup/ClickOk", "wait 30", "click Obj_MailListbtn(Clone)#1/ClickDelete", "wait 30",
+        Run("click mObj_MailPopup/ClickOk", "wait 30", "click Obj_MailListbtn(Clone)/ClickDelete", "wait 30",
             "click mObj_ConfirmPopup_yesno/ClickYes", "wait 60");
         Assert.Empty(MailRows());
         Assert.Null(MailReadYN(welcome.GetMailSQ()));
@@ -277,7 +277,7 @@ public class SocialTests
 
         // The welcome gift: 5 crystals.
         int crystals = CMData.instance.mPlayerInfo.m_nCurrentCrystal;
-        Run("click Page_MailBox/Click_GiftList", "wait 60", "click Obj_MailListbtn(Clone)#1/ClickTakeGift", "wait 60");
+        Run("click Page_MailBox/Click_GiftList", "wait 60", "click Obj_MailListbtn(Clone)/ClickTakeGift", "wait 60");
         Assert.Equal(crystals + 5, CMData.instance.mPlayerInfo.m_nCurrentCrystal);
         Assert.Contains("label PlayerPanelControl/TextCrysTal: " + (crystals + 5), Program.ScreenText());
         Assert.Equal(crystals + 5, amy.mem_crystal);
@@ -287,12 +287,12 @@ public class SocialTests
     public void MailIsListedAgainInTheNextSession()
     {
         string dir = StartHome();
-        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)#1/ClickMe", "wait 60");
+        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)/ClickMe", "wait 60");
         Assert.Single(MailRows());
 
         // The login empties the local mailbox, so the server sends its mail again.
         Restart(dir);
-        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)#1/ClickMe", "wait 60");
+        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)/ClickMe", "wait 60");
         Assert.Single(MailRows());
     }
 
@@ -328,7 +328,7 @@ public class SocialTests
     public void LogoutFromTheQuickMenuEndsTheSession()
     {
         StartHome();
-        Run("click mBtn_Etc", "wait 60", "click Obj_CommonMenuBtn(Clone)#7/ClickMe", "wait 30");
+        Run("click mBtn_Etc", "wait 60", "click Obj_CommonMenuBtn(Clone)/ClickMe 7", "wait 30");
         Assert.Contains("popup MenuQuickMenuPop", Program.ScreenText());
 
         Run("click MenuQuickMenuPop/ClickYesBTN", "wait 120");
