@@ -117,7 +117,8 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type)
         {
             foreach (GameObject g in Engine.Tree(this, false)) foreach (Component c in g.m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
+            // a placeholder stands for the asset's whole tree: the component is on it
+            return m_placeholder ? GetComponent(type) : null;
         }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
         public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
@@ -148,7 +149,8 @@ namespace UnityEngine
         }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
+        // a placeholder's collider is the box one NGUI widgets carry
+        public Collider collider { get { Component c = GetComponents(typeof(Collider)).FirstOrDefault(); return (Collider)c ?? (m_placeholder ? AddComponent<BoxCollider>() : null); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
