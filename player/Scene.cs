@@ -40,11 +40,20 @@ public static class Scene
         GameServer.Server.Start(int.Parse(Engine.Setting("server_port", "18080")), Path.Combine(Engine.RunDir, "Server"));
         Engine.LevelLoader = level => Load(MainScene);
         Plugins.Register();
+        // the battle's icon slots that the scene gives (buffs, debuffs, the drop box's stones)
+        Engine.ArrayLengths["PlayerAreaControl.m_PlayerBuffSprList"] = 5;
+        Engine.ArrayLengths["EnemyControl.m_EnemyDebuffSprList"] = 5;
+        Engine.ArrayLengths["RuneBoxControl.StoneTexture"] = 6;
         BuildDatabase("SHDB", "SHDB.db");
         BuildDatabase("SHDB_SAVE", "SHDB_SAVE.db");
         string assets = Path.Combine(Application.dataPath, "Plugins", "Android", "assets");
         Directory.CreateDirectory(assets);
         File.Copy(Path.Combine(Engine.DataDir, "APPVERSION.txt"), Path.Combine(assets, "APPVERSION.txt"), true);
+        // the asset bundles the app holds where the editor reads them (the heroes' atlases)
+        string bundles = Path.Combine(Application.dataPath, "assetbundle");
+        Directory.CreateDirectory(bundles);
+        foreach (string bundle in Directory.GetFiles(Path.Combine(Engine.DataDir, "assetbundle")))
+            if (!File.Exists(Path.Combine(bundles, Path.GetFileName(bundle)))) File.Copy(bundle, Path.Combine(bundles, Path.GetFileName(bundle)));
         Load(LoadingScene);
     }
 
@@ -56,6 +65,7 @@ public static class Scene
     {
         new[] { "ServerManager", "mUseURL", "server_url" },
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
+        new[] { "mg_puzzle_cross", "GameUI", null },   // the battle's UI root is made when a battle starts ("GameUI")
     };
 
     /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
@@ -81,7 +91,16 @@ public static class Scene
     static void Place(Component c)
     {
         foreach (string[] f in Fields)
-            if (f[0] == c.GetType().Name) c.GetType().GetField(f[1]).SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
+            if (f[0] == c.GetType().Name)
+            {
+                FieldInfo field = c.GetType().GetField(f[1]);
+                // a field the scene leaves empty has no placeholder child either
+                object old = field.GetValue(c);
+                GameObject child = old is Component ? ((Component)old).gameObject : old as GameObject;
+                if (f[2] == null && child != null && child.transform.parent == c.transform) UnityEngine.Object.DestroyImmediate(child);
+                field.SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
+            }
+        BattleScene.Place(c);
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;
         // a popup that a page holds in a field is shown by activating it

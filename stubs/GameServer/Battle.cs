@@ -13,8 +13,8 @@
 // stg_cnt, hs_rewrd_point }, stg_data [ { stg_no, boss_yn ("1" boss, "0" not), appr_hro_cnt,
 // drop_gold, hro_kill_gold, stg_bg } ], hero_data [ enemy: stg_no, hro_sq, curr_lv, drop_state
 // ("H" drops a hero, "N" not), drop_gold, hro_id,
-// hro_nm_sq, attr_cd_no, cls_lv_no, tribe_type_no, cls_type_no, hro_sex, atk_turn, enmy_pos,
-// atlas_nm, curr_hp, curr_atk, curr_heal, curr_def ], battle_data { clr_qst_cnt, mission_clear,
+// hro_nm_sq, attr_cd_no, cls_lv_no, tribe_type_no, cls_type_no, hro_sex, atk_turn, enmy_pos (image size
+// T3, T4 small), atlas_nm, curr_hp, curr_atk, curr_heal, curr_def ], battle_data { clr_qst_cnt, mission_clear,
 // bt_gold, bt_crystal, bt_exp }, mem_result_data (the member after a win: mem_exp_sq, mem_exp,
 // curr_max_exp, max_mana, mem_curr_rank, mem_curr_mis, mem_curr_qst, max_fnd_cnt, mem_gold,
 // mem_crystal), thero_result_data [ the drops: hero JSON + thro_sq, hro_nm ].
@@ -122,7 +122,7 @@ namespace GameServer
 			d["cls_type_no"] = row.tendency;
 			d["hro_sex"] = row.sex;
 			d["atk_turn"] = "2";
-			d["enmy_pos"] = row.cls_lv_no > 1 ? "L" : "S";
+			d["enmy_pos"] = row.cls_lv_no > 1 ? "T3" : "T4";
 			d["atlas_nm"] = row.atlas;
 			d["curr_hp"] = Str(HeroStat(row.hp, lv) * 3);
 			d["curr_atk"] = Str(HeroStat(row.atk, lv) / 2);
