@@ -40,10 +40,15 @@ public static class Scene
         GameServer.Server.Start(int.Parse(Engine.Setting("server_port", "18080")), Path.Combine(Engine.RunDir, "Server"));
         Engine.LevelLoader = level => Load(MainScene);
         Plugins.Register();
-        // the battle's icon slots that the scene gives (buffs, debuffs, the drop box's stones)
+        // the battle's slots that the scene gives: buff and debuff icons, stones, bubble effects, party and drop thumbnails
         Engine.ArrayLengths["PlayerAreaControl.m_PlayerBuffSprList"] = 5;
         Engine.ArrayLengths["EnemyControl.m_EnemyDebuffSprList"] = 5;
         Engine.ArrayLengths["RuneBoxControl.StoneTexture"] = 6;
+        Engine.ArrayLengths["battle_MoveBomb.BallEffect"] = 6;
+        Engine.ArrayLengths["PlayerAreaControl.FeverMat"] = 2;
+        Engine.ArrayLengths["PartyBossPanelControl.HeroThumnailList"] = 6;
+        Engine.ArrayLengths["ResultPanelControl.Stone_Spr"] = 20;
+        Engine.ArrayLengths["ResultPanelControl.Hero_Thumnail"] = 20;
         BuildDatabase("SHDB", "SHDB.db");
         BuildDatabase("SHDB_SAVE", "SHDB_SAVE.db");
         string assets = Path.Combine(Application.dataPath, "Plugins", "Android", "assets");

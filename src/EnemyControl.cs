@@ -527,6 +527,7 @@ public class EnemyControl : MonoBehaviour {
 
 		float mHpMaxValue = (float)classEnemyList[m_nEnemyIndex].GetEnemyHP();
 		float mGaugebar = (mHpValue / mHpMaxValue) * m_fGageSize;
+		Debug.Log("Enemy " + m_nEnemyIndex + " HP : " + classEnemyList[m_nEnemyIndex].m_nCurrentEnemyHP + " / " + mHpMaxValue);
 
 		iTween.ScaleTo(GageBar.gameObject, iTween.Hash("scale", new Vector3(mGaugebar, GageBar.gameObject.transform.localScale.y,1), "time", 0.8f,
 		"easetype", iTween.EaseType.easeInSine,"looptype", iTween.LoopType.none));
