@@ -12,6 +12,13 @@ public static class BattleScene
     /// <summary>The board: 6 columns of 5 rows, 116 apart, its top edge at y -50 (BubbleArea).</summary>
     public static void Place(Component c)
     {
+        // the result panel's own clip, whose end starts the experience gauge (data/clip_events.txt)
+        if (c is ResultPanelControl)
+        {
+            AnimationClip clip = new AnimationClip();
+            clip.name = "ResultPanel_in";
+            c.animation.clip = clip;
+        }
         mg_puzzle_cross board = c as mg_puzzle_cross;
         if (board == null) return;
         board.mapCountX = 6;

@@ -45,6 +45,7 @@ public static class Scene
         Engine.ArrayLengths["EnemyControl.m_EnemyDebuffSprList"] = 5;
         Engine.ArrayLengths["RuneBoxControl.StoneTexture"] = 6;
         Engine.ArrayLengths["battle_MoveBomb.BallEffect"] = 6;
+        Engine.ArrayLengths["GameUIManager.MapMat"] = 5;
         Engine.ArrayLengths["PlayerAreaControl.FeverMat"] = 2;
         Engine.ArrayLengths["PartyBossPanelControl.HeroThumnailList"] = 6;
         Engine.ArrayLengths["ResultPanelControl.Stone_Spr"] = 20;
