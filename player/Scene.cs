@@ -54,6 +54,7 @@ public static class Scene
         BuildDatabase("SHDB_SAVE", "SHDB_SAVE.db");
         string assets = Path.Combine(Application.dataPath, "Plugins", "Android", "assets");
         Directory.CreateDirectory(assets);
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "assetbundle"));
         File.Copy(Path.Combine(Engine.DataDir, "APPVERSION.txt"), Path.Combine(assets, "APPVERSION.txt"), true);
         // the asset bundles the app holds where the editor reads them (the heroes' atlases)
         string bundles = Path.Combine(Application.dataPath, "assetbundle");
@@ -72,6 +73,17 @@ public static class Scene
         new[] { "ServerManager", "mUseURL", "server_url" },
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
         new[] { "mg_puzzle_cross", "GameUI", null },   // the battle's UI root is made when a battle starts ("GameUI")
+        // the shop popups each answer the page that holds them ("Page/field" is the popup's object)
+        new[] { "ShopManaRecuControl/ManaRecuPop", "PartyBossCon", null },
+        new[] { "ShopManaRecuControl/CrystalBuyPop", "ShopInvenExtendCon", null },
+        new[] { "ShopInvenExtendControl/InvenExtendPop", "InvenWarring", null },
+        new[] { "InventoryWarringPop/CrystralBuyPop", "ShopInvenExtendCon", null },
+        new[] { "InventoryWarringPop/CrystralBuyPop", "ShopManaRecuCon", null },
+        new[] { "InventoryWarringPop/InvenExtendPop", "ShopInvenExtendCon", null },
+        new[] { "PartyBossPanelControl/ManaRecuPop", "ShopManaRecuCon", null },
+        new[] { "PartyBossPanelControl/CrystalBuyPop", "ShopInvenExtendCon", null },
+        new[] { "PartyBossPanelControl/CrystalBuyPop", "ShopManaRecuCon", null },
+        new[] { "PartyBossPanelControl/CrystalBuyPop", "InvenWarring", null },
     };
 
     /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
@@ -91,13 +103,28 @@ public static class Scene
     }
 
     /// <summary>
+    /// Buttons the scene wires to a handler: { class, Controller_Button field, target object, function,
+    /// parameter }. The main tabs go to PageManager.Click_MainBtn with the page each lights
+    /// (Page_MainBtn.BtnActive_All).
+    /// </summary>
+    static readonly string[][] Buttons =
+    {
+        new[] { "Page_MainBtn", "mBtn_Mission", "PageManager", "Click_MainBtn", "gomainpage_home" },
+        new[] { "Page_MainBtn", "mBtn_Hero", "PageManager", "Click_MainBtn", "gomainpage_play" },
+        new[] { "Page_MainBtn", "mBtn_Shop", "PageManager", "Click_MainBtn", "gomainpage_hero" },
+        new[] { "Page_MainBtn", "mBtn_Gacha", "PageManager", "Click_MainBtn", "gomainpage_shop" },
+        new[] { "Page_MainBtn", "mBtn_Friend", "PageManager", "Click_MainBtn", "gomainpage_gacha" },
+        new[] { "Page_MainBtn", "mBtn_Etc", "PageManager", "Click_MainBtn", "gomainpage_etc" },
+    };
+
+    /// <summary>
     /// What the scene sets on a component: the fields of the Fields list, and a popup waits off the
     /// screen at its WaitUIPosX ("the first position") until it is shown.
     /// </summary>
     static void Place(Component c)
     {
         foreach (string[] f in Fields)
-            if (f[0] == c.GetType().Name)
+            if (f[0] == c.GetType().Name || f[0].Contains("/") && Program.PathOf(c.gameObject) == f[0] && c.GetType().GetField(f[1]) != null)
             {
                 FieldInfo field = c.GetType().GetField(f[1]);
                 // a field the scene leaves empty has no placeholder child either
@@ -106,6 +133,9 @@ public static class Scene
                 if (f[2] == null && child != null && child.transform.parent == c.transform) UnityEngine.Object.DestroyImmediate(child);
                 field.SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
             }
+        foreach (string[] b in Buttons)
+            if (b[0] == c.GetType().Name)
+                ((Controller_Button)c.GetType().GetField(b[1]).GetValue(c)).SetButtonFunction(GameObject.Find(b[2]), b[3], b[4]);
         BattleScene.Place(c);
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;

@@ -12,7 +12,7 @@ public class BattleFlowTests
     // the join of /work/join.txt: nickname, main character, then the tutorial battle
     static readonly string[] Join =
     {
-        "wait 30", "tap", "wait 60", "type mObj_Input Hero1", "wait 30", "click mComfirmPopup_yesno/ClickYes", "wait 60",
+        "wait 30", "tap", "wait 30", "click NewDownloadDataPopControl/ClickYesBTN", "wait 120", "type mObj_Input Hero1", "wait 30", "click mComfirmPopup_yesno/ClickYes", "wait 60",
         "click Page_SelectMainChar/ClickChar_Aria", "click Page_SelectMainChar/ClickSelectCheck", "wait 10",
         "click mSelectConfirmPopup_yesno/ClickYes",
     };
