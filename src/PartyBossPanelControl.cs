@@ -254,7 +254,7 @@ public Obj_FadeInOut	mObj_FadeInOut;
 		// Receive_BossData finishes.
 		m_bStartBossCheck = true;
 		
-		ShowPartyBossStart();
+		CallServer_BossData();
 	}
 	
 	private void ShowPartyBossStart()

@@ -391,7 +391,7 @@ namespace GameServer
 			if (qst > m.mem_curr_qst)
 			{
 				m.mem_curr_qst = qst;
-				m.mem_curr_mis = mis;
+				m.mem_curr_mis = IsLastQuest(qst, mis) ? mis + 1 : mis;
 			}
 			int cleared = 0;
 			foreach (MyQuest q in m.quests)
