@@ -57,7 +57,7 @@ namespace GameServer
 		public string mana_chan_dttm = string.Empty;
 		public int inven_size = 30;
 		public int mem_curr_rank = 1;
-		public int mem_curr_mis = 0;
+		public int mem_curr_mis = 1;
 		public int mem_curr_qst = 0;
 		public long slot_1 = 0, slot_2 = 0, slot_3 = 0, slot_4 = 0, slot_5 = 0;
 		public int appear_cnt = 0;
