@@ -19,6 +19,10 @@ public static class BattleScene
             clip.name = "ResultPanel_in";
             c.animation.clip = clip;
         }
+        // the menu's gold and rune sprites, where the drops of a killed enemy fly (EnemyControl finds them by tag)
+        if (c is MenuAreaControl)
+            foreach (string sprite in new[] { "MoneySpr", "RuneSpr" })
+                c.transform.Find(sprite).gameObject.tag = sprite;
         mg_puzzle_cross board = c as mg_puzzle_cross;
         if (board == null) return;
         board.mapCountX = 6;

@@ -1,7 +1,9 @@
 // The player's `drag X1 Y1 X2 Y2`: what a finger dragged across the screen gives the game. The mouse
 // (button 0) is pressed at the first screen point, moved to the second over a few frames, one step
 // a frame, and released there. The puzzle board reads the point through its UI camera's
-// ScreenToWorldPoint. It joins Program.Commands when the player's assembly loads.
+// ScreenToWorldPoint. `touch NAME`: a finger on a widget that the game reads while it is held (a
+// battle hero's OnPress and the mouse button, then released). They join Program.Commands when the
+// player's assembly loads.
 using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -19,6 +21,23 @@ public static class DragCommand
             if (a.Length < 5) { Console.WriteLine("drag X1 Y1 X2 Y2"); return; }
             Drag(new Vector3(float.Parse(a[1]), float.Parse(a[2]), 0), new Vector3(float.Parse(a[3]), float.Parse(a[4]), 0));
         };
+        Program.Commands["touch"] = a => { if (a.Length > 1) Touch(a[1]); else Console.WriteLine("touch NAME"); };
+    }
+
+    /// <summary>The widget pressed where it is on the screen for a frame, with the mouse button down, then released and clicked.</summary>
+    public static bool Touch(string name)
+    {
+        GameObject g = NguiCommands.Find(name);
+        if (g == null) { Console.WriteLine("touch: no active object " + name); return false; }
+        Vector3 at = GameObject.Find("UICamera").GetComponent<Camera>().WorldToScreenPoint(g.transform.position);
+        Input.SetMouse(at, true);
+        g.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        Engine.RunFrames(1);
+        Input.SetMouse(at, false);
+        g.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Engine.RunFrames(1);
+        return true;
     }
 
     /// <summary>Pressed at one point for a frame, moved in Steps frames, released at the other.</summary>

@@ -42,7 +42,7 @@ public static class Scene
         Plugins.Register();
         // the battle's slots that the scene gives: buff and debuff icons, stones, bubble effects, party and drop thumbnails
         Engine.ArrayLengths["PlayerAreaControl.m_PlayerBuffSprList"] = 5;
-        Engine.ArrayLengths["EnemyControl.m_EnemyDebuffSprList"] = 5;
+        Engine.ArrayLengths["EnemyControl.m_EnemyDebuffSprList"] = 6;
         Engine.ArrayLengths["RuneBoxControl.StoneTexture"] = 6;
         Engine.ArrayLengths["battle_MoveBomb.BallEffect"] = 6;
         Engine.ArrayLengths["GameUIManager.MapMat"] = 5;
@@ -68,6 +68,7 @@ public static class Scene
         new[] { "ServerManager", "mUseURL", "server_url" },
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
         new[] { "mg_puzzle_cross", "GameUI", null },   // the battle's UI root is made when a battle starts ("GameUI")
+        new[] { "PartyBossPanelControl", "GameUITarget", null },   // ... at the root: the panel is put away when the battle starts
         // the shop popups each answer the page that holds them ("Page/field" is the popup's object)
         new[] { "ShopManaRecuControl/ManaRecuPop", "PartyBossCon", null },
         new[] { "ShopManaRecuControl/CrystalBuyPop", "ShopInvenExtendCon", null },

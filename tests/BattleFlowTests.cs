@@ -40,6 +40,37 @@ public class BattleFlowTests
 
     static string Board() { return mg_puzzle_cross.instance.testmap.text; }
 
+    /// <summary>
+    /// A move (x1, y1, x2, y2) along a row or a column that makes three of a kind (not hearts, 5) in a
+    /// line, read from the board: the dragged bubble swaps with each cell it passes.
+    /// </summary>
+    static int[] FindMove()
+    {
+        int[][] board = Board().Split('\n', System.StringSplitOptions.RemoveEmptyEntries)
+            .Select(row => row.Split(',').Select(c => c.Trim()).Where(c => c != "").Select(int.Parse).ToArray()).ToArray();
+        int h = board.Length, w = board[0].Length;
+        for (int y = 0; y < h; y++)
+            for (int x = 0; x < w; x++)
+                for (int x2 = 0; x2 < w; x2++)
+                    for (int y2 = 0; y2 < h; y2++)
+                    {
+                        if ((x2 != x) == (y2 != y)) continue;
+                        int[][] map = board.Select(r => (int[])r.Clone()).ToArray();
+                        for (int cx = x, cy = y; cx != x2 || cy != y2;)
+                        {
+                            int nx = cx + System.Math.Sign(x2 - cx), ny = cy + System.Math.Sign(y2 - cy);
+                            (map[cy][cx], map[ny][nx]) = (map[ny][nx], map[cy][cx]);
+                            cx = nx; cy = ny;
+                        }
+                        for (int j = 0; j < h; j++)
+                            for (int i = 0; i < w; i++)
+                                if (map[j][i] < 5 && (i + 2 < w && map[j][i] == map[j][i + 1] && map[j][i] == map[j][i + 2]
+                                    || j + 2 < h && map[j][i] == map[j + 1][i] && map[j][i] == map[j + 2][i]))
+                                    return new[] { x, y, x2, y2 };
+                    }
+        return new[] { 0, 0, 0, 1 };
+    }
+
     [Fact]
     public void BattleDataStartsTheTutorialBattle()
     {
@@ -107,5 +138,84 @@ public class BattleFlowTests
 
         Assert.True(UIManager.instance.bMainGameStart);
         Assert.Equal(board, Board());
+    }
+
+    // the second start of /work/home.txt (the saved tutorial battle declined), then the play tab:
+    // the mission list, mission 1, its quest 1 and the first mercenary
+    static readonly string[] ToThePartyAndBoss =
+    {
+        "wait 30", "tap", "wait 200", "click MenuGameLoadPop/ClickNoBTN", "wait 60", "click mObj_NoticePopup/ClickOk", "wait 60",
+        "click mBtn_Hero", "wait 120", "click DragPanel/1", "wait 120", "click QuestPanelContol/1", "wait 120",
+        "click MercenaryPanelControl/DragPanel/0", "wait 120",
+    };
+
+    static string Label(string path) { return NguiCommands.Find(path).GetComponent<UILabel>().text; }
+
+    /// <summary>A new member (joined, the tutorial battle left) at the party and boss screen of quest 1-1.</summary>
+    static GameServer.Member ToThePartyAndBossScreen()
+    {
+        string dir = JoinIntoTheTutorialBattle();
+        Scene.Stop();
+        Scene.Start(dir);
+        Engine.RunFrames(1);
+        Run(ToThePartyAndBoss);
+        return GameServer.Server.state.m_listMember.Find(x => x.mem_nnm == "Hero1");
+    }
+
+    [Fact]
+    public void TheMissionListLeadsThroughQuestMercenaryAndBossToTheBattle()
+    {
+        ToThePartyAndBossScreen();
+        // the boss of the quest, as the server gives it
+        Assert.Contains(Engine.Logs, l => l.Contains("/battle_part/mercenary_list.php"));
+        Assert.Contains(Engine.Logs, l => l.Contains("/battle_part/boss_data.php"));
+        Assert.Equal(1, UIManager.instance.m_nSelectQuestNum);
+        Assert.NotEqual(0, int.Parse(Label("PartyBossPanelControl/Boss_health_value")));
+
+        Run("click PartyBossPanelControl/ClickEnterBattle");
+        Assert.True(Engine.RunUntil(() => UIManager.instance.bMainGameStart, 600));
+        Engine.RunFrames(250);
+        // stage 1 of 3 holds the server's two enemies; the quest's 2 mana are taken
+        Assert.Equal("1/3", Label("MenuAreaCon/StageText"));
+        Assert.Equal(2, EnemyManager.instance.GetEnterEnemyList().Count);
+        Assert.Equal(CMData.instance.mPlayerInfo.m_nMaxMana - 2 - 2, CMData.instance.mPlayerInfo.m_nCurrentMana);
+    }
+
+    [Fact]
+    public void AQuestWithoutEnoughManaIsRefusedWithTheManaPopup()
+    {
+        GameServer.Member m = ToThePartyAndBossScreen();
+        m.curr_mana = 1;
+        m.mana_chan_dttm = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+
+        Run("click PartyBossPanelControl/ClickEnterBattle", "wait 120");
+
+        Assert.False(UIManager.instance.bMainGameStart);
+        Assert.Equal(0f, PartyBossPanelControl.instance.ManaRecuPop.transform.position.x);
+        Assert.Contains("popup PartyBossPanelControl/ManaRecuPop", Program.ScreenText());
+        Assert.Equal(1, m.curr_mana);
+    }
+
+    [Fact]
+    public void PastTheTutorialEnemiesAttackBackAndDragsClearAStage()
+    {
+        ToThePartyAndBossScreen();
+        CMDefineData.OPT_Game_tuto = "N";   // a member who has played the tutorial
+        Run("click PartyBossPanelControl/ClickEnterBattle");
+        Assert.True(Engine.RunUntil(() => UIManager.instance.bMainGameStart, 600));
+        Engine.RunFrames(250);
+        string full = Label("PlayerArea/HealthText");
+
+        // each drag moves a bubble into three of a kind, as a player looks for: they burst and hit
+        for (int turn = 0; turn < 15 && (Label("PlayerArea/HealthText") == full || Label("MenuAreaCon/StageText") == "1/3"); turn++)
+        {
+            int[] swap = FindMove();
+            DragCommand.Drag(Cell(swap[0], swap[1]), Cell(swap[2], swap[3]));
+            Engine.RunFrames(300);
+        }
+
+        string[] hp = Label("PlayerArea/HealthText").Split(" / ");
+        Assert.True(int.Parse(hp[0]) < int.Parse(hp[1]));   // the enemies hit back
+        Assert.NotEqual("1/3", Label("MenuAreaCon/StageText"));   // stage 1 cleared
     }
 }
