@@ -147,6 +147,9 @@ public static class Scene
         BattleScene.Place(c);
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;
+        // the waiting overlays start where their Hide() puts them
+        if (type == "LoadingPop" || type == "Page_StandBy")
+            c.transform.localPosition = new Vector3(3000f, 0f, -190f);
         // a popup that a page holds in a field is shown by activating it
         if (wait == null && c.transform.parent != null && (type.EndsWith("Pop") || type.EndsWith("Popup")))
             c.gameObject.SetActive(false);
