@@ -60,10 +60,10 @@ public class UITiledSprite : UISlicedSprite { }
 
 public class UIAtlas : MonoBehaviour
 {
-	// The sprite names the atlas holds; an atlas that no asset filled holds none.
+	// The sprite names the atlas holds; an atlas that no asset filled holds one blank sprite named after it.
 	List<string> mSpriteNames = new List<string>();
 
-	public List<string> GetListOfSprites() { return new List<string>(mSpriteNames); }
+	public List<string> GetListOfSprites() { return mSpriteNames.Count > 0 ? new List<string>(mSpriteNames) : new List<string> { name }; }
 }
 
 public class UIFont : MonoBehaviour { }
