@@ -1,6 +1,6 @@
 // The player's stand-in for the game's scenes, which are Unity assets and not written here: the
 // objects of each scene are blank placeholders carrying the game's classes, and the run's data folder
-// gets the files the app ships (the SQLite databases built from data/, APPVERSION.txt).
+// gets the files the app ships (the SQLite databases built from data/, APPVERSION.txt, the asset bundles).
 using System;
 using System.IO;
 using System.Linq;
@@ -45,6 +45,11 @@ public static class Scene
         string assets = Path.Combine(Application.dataPath, "Plugins", "Android", "assets");
         Directory.CreateDirectory(assets);
         File.Copy(Path.Combine(Engine.DataDir, "APPVERSION.txt"), Path.Combine(assets, "APPVERSION.txt"), true);
+        // the asset bundles the app ships (blank: what they hold is a placeholder), where DownLoadAssetBudle looks
+        string bundles = Path.Combine(Application.dataPath, "assetbundle");
+        Directory.CreateDirectory(bundles);
+        foreach (string f in Directory.GetFiles(Path.Combine(Engine.DataDir, "assetbundle")))
+            File.Copy(f, Path.Combine(bundles, Path.GetFileName(f)), true);
         Load(LoadingScene);
     }
 
@@ -56,6 +61,20 @@ public static class Scene
     {
         new[] { "ServerManager", "mUseURL", "server_url" },
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
+    };
+
+    /// <summary>
+    /// The scene's tab buttons: "Page/field" Controller_Button -> the message and parameter it sends
+    /// to its page (the tabs light as BtnActive_All has them: home, play, hero, shop, gacha, etc).
+    /// </summary>
+    static readonly string[][] Buttons =
+    {
+        new[] { "Page_MainBtn/mBtn_Mission", "ClickBtn", "gomainpage_home" },
+        new[] { "Page_MainBtn/mBtn_Hero", "ClickBtn", "gomainpage_play" },
+        new[] { "Page_MainBtn/mBtn_Shop", "ClickBtn", "gomainpage_hero" },
+        new[] { "Page_MainBtn/mBtn_Gacha", "ClickBtn", "gomainpage_shop" },
+        new[] { "Page_MainBtn/mBtn_Friend", "ClickBtn", "gomainpage_gacha" },
+        new[] { "Page_MainBtn/mBtn_Etc", "ClickBtn", "gomainpage_etc" },
     };
 
     /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
@@ -82,6 +101,9 @@ public static class Scene
     {
         foreach (string[] f in Fields)
             if (f[0] == c.GetType().Name) c.GetType().GetField(f[1]).SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
+        foreach (string[] b in Buttons)
+            if (c is Controller_Button && Program.PathOf(c.gameObject) == b[0])
+                ((Controller_Button)c).SetButtonFunction(c.transform.parent.gameObject, b[1], b[2]);
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;
         // a popup that a page holds in a field is shown by activating it
