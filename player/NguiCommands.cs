@@ -1,6 +1,7 @@
 // The player's NGUI commands: `click NAME` is what NGUI's camera does for a touch on a widget's
 // collider (OnPress(true), OnPress(false), OnClick sent to the touched object), and `type NAME TEXT`
-// types into a UIInput and submits it. NAME is an object's name or the end of its path (a/b/c).
+// types into a UIInput and submits it. NAME is an object's name or the end of its path (a/b/c),
+// NAME#N the N-th of several.
 // They join Program.Commands when the player's assembly loads.
 using System;
 using System.Linq;
@@ -21,10 +22,19 @@ public static class NguiCommands
         };
     }
 
-    /// <summary>The active object of that name, or whose path ends with it (a full path first).</summary>
+    /// <summary>
+    /// The active object of that name, or whose path ends with it (a full path first); "NAME#N" is
+    /// the N-th of several such objects (list entries of one prefab), in the order `screen` shows them.
+    /// </summary>
     public static GameObject Find(string name)
     {
         GameObject[] active = Engine.Objects().Where(g => g.activeInHierarchy).ToArray();
+        int hash = name.LastIndexOf('#'), n;
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+        {
+            string path = name.Substring(0, hash);
+            return active.Where(g => Program.PathOf(g) == path || g.name == path || Program.PathOf(g).EndsWith("/" + path)).Skip(n - 1).FirstOrDefault();
+        }
         return active.FirstOrDefault(g => Program.PathOf(g) == name)
             ?? active.FirstOrDefault(g => g.name == name || Program.PathOf(g).EndsWith("/" + name));
     }
