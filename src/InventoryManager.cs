@@ -240,7 +240,8 @@ public class InventoryManager : MonoBehaviour
 	// 삭제
 	//======================================================================
 	/// <summary>
-	/// Deletes the listed heroes (ids 0 or below are skipped); null deletes every hero.
+	/// Deletes the listed heroes (ids 0 or below are skipped) and shows the list box again; null
+	/// deletes every hero.
 	/// </summary>
 	public void InHeroDelete(List<long> heromsqlist)
 	{
@@ -252,6 +253,7 @@ public class InventoryManager : MonoBehaviour
 
 		DeleteHeroRows(heromsqlist);
 		DBLoad_HoldHeroList();
+		Refresh_HeroListBox();
 	}
 
 	/// <summary>
@@ -512,7 +514,8 @@ public class InventoryManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Saves the heroes of the login reply's "hero_data" over the local rows.
+	/// Saves the heroes of the login reply's "hero_data" over the local rows, and registers them in
+	/// the gallery as owned again (login empties TBMB_DOGAM: MenuQuickMenuPop.StartZalvanor).
 	/// </summary>
 	public void ServerSyncProccess_UpdateHero(JsonData jData)
 	{
@@ -520,7 +523,10 @@ public class InventoryManager : MonoBehaviour
 
 		dbAccess.instance.BeginTransaction();
 		for (int i = 0; i < heroes.Count; i++)
+		{
 			SaveHero(heroes[i]);
+			InsertDogam(CMFunction.GetJsonStringToInt(JString(heroes[i], "hro_sq")), 2);
+		}
 		dbAccess.instance.EndTransaction();
 
 		DBLoad_HoldHeroList();

@@ -28,3 +28,16 @@ CREATE TABLE TB_MST_HERO_EXP (
 WITH RECURSIVE L(LV) AS (SELECT 1 UNION ALL SELECT LV + 1 FROM L WHERE LV < 99)
 INSERT INTO TB_MST_HERO_EXP (LV_UP_TYPE_NO, LV, NEED_EXP)
     SELECT T.TYPE_NO, L.LV, L.LV * 100 FROM L, (SELECT '1' AS TYPE_NO UNION SELECT '2' UNION SELECT '3') T;
+
+-- texts of the hero screens as their callers use them: the label of a hero's max level (a
+-- thumbnail at its max level, Page_HeroInfo, Page_Levelup), the hero list box's help for a party
+-- member and for the base hero of a level-up (Page_HeroListBox.SetHeroBoxInfo), its unprotect
+-- button (ReplaceTextBtn), the popup after a sale (Receive_SellHeroList) and the
+-- warning of a crystal gacha without 3 crystals (Page_Gacha.Click_StartCrystalGacha, whose OK
+-- goes to the shop)
+UPDATE TB_MST_TEXT SET KOR = 'Max Lv', TAI = 'Max Lv' WHERE TEXT_SQ = 90011;
+UPDATE TB_MST_TEXT SET KOR = 'Choose a hero for the party.', TAI = 'Choose a hero for the party.' WHERE TEXT_SQ = 92020;
+UPDATE TB_MST_TEXT SET KOR = 'Choose the hero to level up.', TAI = 'Choose the hero to level up.' WHERE TEXT_SQ = 92021;
+UPDATE TB_MST_TEXT SET KOR = 'Unprotect', TAI = 'Unprotect' WHERE TEXT_SQ = 91028;
+UPDATE TB_MST_TEXT SET KOR = 'The heroes were sold.', TAI = 'The heroes were sold.' WHERE TEXT_SQ = 92217;
+UPDATE TB_MST_TEXT SET KOR = 'Not enough Crystals: a summon takes 3.\nBuy Crystals in the shop.', TAI = 'Not enough Crystals: a summon takes 3.\nBuy Crystals in the shop.' WHERE TEXT_SQ = 92292;
