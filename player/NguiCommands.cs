@@ -1,7 +1,6 @@
 // The player's NGUI commands: `click NAME` is what NGUI's camera does for a touch on a widget's
 // collider (OnPress(true), OnPress(false), OnClick sent to the touched object), and `type NAME TEXT`
-// types into a UIInput and submits it. NAME is an object's name or the end of its path (a/b/c),
-// NAME#N the N-th of several.
+// types into a UIInput and submits it. NAME is an object's name or the end of its path (a/b/c).
 // They join Program.Commands when the player's assembly loads.
 using System;
 using System.Linq;
@@ -14,7 +13,7 @@ public static class NguiCommands
     [ModuleInitializer]
     internal static void Register()
     {
-        Program.Commands["click"] = a => { if (a.Length > 1) Click(a[1]); else Console.WriteLine("click NAME"); };
+        Program.Commands["click"] = a => { if (a.Length > 1) Click(a[1], a.Length > 2 ? int.Parse(a[2]) : 1); else Console.WriteLine("click NAME [N]"); };
         Program.Commands["type"] = a =>
         {
             if (a.Length > 1) Type(a[1], string.Join(" ", a.Skip(2)));
@@ -23,26 +22,20 @@ public static class NguiCommands
     }
 
     /// <summary>
-    /// The active object of that name, or whose path ends with it (a full path first); "NAME#N" is
-    /// the N-th of several such objects (list entries of one prefab), in the order `screen` shows them.
+    /// The active object of that name, or whose path ends with it (a full path first); the nth of
+    /// them (1 = the first) where a list holds several of one name.
     /// </summary>
-    public static GameObject Find(string name)
+    public static GameObject Find(string name, int nth = 1)
     {
         GameObject[] active = Engine.Objects().Where(g => g.activeInHierarchy).ToArray();
-        int hash = name.LastIndexOf('#'), n;
-        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
-        {
-            string path = name.Substring(0, hash);
-            return active.Where(g => Program.PathOf(g) == path || g.name == path || Program.PathOf(g).EndsWith("/" + path)).Skip(n - 1).FirstOrDefault();
-        }
-        return active.FirstOrDefault(g => Program.PathOf(g) == name)
-            ?? active.FirstOrDefault(g => g.name == name || Program.PathOf(g).EndsWith("/" + name));
+        return active.Where(g => Program.PathOf(g) == name).Skip(nth - 1).FirstOrDefault()
+            ?? active.Where(g => g.name == name || Program.PathOf(g).EndsWith("/" + name)).Skip(nth - 1).FirstOrDefault();
     }
 
-    /// <summary>A touch on the object: pressed in one frame, released and clicked in the next.</summary>
-    public static bool Click(string name)
+    /// <summary>A touch on the object (the nth of that name): pressed in one frame, released and clicked in the next.</summary>
+    public static bool Click(string name, int nth = 1)
     {
-        GameObject g = Find(name) ?? SceneButton(name);
+        GameObject g = (nth > 1 ? SceneButton(name, nth) : null) ?? Find(name, nth) ?? SceneButton(name, nth);
         if (g == null) { Console.WriteLine("click: no active object " + name); return false; }
         if (!Answers(g, "OnClick") && !Answers(g, "OnPress")) Console.WriteLine("click: nothing on " + Program.PathOf(g) + " answers a touch");
         g.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -58,13 +51,15 @@ public static class NguiCommands
     /// ClickX to OBJECT, as the scene wires it. The scene is not here, so the button is laid the first
     /// time it is pressed.
     /// </summary>
-    static GameObject SceneButton(string name)
+    static GameObject SceneButton(string name, int nth = 1)
     {
         int slash = name.LastIndexOf('/');
         if (slash <= 0) return null;
         string method = name.Substring(slash + 1);
-        GameObject owner = Find(name.Substring(0, slash));
+        GameObject owner = Find(name.Substring(0, slash), nth);
         if (owner == null || !method.StartsWith("Click") || !Answers(owner, method)) return null;
+        foreach (Transform child in owner.transform)
+            if (child.name == method && child.GetComponent<UIButtonMessage>() != null) return child.gameObject;
         GameObject button = new GameObject(method);
         button.transform.parent = owner.transform;
         UIButtonMessage message = button.AddComponent<UIButtonMessage>();

@@ -1,6 +1,6 @@
 // The player's stand-in for the game's scenes, which are Unity assets and not written here: the
 // objects of each scene are blank placeholders carrying the game's classes, and the run's data folder
-// gets the files the app ships (the SQLite databases built from data/, APPVERSION.txt, the asset bundles).
+// gets the files the app ships (the SQLite databases built from data/, APPVERSION.txt).
 using System;
 using System.IO;
 using System.Linq;
@@ -44,12 +44,8 @@ public static class Scene
         BuildDatabase("SHDB_SAVE", "SHDB_SAVE.db");
         string assets = Path.Combine(Application.dataPath, "Plugins", "Android", "assets");
         Directory.CreateDirectory(assets);
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "assetbundle"));
         File.Copy(Path.Combine(Engine.DataDir, "APPVERSION.txt"), Path.Combine(assets, "APPVERSION.txt"), true);
-        // the asset bundles the app ships (blank: what they hold is a placeholder), where DownLoadAssetBudle looks
-        string bundles = Path.Combine(Application.dataPath, "assetbundle");
-        Directory.CreateDirectory(bundles);
-        foreach (string f in Directory.GetFiles(Path.Combine(Engine.DataDir, "assetbundle")))
-            File.Copy(f, Path.Combine(bundles, Path.GetFileName(f)), true);
         Load(LoadingScene);
     }
 
@@ -61,20 +57,17 @@ public static class Scene
     {
         new[] { "ServerManager", "mUseURL", "server_url" },
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
-    };
-
-    /// <summary>
-    /// The scene's tab buttons: "Page/field" Controller_Button -> the message and parameter it sends
-    /// to its page (the tabs light as BtnActive_All has them: home, play, hero, shop, gacha, etc).
-    /// </summary>
-    static readonly string[][] Buttons =
-    {
-        new[] { "Page_MainBtn/mBtn_Mission", "ClickBtn", "gomainpage_home" },
-        new[] { "Page_MainBtn/mBtn_Hero", "ClickBtn", "gomainpage_play" },
-        new[] { "Page_MainBtn/mBtn_Shop", "ClickBtn", "gomainpage_hero" },
-        new[] { "Page_MainBtn/mBtn_Gacha", "ClickBtn", "gomainpage_shop" },
-        new[] { "Page_MainBtn/mBtn_Friend", "ClickBtn", "gomainpage_gacha" },
-        new[] { "Page_MainBtn/mBtn_Etc", "ClickBtn", "gomainpage_etc" },
+        // the shop popups each answer the page that holds them ("Page/field" is the popup's object)
+        new[] { "ShopManaRecuControl/ManaRecuPop", "PartyBossCon", null },
+        new[] { "ShopManaRecuControl/CrystalBuyPop", "ShopInvenExtendCon", null },
+        new[] { "ShopInvenExtendControl/InvenExtendPop", "InvenWarring", null },
+        new[] { "InventoryWarringPop/CrystralBuyPop", "ShopInvenExtendCon", null },
+        new[] { "InventoryWarringPop/CrystralBuyPop", "ShopManaRecuCon", null },
+        new[] { "InventoryWarringPop/InvenExtendPop", "ShopInvenExtendCon", null },
+        new[] { "PartyBossPanelControl/ManaRecuPop", "ShopManaRecuCon", null },
+        new[] { "PartyBossPanelControl/CrystalBuyPop", "ShopInvenExtendCon", null },
+        new[] { "PartyBossPanelControl/CrystalBuyPop", "ShopManaRecuCon", null },
+        new[] { "PartyBossPanelControl/CrystalBuyPop", "InvenWarring", null },
     };
 
     /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
@@ -94,16 +87,32 @@ public static class Scene
     }
 
     /// <summary>
+    /// Buttons the scene wires to a handler: { class, Controller_Button field, target object, function,
+    /// parameter }. The main tabs go to PageManager.Click_MainBtn with the page each lights
+    /// (Page_MainBtn.BtnActive_All).
+    /// </summary>
+    static readonly string[][] Buttons =
+    {
+        new[] { "Page_MainBtn", "mBtn_Mission", "PageManager", "Click_MainBtn", "gomainpage_home" },
+        new[] { "Page_MainBtn", "mBtn_Hero", "PageManager", "Click_MainBtn", "gomainpage_play" },
+        new[] { "Page_MainBtn", "mBtn_Shop", "PageManager", "Click_MainBtn", "gomainpage_hero" },
+        new[] { "Page_MainBtn", "mBtn_Gacha", "PageManager", "Click_MainBtn", "gomainpage_shop" },
+        new[] { "Page_MainBtn", "mBtn_Friend", "PageManager", "Click_MainBtn", "gomainpage_gacha" },
+        new[] { "Page_MainBtn", "mBtn_Etc", "PageManager", "Click_MainBtn", "gomainpage_etc" },
+    };
+
+    /// <summary>
     /// What the scene sets on a component: the fields of the Fields list, and a popup waits off the
     /// screen at its WaitUIPosX ("the first position") until it is shown.
     /// </summary>
     static void Place(Component c)
     {
         foreach (string[] f in Fields)
-            if (f[0] == c.GetType().Name) c.GetType().GetField(f[1]).SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
+            if (f[0] == c.GetType().Name || f[0].Contains("/") && Program.PathOf(c.gameObject) == f[0] && c.GetType().GetField(f[1]) != null)
+                c.GetType().GetField(f[1]).SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
         foreach (string[] b in Buttons)
-            if (c is Controller_Button && Program.PathOf(c.gameObject) == b[0])
-                ((Controller_Button)c).SetButtonFunction(c.transform.parent.gameObject, b[1], b[2]);
+            if (b[0] == c.GetType().Name)
+                ((Controller_Button)c.GetType().GetField(b[1]).GetValue(c)).SetButtonFunction(GameObject.Find(b[2]), b[3], b[4]);
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;
         // a popup that a page holds in a field is shown by activating it
