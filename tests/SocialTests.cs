@@ -24,7 +24,10 @@ public class SocialTests
         Engine.RunFrames(2);
     }
 
-    /// <summary>Joins (and so signs in) a member of that code and nickname, as Page_Login does.</summary>
+    /// <summary>
+    /// Joins (and so signs in) a member of that code and nickname, as Page_Login does, and chooses the
+    /// main character as Page_SelectMainChar does: a member's rows show its leader hero.
+    /// </summary>
     static void Join(string memcd, string nickname)
     {
         CMData.instance.mPlayerInfo.m_sUserCode = memcd;
@@ -33,6 +36,10 @@ public class SocialTests
         Assert.True(Engine.RunUntil(() => catcher.m_sReply != null, 120));
         Assert.Contains("\"result\":\"1\"", catcher.m_sReply);
         CMData.instance.InsertMember(catcher.m_sReply);
+        catcher.m_sReply = null;
+        ServerManager.instance.SCall_MainCharSelect(1, catcher.gameObject, "Got");
+        Assert.True(Engine.RunUntil(() => catcher.m_sReply != null, 120));
+        Assert.Contains("\"result\":\"1\"", catcher.m_sReply);
         Object.Destroy(catcher.gameObject);
     }
 
@@ -49,7 +56,8 @@ public class SocialTests
 
     static List<Obj_MailListBtn> MailRows()
     {
-        return Object.FindObjectsOfType<Obj_MailListBtn>().ToList();
+        // The page's prefab field is filled with a placeholder that is no row.
+        return Object.FindObjectsOfType<Obj_MailListBtn>().Where(r => r != Page_MailBox.instance.mObj_MailListBtnPrefab).ToList();
     }
 
     static void OpenFriendMenu(string menu)
@@ -201,17 +209,134 @@ public class SocialTests
         Page_MailBox.instance.SetMenu("mailbox");
         Engine.RunFrames(60);
         Obj_MailListBtn mail = MailRows().Single(r => r.GetUserMemCD() == "member-amy");
-        Assert.Single(Page_MailBox.instance.mData_MailList);
+        Assert.Single(Page_MailBox.instance.mData_MailList, m => m.mSend_Type == "F");
 
         // Refusing answers the request and drops the mail, here and in TBMB_MAILBOX.
         mail.SendMessage("ClickFriendRefuse");
         Engine.RunFrames(30);
-        Assert.Empty(MailRows());
+        Assert.DoesNotContain(MailRows(), r => r.GetUserMemCD() == "member-amy");
         Page_MailBox.instance.GetMailData();
-        Assert.Empty(Page_MailBox.instance.mData_MailList);
+        Assert.DoesNotContain(Page_MailBox.instance.mData_MailList, m => m.mSend_Type == "F");
 
         // Refused, they are not friends.
         OpenFriendMenu("friendlist");
         Assert.Empty(FriendRows());
+    }
+
+    // ---- the pages as the player reaches them, from the program's start -------------------------
+
+    static void Run(params string[] lines)
+    {
+        foreach (string line in lines) Program.Run(line.Split(' '));
+    }
+
+    /// <summary>A member joins and chooses a character; the second start logs in and shows the home page.</summary>
+    static string StartHome()
+    {
+        string dir = TestRun.Start();
+        Run("wait 30", "tap", "wait 30", "click NewDownloadDataPopControl/ClickYesBTN", "wait 120", "type mObj_Input Amy", "wait 30",
+            "click mComfirmPopup_yesno/ClickYes", "wait 60", "click Page_SelectMainChar/ClickChar_Aria",
+            "click Page_SelectMainChar/ClickSelectCheck", "wait 10", "click mSelectConfirmPopup_yesno/ClickYes", "wait 120");
+        Restart(dir);
+        return dir;
+    }
+
+    static void Restart(string dir)
+    {
+        Scene.Start(dir);
+        Run("wait 30", "tap", "wait 200", "click MenuGameLoadPop/ClickNoBTN", "wait 60", "click mBtn_Mission", "wait 30",
+            "click mObj_NoticePopup/ClickOk", "wait 60");
+    }
+
+    static string MailReadYN(int mailsq)
+    {
+        IDataReader dr = dbAccess.instance.ParamQuery("SELECT READ_YN FROM TBMB_MAILBOX WHERE MAIL_SQ=@p0", mailsq);
+        string yn = dr.Read() ? dr.GetString(0) : null;
+        dr.Close();
+        return yn;
+    }
+
+    [Fact]
+    public void MailboxListsTheServersMailReadsTakesTheGiftAndDeletes()
+    {
+        StartHome();
+        GameServer.Member amy = GameServer.Server.state.m_listMember.Single(m => m.mem_nnm == "Amy");
+        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)/ClickMe", "wait 60");
+        Obj_MailListBtn welcome = MailRows().Single();
+        Assert.Equal("N", welcome.GetMailSendType());
+
+        Run("click Obj_MailListbtn(Clone)/ClickMailRead", "wait 30");
+        Assert.Contains("mObj_MailPopup/mlb_Contents/mlb_MainTxt: " + welcome.GetMailContents(), Program.ScreenText());
+        Assert.Equal("Y", MailReadYN(welcome.GetMailSQ()));
+
+        Run("click mObj_MailPopup/ClickOk", "wait 30", "click Obj_MailListbtn(Clone)/ClickDelete", "wait 30",
+            "click mObj_ConfirmPopup_yesno/ClickYes", "wait 60");
+        Assert.Empty(MailRows());
+        Assert.Null(MailReadYN(welcome.GetMailSQ()));
+        Assert.DoesNotContain(GameServer.Server.state.m_listMail, m => m.mem_cd == amy.mem_cd && m.send_type == "N");
+
+        // The welcome gift: 5 crystals.
+        int crystals = CMData.instance.mPlayerInfo.m_nCurrentCrystal;
+        Run("click Page_MailBox/Click_GiftList", "wait 60", "click Obj_MailListbtn(Clone)/ClickTakeGift", "wait 60");
+        Assert.Equal(crystals + 5, CMData.instance.mPlayerInfo.m_nCurrentCrystal);
+        Assert.Contains("label PlayerPanelControl/TextCrysTal: " + (crystals + 5), Program.ScreenText());
+        Assert.Equal(crystals + 5, amy.mem_crystal);
+    }
+
+    [Fact]
+    public void MailIsListedAgainInTheNextSession()
+    {
+        string dir = StartHome();
+        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)/ClickMe", "wait 60");
+        Assert.Single(MailRows());
+
+        // The login empties the local mailbox, so the server sends its mail again.
+        Restart(dir);
+        Run("click mBtn_Mail", "wait 60", "click Obj_CommonMenuBtn(Clone)/ClickMe", "wait 60");
+        Assert.Single(MailRows());
+    }
+
+    [Fact]
+    public void EtcOptionsAreSavedAndSurviveARestart()
+    {
+        string dir = StartHome();
+        Assert.True(SoundManager.instance.m_bPlaySoundBG);
+        Assert.False(GameManager.instance.m_bAutoSkill);
+        Run("click mBtn_Etc", "wait 60", "click Page_ETC/Click_Option", "wait 60", "click mbtn_BGM_off", "click mbtn_AutoSkill_on",
+            "click mOptionPopup/ClickOk", "wait 60");
+
+        Restart(dir);
+        Assert.False(SoundManager.instance.m_bPlaySoundBG);
+        Assert.True(GameManager.instance.m_bAutoSkill);
+    }
+
+    [Fact]
+    public void EventCodeIsSentAndAWrongOneRefused()
+    {
+        StartHome();
+        int heroes = InventoryManager.instance.mHoldHeroListCount_Now;
+        Run("click mBtn_Etc", "wait 60", "click Page_ETC/Click_CodeEvent", "wait 60", "type InputBox(Clone) WRONG",
+            "click Page_ETC/Click_CheckEventCode", "wait 30");
+        Assert.Contains("mObj_WarningPopup_ok/mlb_GuideMessage/mlb_MainTxt: The code is wrong.", Program.ScreenText());
+
+        Run("click mObj_WarningPopup_ok/ClickOk", "wait 30", "type InputBox(Clone) HERO", "click Page_ETC/Click_CheckEventCode", "wait 30");
+        InventoryManager.instance.DBLoad_HoldHeroList();
+        Assert.Equal(heroes + 1, InventoryManager.instance.mHoldHeroListCount_Now);
+    }
+
+    [Fact]
+    public void LogoutFromTheQuickMenuEndsTheSession()
+    {
+        StartHome();
+        Run("click mBtn_Etc", "wait 60", "click Obj_CommonMenuBtn(Clone)/ClickMe 7", "wait 30");
+        Assert.Contains("popup MenuQuickMenuPop", Program.ScreenText());
+
+        Run("click MenuQuickMenuPop/ClickYesBTN", "wait 120");
+        Assert.True(Engine.QuitRequested);
+        Assert.False(GameServer.Server.state.m_listMember.Single(m => m.mem_nnm == "Amy").logged_in);
+        IDataReader dr = dbAccess.instance.BasicQuery("SELECT COUNT(*) FROM TBMB_MEMBER");
+        dr.Read();
+        Assert.Equal(0L, dr.GetInt64(0));
+        dr.Close();
     }
 }
