@@ -61,16 +61,6 @@ public class HeroTests
 		return h.mhro_sq;
 	}
 
-	/// <summary>Fetches the server's heroes into the game, as login does for missing heroes.</summary>
-	static void FetchHeroes(GameServer.Member m)
-	{
-		string list = string.Join(",", GameServer.Server.state.m_listHero.Where(h => h.mem_cd == m.mem_cd).Select(h => h.mhro_sq.ToString()));
-		Reply reply = new GameObject("reply").AddComponent<Reply>();
-		ServerManager.instance.SCall_GiveMeHero(list, reply.gameObject, "OnReply");
-		Assert.True(Engine.RunUntil(() => reply.m_sText != null, 300));
-		InventoryManager.instance.InsertHero(reply.m_sText);
-	}
-
 	static bool ServerHas(long msq)
 	{
 		return GameServer.Server.state.m_listHero.Any(h => h.mhro_sq == msq);
@@ -94,136 +84,180 @@ public class HeroTests
 	}
 
 	//======================================================================
-	// jobs
+	// jobs, as the player does them from the home page
 	//======================================================================
-	[Fact]
-	public void HonorGachaAddsANewHeroAndChargesThePoints()
+	/// <summary>
+	/// The game from its start for a member of the server stand-in who played on this device
+	/// before (the account the sign-in keeps on the device): loading, a tap, the patch, the auto login, the home
+	/// page with its notice read. The member has Ceasar in the party, and the heroes given (table id, level).
+	/// </summary>
+	static GameServer.Member Home(int honor, int crystal, params (int sq, int lv)[] heroes)
 	{
-		GameServer.Member m = Begin();
+		TestRun.Start();
+		GameServer.Member m = new GameServer.Member();
+		m.mem_cd = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "zalvanor_account.txt")).Trim();
+		m.mem_nnm = "Tester";
+		m.main_chr_sq = 1;
+		m.honor_point = honor;
+		m.mem_crystal = crystal;
+		m.mem_gold = 5000;
+		m.curr_mana = 10;
+		m.missions.Add(new GameServer.MyMission { mis_sq = 1 });
+		m.quests.Add(new GameServer.MyQuest { mis_sq = 1, qst_sq = 1 });
+		GameServer.Server.state.m_listMember.Add(m);
+		m.slot_1 = ServerHero(m, 1, 1);
+		foreach ((int sq, int lv) h in heroes)
+			ServerHero(m, h.sq, h.lv);
+		CMDefineData.CM_SortType = 0;
 
-		Page_Gacha.instance.gameObject.SendMessage("Click_StartNormalGacha_One_Comfirm");
-		Assert.True(Engine.RunUntil(() => InventoryManager.instance.mHoldHeroListCount_Now == 1, 600));
+		Play("wait 30", "tap", "wait 30", "click NewDownloadDataPopControl/ClickYesBTN", "wait 200", "click mObj_NoticePopup/ClickOk", "wait 30");
+		Assert.NotNull(InventoryManager.instance.GetHero_one(m.slot_1));
+		return m;
+	}
 
-		HeroClass hero = Page_Gacha.instance.mNewHero;
-		Assert.NotNull(hero);
-		Assert.True(hero.m_bNewHero);
-		Assert.Equal(2, hero.m_UnkownStep);
-		Assert.False(string.IsNullOrEmpty(hero.m_sHeroID));
-		Assert.True(ServerHas(hero.m_nMyHeroSQ));
-		Assert.Equal(200, m.honor_point);
-		Assert.Equal(200, CMData.instance.mPlayerInfo.m_nHonorPoint);
-		Assert.Equal(1, InventoryManager.instance.GetNewHeroCount());
+	/// <summary>The player's commands, one a line.</summary>
+	static void Play(params string[] lines)
+	{
+		foreach (string line in lines)
+			Program.Run(line.Split(' '));
+	}
+
+	static string Screen()
+	{
+		return Program.ScreenText();
+	}
+
+	/// <summary>A gacha on the gacha page: its button, yes, the claw dropped, the hero tapped.</summary>
+	static void Draw(string popup)
+	{
+		Play("click " + popup + "/ControllBTN(Clone)", "wait 10", "click mObjGachaConfirmPopup/ClickYes");
+		Assert.True(Engine.RunUntil(() => Page_Gacha.instance.mIsGachaAniStep > 10, 300));
+		Play("click Page_Gacha/ClickBack");
+		Assert.True(Engine.RunUntil(() => Page_Gacha.instance.mIsGachaAniStep == 100, 900));
+		Play("click Page_Gacha/ClickBack", "wait 60");
 	}
 
 	[Fact]
-	public void CrystalGachaWithoutCrystalsIsRefusedAndAddsNoHero()
+	public void HonorGachaAddsANewHeroWhoseInfoOpens()
 	{
-		GameServer.Member m = Begin();
-		m.mem_crystal = 1;
+		GameServer.Member m = Home(300, 0);
 
-		Page_Gacha.instance.mWarning_OkPopup.gameObject.SetActiveRecursively(false);
-		Page_Gacha.instance.mIsGachaAniStep = 3;
-		Page_Gacha.instance.CallServer_Gacha();
-		Assert.True(Engine.RunUntil(() => Page_Gacha.instance.mWarning_OkPopup.gameObject.activeSelf, 600));
+		Play("click Page_MainBtn/mBtn_Friend", "wait 60");
+		Draw("Popup_NormalGacha(Clone)");
 
-		Assert.Equal(0, InventoryManager.instance.mHoldHeroListCount_Now);
-		Assert.Equal(3, Page_Gacha.instance.mIsGachaAniStep);
-		Assert.Equal(1, m.mem_crystal);
+		HeroClass hero = Page_Gacha.instance.mNewHero;
+		Assert.True(hero.m_bNewHero);
+		Assert.True(ServerHas(hero.m_nMyHeroSQ));
+		Assert.Contains("Page_HeroInfo/mlb_HeroName/mlb_MainTxt: " + CMData.instance.GetText(hero.m_nHeroNameSQ), Screen());
+		Assert.Equal(200, m.honor_point);
+		Assert.Equal(200, CMData.instance.mPlayerInfo.m_nHonorPoint);
+		Assert.Equal(2, InventoryManager.instance.mHoldHeroListCount_Now);
+	}
+
+	[Fact]
+	public void CrystalGachaAddsAHeroThenWithoutThreeCrystalsIsRefused()
+	{
+		GameServer.Member m = Home(0, 5);
+
+		Play("click Page_MainBtn/mBtn_Friend", "wait 60");
+		Draw("Popup_CrystalGacha(Clone)");
+		Assert.Contains("Page_HeroInfo/mlb_HeroName", Screen());
+		Assert.Equal(2, m.mem_crystal);
+		Assert.Contains("PlayerPanelControl/TextCrysTal: 2", Screen());
+
+		Play("click Page_HeroInfo/ClickBack", "wait 60", "click Popup_CrystalGacha(Clone)/ControllBTN(Clone)", "wait 10");
+		Assert.Contains("popup Page_Gacha/mWarning_OkPopup", Screen());
+		Assert.Contains(CMData.instance.GetText(92292), Screen());
+		Assert.Equal(2, InventoryManager.instance.mHoldHeroListCount_Now);
+	}
+
+	[Fact]
+	public void HonorGachaWithoutPointsShowsTheServersRefusal()
+	{
+		GameServer.Member m = Home(50, 0);
+
+		Play("click Page_MainBtn/mBtn_Friend", "wait 60", "click Popup_NormalGacha(Clone)/ControllBTN(Clone)", "wait 10",
+			"click mObjGachaConfirmPopup/ClickYes", "wait 120");
+
+		Assert.Contains("Page_Gacha/mWarning_OkPopup/mlb_GuideMessage/mlb_MainTxt: Not enough honor points.", Screen());
+		Assert.Equal(1, InventoryManager.instance.mHoldHeroListCount_Now);
+		Assert.Equal(50, m.honor_point);
 	}
 
 	[Fact]
 	public void HeroBoxListsTheHeroesInTheSortOrder()
 	{
-		GameServer.Member m = Begin();
-		long water = ServerHero(m, 53, 1);
-		long fire = ServerHero(m, 51, 1);
-		long fire2 = ServerHero(m, 1, 1);
-		FetchHeroes(m);
-		CMDefineData.CM_SortType = 0;
+		GameServer.Member m = Home(0, 0, (53, 1), (51, 1));
+		long water = m.slot_1 + 1, fire = m.slot_1 + 2;
 
-		Page_HeroListBox.instance.SetHeroBoxInfo(123, "herobox", 0);
-		Page_HeroListBox.instance.StartSceneInAni();
-		Engine.RunFrames(30);
+		Play("click Page_MainBtn/mBtn_Shop", "wait 60", "click Page_CommonMenuBtnList/Click_Inventory", "wait 60");
 
-		List<long> shown = new List<long>();
-		foreach (Transform t in Page_HeroListBox.instance.mHeroList.mParent_ThumbnailList.transform)
-		{
-			HeroClass h = t.GetComponent<Obj_CharThumbnail>().GetHeroInfo();
-			if (h != null)
-				shown.Add(h.m_nMyHeroSQ);
-		}
-		Assert.Equal(new long[] { fire2, fire, water }, shown.ToArray());
-		Assert.Equal(3, InventoryManager.instance.mHoldHeroListCount_Now);
+		Assert.Contains("Heroes held : 3/30", Screen());
+		Assert.Equal(new long[] { m.slot_1, fire, water }, Listed());
+		Play("click mCharThumbnail_prefab(Clone) 3", "wait 60");
+		Assert.Contains("Page_HeroInfo/mlb_HeroName/mlb_MainTxt: Water Dongdong", Screen());
 	}
 
 	[Fact]
-	public void SellingPaysTheGoldAndKeepsTheProtectedHero()
+	public void SellingTwoPaysTheServersGoldAndKeepsTheProtectedHero()
 	{
-		GameServer.Member m = Begin();
-		long a = ServerHero(m, 51, 2);
-		long b = ServerHero(m, 53, 1);
-		long kept = ServerHero(m, 55, 1);
-		FetchHeroes(m);
+		GameServer.Member m = Home(0, 0, (51, 2), (53, 1), (55, 1));
+		long kept = m.slot_1 + 3;
 
-		Page_HeroListBox box = Page_HeroListBox.instance;
-		box.SetHeroBoxInfo(123, "herobox", 0);
-		box.gameObject.SendMessage("CallReceive_SelectHeroInfo", InventoryManager.instance.GetHero_one(kept));
-		box.gameObject.SendMessage("ClickBtn_SetProtect");
-		Assert.True(InventoryManager.instance.GetHero_one(kept).m_bBongIn);
+		Play("click Page_MainBtn/mBtn_Shop", "wait 60", "click Page_CommonMenuBtnList/Click_Sell", "wait 60",
+			"click mCharThumbnail_prefab(Clone) 4", "click Page_HeroListBox/ClickBtn_SetProtect",
+			"click mCharThumbnail_prefab(Clone) 2", "click mCharThumbnail_prefab(Clone) 3", "click mCharThumbnail_prefab(Clone) 4",
+			"click Page_HeroListBox/ClickBtn_Sell", "wait 30");
+		Assert.Contains("Sell for 180 Gold?", Screen());
+		Play("click mObj_SellcomfirmPopup/ClickYes", "wait 120");
 
-		foreach (long msq in new long[] { a, b, kept })
-			box.gameObject.SendMessage("CallReceive_SelectHeroInfo", InventoryManager.instance.GetHero_one(msq));
-		box.gameObject.SendMessage("ClickBtn_Sell");
-		box.mObj_SellcomfirmPopup.gameObject.SendMessage("ClickYes");
-		Assert.True(Engine.RunUntil(() => InventoryManager.instance.mHoldHeroListCount_Now == 1, 600));
-
+		Assert.Contains("The heroes were sold.", Screen());
+		Assert.Contains("Heroes held : 2/30", Screen());
 		Assert.Equal(5000 + 60 * 2 + 60 * 1, m.mem_gold);
 		Assert.Equal(m.mem_gold, CMData.instance.mPlayerInfo.m_nCurrentGold);
-		Assert.NotNull(InventoryManager.instance.GetHero_one(kept));
+		Assert.Equal(new long[] { m.slot_1, kept }, Listed());
+		Assert.True(InventoryManager.instance.GetHero_one(kept).m_bBongIn);
 		Assert.True(ServerHas(kept));
-		Assert.False(ServerHas(a) || ServerHas(b));
 	}
 
 	[Fact]
 	public void LevelUpRaisesTheBaseHeroAndUsesUpTheFuel()
 	{
-		GameServer.Member m = Begin();
-		long baseHero = ServerHero(m, 1, 1);
-		long fuel1 = ServerHero(m, 51, 1);
-		long fuel2 = ServerHero(m, 53, 1);
-		FetchHeroes(m);
+		GameServer.Member m = Home(0, 0, (51, 1), (53, 1));
+		long fuel1 = m.slot_1 + 1;
 
-		GameObject page = Page_Levelup.instance.gameObject;
-		page.SendMessage("Receive_BaseHero", InventoryManager.instance.GetHero_one(baseHero));
-		page.SendMessage("CallFunctionFromHeroList", new List<HeroClass> { InventoryManager.instance.GetHero_one(fuel1), InventoryManager.instance.GetHero_one(fuel2) });
-		page.SendMessage("ClickLevelupStart");
-		Assert.True(Engine.RunUntil(() => InventoryManager.instance.mHoldHeroListCount_Now == 1, 600));
+		Play("click Page_MainBtn/mBtn_Shop", "wait 60", "click Page_CommonMenuBtnList/Click_Levelup", "wait 60",
+			"click mCharThumbnail_prefab(Clone) 1", "wait 60", "click Page_Levelup/ClickFuelThumbnail", "wait 60",
+			"click mCharThumbnail_prefab(Clone) 2", "click mCharThumbnail_prefab(Clone) 3", "click Page_HeroListBox/ClickBtn_SelectOk", "wait 60");
+		Assert.Contains("Page_Levelup/mlb_NeedMoney/mlb_MainTxt: Gold needed : 400", Screen());
+		Play("click Page_Levelup/ClickLevelupStart", "wait 600");
 
-		HeroClass hero = InventoryManager.instance.GetHero_one(baseHero);
-		GameServer.Hero onServer = ServerHeroOf(baseHero);
+		HeroClass hero = InventoryManager.instance.GetHero_one(m.slot_1);
+		GameServer.Hero onServer = ServerHeroOf(m.slot_1);
 		Assert.True(hero.m_nLV > 1 || hero.m_nCurrentExp > 0);
 		Assert.Equal(onServer.curr_lv, hero.m_nLV);
 		Assert.Equal(onServer.curr_exp, hero.m_nCurrentExp);
+		Assert.Contains("Page_Levelup/mlb_BaseHeroLevel/mlb_MainTxt: Lv " + hero.m_nLV, Screen());
 		Assert.Null(InventoryManager.instance.GetHero_one(fuel1));
+		Assert.Equal(1, InventoryManager.instance.mHoldHeroListCount_Now);
 		Assert.Equal(5000 - 1 * 200 * 2, m.mem_gold);
 	}
 
 	[Fact]
 	public void EvolveWithItsFuelChangesTheHero()
 	{
-		GameServer.Member m = Begin();
-		long baseHero = ServerHero(m, 51, 10);
-		long fuel = ServerHero(m, 53, 1);
-		FetchHeroes(m);
+		GameServer.Member m = Home(0, 0, (51, 10), (53, 1));
+		long baseHero = m.slot_1 + 1, fuel = m.slot_1 + 2;
 
-		GameObject page = Page_Evolve.instance.gameObject;
-		page.SendMessage("Receive_BaseHero", InventoryManager.instance.GetHero_one(baseHero));
-		page.SendMessage("ClickEvolveStart");
-		Assert.True(Engine.RunUntil(() => InventoryManager.instance.mHoldHeroListCount_Now == 1 && InventoryManager.instance.GetHero_one(baseHero) == null, 600));
+		Play("click Page_MainBtn/mBtn_Shop", "wait 60", "click Page_CommonMenuBtnList/Click_Evolve", "wait 60",
+			"click mCharThumbnail_prefab(Clone) 2", "wait 60");
+		Assert.Contains("Page_Evolve/mlb_BaseHeroName/mlb_MainTxt: Fire Dongdong", Screen());
+		Play("click Page_Evolve/ClickEvolveStart", "wait 600");
 
-		HeroClass evolved = (HeroClass)InventoryManager.instance.GetHeroList_Sort()[0];
-		Assert.Equal(1, evolved.m_nHeroSQ);
-		Assert.Equal("F_ceasar_01_T3", evolved.m_sHeroID);
+		Assert.Contains("Page_Evolve/mlb_BaseHeroName/mlb_MainTxt: Ceasar", Screen());
+		Assert.Null(InventoryManager.instance.GetHero_one(baseHero));
+		Assert.Null(InventoryManager.instance.GetHero_one(fuel));
+		Assert.Equal(2, InventoryManager.instance.GetHeroList_Sort().Cast<HeroClass>().Count(h => h.m_sHeroID == "F_ceasar_01_T3"));
 		Assert.False(ServerHas(fuel));
 		Assert.Equal(5000 - 500, m.mem_gold);
 	}
@@ -231,17 +265,31 @@ public class HeroTests
 	[Fact]
 	public void GalleryShowsTheDrawnHeroAsOwned()
 	{
-		GameServer.Member m = Begin();
-		Page_Gacha.instance.gameObject.SendMessage("Click_StartNormalGacha_One_Comfirm");
-		Assert.True(Engine.RunUntil(() => InventoryManager.instance.mHoldHeroListCount_Now == 1, 600));
+		Home(300, 0);
+		Play("click Page_MainBtn/mBtn_Friend", "wait 60");
+		Draw("Popup_NormalGacha(Clone)");
 		int drawn = Page_Gacha.instance.mNewHero.m_nHeroSQ;
 
-		List<HeroClass> gallery = InventoryManager.instance.DBLoad_GalleryList();
+		Play("click Page_HeroInfo/ClickBack", "wait 60", "click Page_MainBtn/mBtn_Etc", "wait 60", "click Page_ETC/Click_Dogam", "wait 60");
 
-		Assert.Equal(2, gallery.Single(h => h.m_nHeroSQ == drawn).m_UnkownStep);
-		Assert.All(gallery.Where(h => h.m_nHeroSQ != drawn), h => Assert.Equal(0, h.m_UnkownStep));
-		Assert.Equal(gallery.Select(h => h.m_nHeroSQ).OrderBy(x => x), gallery.Select(h => h.m_nHeroSQ));
-		Assert.True(InventoryManager.instance.DBLoad_IsDogam(drawn));
+		List<HeroClass> shown = UnityEngine.Object.FindObjectsOfType<Obj_CharThumbnail>().Where(t => t.transform.parent.parent == Page_ETC.instance.transform)
+			.Select(t => t.GetHeroInfo()).ToList();
+		Assert.Equal(new[] { 1, drawn }.OrderBy(x => x), shown.Where(h => h.m_UnkownStep == 2).Select(h => h.m_nHeroSQ));
+		Assert.Equal(6, shown.Count);
+		Assert.Contains("Page_ETC/pObjList_Parent(Clone)/Obj_CharThumbnail(Clone)/lb_InfoTxt/mlb_MainTxt: No." + drawn, Screen());
+	}
+
+	/// <summary>The heroes the hero list box shows, in its order.</summary>
+	static long[] Listed()
+	{
+		List<long> shown = new List<long>();
+		foreach (Transform t in Page_HeroListBox.instance.mHeroList.mParent_ThumbnailList.transform)
+		{
+			HeroClass h = t.GetComponent<Obj_CharThumbnail>().GetHeroInfo();
+			if (h != null && t.gameObject.activeSelf)
+				shown.Add(h.m_nMyHeroSQ);
+		}
+		return shown.ToArray();
 	}
 
 	//======================================================================
