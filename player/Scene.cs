@@ -40,6 +40,16 @@ public static class Scene
         GameServer.Server.Start(int.Parse(Engine.Setting("server_port", "18080")), Engine.Setting("server_state", Path.Combine(Engine.RunDir, "Server")));
         Engine.LevelLoader = level => Load(MainScene);
         Plugins.Register();
+        // the battle's slots that the scene gives: buff and debuff icons, stones, bubble effects, party and drop thumbnails
+        Engine.ArrayLengths["PlayerAreaControl.m_PlayerBuffSprList"] = 5;
+        Engine.ArrayLengths["EnemyControl.m_EnemyDebuffSprList"] = 5;
+        Engine.ArrayLengths["RuneBoxControl.StoneTexture"] = 6;
+        Engine.ArrayLengths["battle_MoveBomb.BallEffect"] = 6;
+        Engine.ArrayLengths["GameUIManager.MapMat"] = 5;
+        Engine.ArrayLengths["PlayerAreaControl.FeverMat"] = 2;
+        Engine.ArrayLengths["PartyBossPanelControl.HeroThumnailList"] = 6;
+        Engine.ArrayLengths["ResultPanelControl.Stone_Spr"] = 20;
+        Engine.ArrayLengths["ResultPanelControl.Hero_Thumnail"] = 20;
         BuildDatabase("SHDB", "SHDB.db");
         BuildDatabase("SHDB_SAVE", "SHDB_SAVE.db");
         string assets = Path.Combine(Application.dataPath, "Plugins", "Android", "assets");
@@ -57,6 +67,7 @@ public static class Scene
     {
         new[] { "ServerManager", "mUseURL", "server_url" },
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
+        new[] { "mg_puzzle_cross", "GameUI", null },   // the battle's UI root is made when a battle starts ("GameUI")
         // the shop popups each answer the page that holds them ("Page/field" is the popup's object)
         new[] { "ShopManaRecuControl/ManaRecuPop", "PartyBossCon", null },
         new[] { "ShopManaRecuControl/CrystalBuyPop", "ShopInvenExtendCon", null },
@@ -121,11 +132,19 @@ public static class Scene
     {
         foreach (string[] f in Fields)
             if (f[0] == c.GetType().Name || f[0].Contains("/") && Program.PathOf(c.gameObject) == f[0] && c.GetType().GetField(f[1]) != null)
-                c.GetType().GetField(f[1]).SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
+            {
+                FieldInfo field = c.GetType().GetField(f[1]);
+                // a field the scene leaves empty has no placeholder child either
+                object old = field.GetValue(c);
+                GameObject child = old is Component ? ((Component)old).gameObject : old as GameObject;
+                if (f[2] == null && child != null && child.transform.parent == c.transform) UnityEngine.Object.DestroyImmediate(child);
+                field.SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
+            }
         foreach (string[] b in Buttons)
             if (b[0] == c.GetType().Name)
                 ((Controller_Button)(c.GetType().GetField(b[1])?.GetValue(c) ?? c.transform.Find(b[1]).GetComponent<Controller_Button>()))
                     .SetButtonFunction(b[2] == null ? c.gameObject : GameObject.Find(b[2]), b[3], b[4]);
+        BattleScene.Place(c);
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;
         // a popup that a page holds in a field is shown by activating it
