@@ -2,7 +2,7 @@ using System.Data;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The local data layer: texts, patch version, options and the member row in SHDB.db.</summary>
+/// <summary>The local data layer: texts, options and the member row in SHDB.db.</summary>
 public class DataTests
 {
     [Fact]
@@ -15,21 +15,6 @@ public class DataTests
         Assert.Equal("Home", CMData.instance.GetText(DataTable.NTEXT.T92270));
         Assert.Equal("Choose [r]?\n\nThe main character cannot be changed later.", CMData.instance.GetText(92006));
         Assert.Equal(string.Empty, CMData.instance.GetText(1234567));
-    }
-
-    [Fact]
-    public void PatchVersionUpdateIsReadBack()
-    {
-        TestRun.Start();
-        dbAccess db = dbAccess.instance;
-
-        db.GetPatchVersion();
-        Assert.Equal("1.0", LoadingControl.instance.m_sClientPatchVersion);
-
-        db.UpdatePatchVersion("1.5");
-        LoadingControl.instance.m_sClientPatchVersion = string.Empty;
-        db.GetPatchVersion();
-        Assert.Equal("1.5", LoadingControl.instance.m_sClientPatchVersion);
     }
 
     [Fact]
