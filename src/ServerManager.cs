@@ -286,17 +286,18 @@ public class ServerManager : MonoBehaviour
 
 	public void SCall_HeroLevelUp(long basemsq, long fuel1, long fuel2, long fuel3, long fuel4, long fuel5, GameObject target, string callback)
 	{
-		WWWForm form = MakeForm();
-		form.AddField("mhro_sq", basemsq.ToString());
-		form.AddField("mhro_sq_1", fuel1.ToString());
-		form.AddField("mhro_sq_2", fuel2.ToString());
-		form.AddField("mhro_sq_3", fuel3.ToString());
-		form.AddField("mhro_sq_4", fuel4.ToString());
-		form.AddField("mhro_sq_5", fuel5.ToString());
-		CallServer("/hero_part/hero_levelup.php", form, target, callback);
+		CallServer("/hero_part/hero_levelup.php", BaseAndFuelForm(basemsq, fuel1, fuel2, fuel3, fuel4, fuel5), target, callback);
 	}
 
 	public void SCall_HeroEvolve(long basemsq, long fuel1, long fuel2, long fuel3, long fuel4, long fuel5, GameObject target, string callback)
+	{
+		CallServer("/hero_part/hero_evolve.php", BaseAndFuelForm(basemsq, fuel1, fuel2, fuel3, fuel4, fuel5), target, callback);
+	}
+
+	/// <summary>
+	/// The base hero and up to five fuel heroes (0 for an empty slot), as level-up and evolve send them.
+	/// </summary>
+	WWWForm BaseAndFuelForm(long basemsq, long fuel1, long fuel2, long fuel3, long fuel4, long fuel5)
 	{
 		WWWForm form = MakeForm();
 		form.AddField("mhro_sq", basemsq.ToString());
@@ -305,7 +306,7 @@ public class ServerManager : MonoBehaviour
 		form.AddField("mhro_sq_3", fuel3.ToString());
 		form.AddField("mhro_sq_4", fuel4.ToString());
 		form.AddField("mhro_sq_5", fuel5.ToString());
-		CallServer("/hero_part/hero_evolve.php", form, target, callback);
+		return form;
 	}
 
 	/* *******************************************************************************
