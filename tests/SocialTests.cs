@@ -223,6 +223,34 @@ public class SocialTests
         Assert.Empty(FriendRows());
     }
 
+    [Fact]
+    public void AcceptingWithAFullFriendListIsRefusedAndKeepsTheRequest()
+    {
+        StartMain();
+        Join("member-bob", "Bob");
+        Join("member-amy", "Amy");
+        OpenFriendMenu("recommend");
+        FriendRows().Single(r => r.GetUserMemCD() == "member-bob").SendMessage("ClickFriendRequest");
+        Engine.RunFrames(30);
+        // Bob's friend list is full (10 at level 1): the server refuses his accept with -42.
+        GameServer.Member bob = GameServer.Server.state.m_listMember.Single(m => m.mem_cd == "member-bob");
+        bob.friends.AddRange(Enumerable.Range(0, 10).Select(i => "other-" + i));
+
+        PlayAs("member-bob");
+        Page_MailBox.instance.SetMenu("mailbox");
+        Engine.RunFrames(60);
+        MailRows().Single(r => r.GetUserMemCD() == "member-amy").SendMessage("ClickAccept");
+        Engine.RunFrames(30);
+        Assert.Single(MailRows(), r => r.GetUserMemCD() == "member-amy");
+
+        // The request is still on the server: with room again, the same row's accept makes friends.
+        bob.friends.Clear();
+        MailRows().Single(r => r.GetUserMemCD() == "member-amy").SendMessage("ClickAccept");
+        Engine.RunFrames(30);
+        Assert.DoesNotContain(MailRows(), r => r.GetUserMemCD() == "member-amy");
+        Assert.Equal(new[] { "member-amy" }, bob.friends);
+    }
+
     // ---- the pages as the player reaches them, from the program's start -------------------------
 
     static void Run(params string[] lines)

@@ -284,11 +284,11 @@ namespace GameServer
 			Mail ask = s_State.m_listMail.Find(mail => mail.mem_cd == m.mem_cd && mail.send_type == "F" && from != null && mail.from_mem_cd == from.mem_cd);
 			if (ask == null)
 				return Error("-11", "No such request.");
+			if (accept && (m.friends.Count >= MaxFriend(m.mem_exp_sq) || from.friends.Count >= MaxFriend(from.mem_exp_sq)))
+				return Error("-42", "The friend list is full.");
 			s_State.m_listMail.RemoveAll(mail => mail.mem_cd == m.mem_cd && mail.send_type == "F" && mail.from_mem_cd == from.mem_cd);
 			if (!accept)
 				return Result("1");
-			if (m.friends.Count >= MaxFriend(m.mem_exp_sq) || from.friends.Count >= MaxFriend(from.mem_exp_sq))
-				return Error("-42", "The friend list is full.");
 			if (!m.friends.Contains(from.mem_cd)) m.friends.Add(from.mem_cd);
 			if (!from.friends.Contains(m.mem_cd)) from.friends.Add(m.mem_cd);
 			return Result("1");
