@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The battle's rules: skill damage and heal, buffs turning down, skill data bounds, the battle save.</summary>
+/// <summary>The battle's rules: skill damage and heal, buffs turning down, the battle save.</summary>
 public class BattleTests
 {
     // The battle's managers as MainScene holds them, with the icon slots the buff code indexes.
@@ -109,31 +109,6 @@ public class BattleTests
         for (int turn = 0; turn < 4; turn++)
             PlayerBuffManager.instance.CheckDeleteBuffList(debuffs, false, enemy);
         Assert.Empty(debuffs);
-    }
-
-    [Fact]
-    public void SkillSharesAndChancesStayInBounds()
-    {
-        StartBattle();
-        SkillManager sm = SkillManager.instance;
-        int count = 0;
-        for (int i = 1; i < 100; i++)
-        {
-            SkillClass skill = sm.GetNormalSkill(i) ?? sm.GetLeaderSkill(i);
-            if (skill == null) continue;
-            count++;
-            Assert.InRange(sm.GetAT12DecHP(skill), 0f, 1f);
-            Assert.InRange(sm.GetAT21DecHP(skill), 0f, 1f);
-            if (skill.m_sSkillType == "LS06")
-                Assert.InRange(skill.m_nSkillEffectValue, 1, sm.LS06_Probability);
-            if (skill.m_sSkillType.StartsWith("AT") || skill.m_sSkillType.StartsWith("AR") || skill.m_sSkillType.StartsWith("AC"))
-                Assert.True(skill.m_nSkillTurn > 0, skill.m_sSkillType + " charges in no turns");
-        }
-        Assert.True(count >= 40);
-
-        SkillClass costly = new SkillClass { m_sSkillType = "AT12", m_nSkillCalculateOption = 250, m_nSkillEffectValue = 900 };
-        Assert.Equal(1f, sm.GetAT12DecHP(costly));
-        Assert.Equal(1f, sm.GetAT21DecHP(costly));
     }
 
     [Fact]

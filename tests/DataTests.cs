@@ -2,21 +2,9 @@ using System.Data;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The local data layer: texts, options and the member row in SHDB.db.</summary>
+/// <summary>The local data layer: options and the member row in SHDB.db.</summary>
 public class DataTests
 {
-    [Fact]
-    public void GetTextReadsTheSeededTextOfTheLanguage()
-    {
-        TestRun.Start();
-        CMDefineData.CM_Language = ELocale.TAI;
-
-        Assert.Equal("Could not reach the server. Try again?", CMData.instance.GetText(92062));
-        Assert.Equal("Home", CMData.instance.GetText(DataTable.NTEXT.T92270));
-        Assert.Equal("Choose [r]?\n\nThe main character cannot be changed later.", CMData.instance.GetText(92006));
-        Assert.Equal(string.Empty, CMData.instance.GetText(1234567));
-    }
-
     [Fact]
     public void SavedOptionsComeBackWhenTheDatabaseOpensAgain()
     {

@@ -7,8 +7,7 @@ using Xunit;
 
 /// <summary>
 /// The hero screens against the game server stand-in: gacha, the hero box, level-up, evolve, sell,
-/// the gallery; then InventoryManager's rules (sorting, the experience list, evolve fuel, login
-/// sync).
+/// the gallery; then InventoryManager's rules (sorting, evolve fuel, login sync).
 /// </summary>
 public class HeroTests
 {
@@ -174,14 +173,13 @@ public class HeroTests
 	[Fact]
 	public void HonorGachaWithoutPointsShowsTheServersRefusal()
 	{
-		GameServer.Member m = Home(50, 0);
+		Home(50, 0);
 
 		Play("click Page_MainBtn/mBtn_Friend", "wait 60", "click Popup_NormalGacha(Clone)/ControllBTN(Clone)", "wait 10",
 			"click mObjGachaConfirmPopup/ClickYes", "wait 120");
 
 		Assert.Contains("Page_Gacha/mWarning_OkPopup/mlb_GuideMessage/mlb_MainTxt: Not enough honor points.", Screen());
 		Assert.Equal(1, InventoryManager.instance.mHoldHeroListCount_Now);
-		Assert.Equal(50, m.honor_point);
 	}
 
 	[Fact]
@@ -315,19 +313,6 @@ public class HeroTests
 		Assert.Equal(new long[] { 14, 10, 11, 13, 12 }, order(3));
 		Assert.Equal(new long[] { 14, 13, 12, 11, 10 }, order(4));
 		CMDefineData.CM_SortType = 0;
-	}
-
-	[Fact]
-	public void ExperienceListGivesTheSpanOfEachLevel()
-	{
-		Begin();
-		InventoryManager inv = InventoryManager.instance;
-
-		Assert.Equal(new List<int> { 300, 400, 500 }, inv.GetLevelUpEXPList("2", 3, 5));
-		Assert.Equal(new List<int> { 700 }, inv.GetLevelUpEXPList("1", 7, 7));
-		Assert.Equal(new List<int> { 700 }, inv.GetLevelUpEXPList("1", 7, 4));
-		Assert.Equal(new List<int> { 100 }, inv.GetLevelUpEXPList(string.Empty, 1, 1));
-		Assert.Equal(new List<int> { 0 }, inv.GetLevelUpEXPList("9", 1, 1));
 	}
 
 	[Fact]

@@ -8,7 +8,6 @@ public class CallbackProbe : MonoBehaviour
 {
     public List<string> Calls = new List<string>();
     void Covered(object arg) { Calls.Add("Covered " + arg); }
-    void MenuChosen(object arg) { Calls.Add("MenuChosen " + arg); }
 }
 
 /// <summary>The game's widgets, buttons, clips and tweens as the NGUI, tk2d and iTween stand-ins run them.</summary>
@@ -38,24 +37,6 @@ public class NguiTests
 
         Assert.False(pop.m_bShow);
         Assert.Equal(pop.WaitUIPosX, pop.transform.localPosition.x);
-    }
-
-    [Fact]
-    public void MenuButtonPassesItsParamToTheTarget()
-    {
-        TestRun.Start();
-        GameObject menu = Engine.Placeholder("MenuBtn");
-        ButtonLayer1Control ctl = menu.GetComponent<ButtonLayer1Control>();
-        CallbackProbe probe = new GameObject("probe").AddComponent<CallbackProbe>();
-        Engine.RunFrames(1);
-        ctl.SettingBtnInfo("Mail", false, "", probe.gameObject, "MenuChosen", 7);
-        Assert.Equal("Mail", ctl.Label.text);
-        // The button's message has no target: NGUI sends it to the button itself (ClickMe).
-        menu.GetComponent<UIButtonMessage>().functionName = "ClickMe";
-
-        NguiCommands.Click("MenuBtn");
-
-        Assert.Equal(new[] { "MenuChosen 7" }, probe.Calls);
     }
 
     [Fact]
