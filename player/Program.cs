@@ -53,7 +53,7 @@ public static class Program
         Engine.RunFrames(1);
     }
 
-    /// <summary>What a player would see: each active label's path and text, and each active popup.</summary>
+    /// <summary>What a player would see: each active label's path and text, each active popup, each GUI button.</summary>
     public static string ScreenText()
     {
         var sb = new System.Text.StringBuilder();
@@ -73,6 +73,9 @@ public static class Program
                     sb.AppendLine("popup " + PathOf(g));
                 }
             }
+        // the GUI buttons of the last frame: x y width height, from the top-left (a tap's Y counts from the bottom)
+        foreach (var b in Engine.GuiButtons)
+            sb.AppendLine("gui button " + b.Key + ": " + b.Value.x + " " + b.Value.y + " " + b.Value.width + " " + b.Value.height);
         return sb.ToString();
     }
 

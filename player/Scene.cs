@@ -18,6 +18,15 @@ public static class Scene
         "Optimization", "LoadingControl",
     };
 
+    /// <summary>
+    /// The billing plugin's test screen (IABUIManager's GUI buttons, the plugin's listener) and the
+    /// classes the listener reaches by `instance`.
+    /// </summary>
+    public static readonly string[] IABTestScene =
+    {
+        "IABUIManager", "IABAndroidEventListener", "GameManager", "UIManager", "ShopCrystalBuyControl", "ServerManager",
+    };
+
     /// <summary>MainScene, loaded additively by LoadingControl: the managers, pages and popups.</summary>
     public static readonly string[] MainScene =
     {
@@ -56,7 +65,9 @@ public static class Scene
         Directory.CreateDirectory(assets);
         Directory.CreateDirectory(Path.Combine(Application.dataPath, "assetbundle"));
         File.Copy(Path.Combine(Engine.DataDir, "APPVERSION.txt"), Path.Combine(assets, "APPVERSION.txt"), true);
-        Load(LoadingScene);
+        // the setting `scene` names the first scene; the billing test screen wires nothing to its objects' fields
+        if (Engine.Setting("scene", "LoadingScene") == "IABTestScene") Load(IABTestScene, false);
+        else Load(LoadingScene);
     }
 
     /// <summary>Ends the run: the game server stand-in stops.</summary>
@@ -82,8 +93,8 @@ public static class Scene
         new[] { "PartyBossPanelControl/CrystalBuyPop", "InvenWarring", null },
     };
 
-    /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
-    public static void Load(string[] classes)
+    /// <summary>Creates a placeholder object (or a bare one, whose fields stay empty) for each class of the list that the game has.</summary>
+    public static void Load(string[] classes, bool placeholders = true)
     {
         System.Reflection.Assembly.Load("Game");
         Engine.LoadObjects(() =>
@@ -92,7 +103,7 @@ public static class Scene
             {
                 Type t = Engine.FindType(name);
                 if (t == null || Engine.Objects().Any(g => g.name == name)) continue;
-                GameObject go = Engine.Placeholder(name);
+                GameObject go = placeholders ? Engine.Placeholder(name) : new GameObject(name);
                 go.AddComponent(t);
             }
         }, Place);

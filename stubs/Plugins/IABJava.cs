@@ -22,7 +22,7 @@ public static class IABJava
         });
         AndroidJavaObject.Register(cls, "restoreTransactions", a => { Send("transactionsRestored", string.Empty); return null; });
         AndroidJavaObject.Register(cls, "enableLogging", a => null);
-        AndroidJavaObject.Register(cls, "stopBillingService", a => null);
+        AndroidJavaObject.Register(cls, "stopBillingService", a => { Debug.Log("IABPlugin: billing service stopped"); return null; });
     }
 
     static void Send(string method, string arg)

@@ -220,7 +220,7 @@ namespace UnityEngine
         public static Color ambientLight = Color.gray;
     }
 
-    // ---- IMGUI: nothing is drawn, so no control is ever pressed -----------------------------------
+    // ---- IMGUI: nothing is drawn; a button is pressed by a mouse button released inside it ---------
 
     public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8, Used = 12 }
 
@@ -280,7 +280,15 @@ namespace UnityEngine
         public static int depth;
         public static GUISkin skin = new GUISkin();
         public static Matrix4x4 matrix;
-        public static bool Button(Rect r, string text) { return false; }
+        /// <summary>True in the frame where the mouse button is released inside the rect; the drawn button is kept for the player's screen.</summary>
+        public static bool Button(Rect r, string text)
+        {
+            Event e = Event.current;
+            if (e.type == EventType.Repaint) Engine.GuiButtons.Add(new KeyValuePair<string, Rect>(text, r));
+            if (e.type != EventType.MouseUp || !r.Contains(e.mousePosition)) return false;
+            e.Use();
+            return true;
+        }
         public static bool Button(Rect r, string text, GUIStyle style) { return false; }
         public static bool Button(Rect r, Texture image) { return false; }
         public static bool Button(Rect r, GUIContent content) { return false; }
