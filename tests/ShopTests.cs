@@ -218,4 +218,20 @@ public class ShopTests
 		Assert.Equal(0, CMData.instance.mPlayerInfo.m_nCurrentCrystal);
 		Assert.Equal(0, m.mem_crystal);
 	}
+
+	[Fact]
+	public void BillingTestScreenPurchaseButtonReachesTheStoreAndTheListenerLogsTheCancel()
+	{
+		Billing.NextPurchasePaid = false;
+		System.Environment.SetEnvironmentVariable("GAME_SCENE", "IABTestScene");
+		try { TestRun.Start(); }
+		finally { System.Environment.SetEnvironmentVariable("GAME_SCENE", null); }
+
+		// "Test Purchase" is drawn at 5,95 320x80 from the top-left; a tap counts Y from the bottom
+		Program.Run(new[] { "tap", "85", (Screen.height - 135).ToString() });
+		Engine.RunFrames(1);
+
+		Assert.Contains("purchaseCancelledEvent: android.test.purchased, payload: my magical payload of extra data", Engine.Logs);
+		Assert.DoesNotContain(Engine.Logs, l => l.StartsWith("billingSupportedEvent") || l.Contains("android.test.refunded"));
+	}
 }
