@@ -146,6 +146,14 @@ public static class Scene
                 ((Controller_Button)(c.GetType().GetField(b[1])?.GetValue(c) ?? c.transform.Find(b[1]).GetComponent<Controller_Button>()))
                     .SetButtonFunction(b[2] == null ? c.gameObject : GameObject.Find(b[2]), b[3], b[4]);
         BattleScene.Place(c);
+        // the main tabs' sprite and label carry the names NGUI gives its widgets, 12 characters or more (Page_MainBtn.InitBtn)
+        Page_MainBtn tabs = c as Page_MainBtn;
+        if (tabs != null)
+            foreach (Controller_Button tab in new[] { tabs.mBtn_Mission, tabs.mBtn_Hero, tabs.mBtn_Shop, tabs.mBtn_Gacha, tabs.mBtn_Friend, tabs.mBtn_Etc })
+            {
+                tab.mimg_btnSprite.name = "SlicedSprite (" + tab.name + ")";
+                tab.mlb_Label.name = "Label (" + tab.name + ")";
+            }
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;
         // the waiting overlays start where their Hide() puts them

@@ -101,6 +101,8 @@ public class LoginFlowTests
         Assert.Contains("label PlayerPanelControl/TextGold: " + m.mem_gold.ToString("N0"), screen);
         Assert.Contains("label PlayerPanelControl/TextCrysTal: " + m.mem_crystal, screen);
         Assert.Contains("label PlayerPanelControl/ManaText: " + m.curr_mana + "/", screen);
+        // the tabs' set-up (InitBtn) read the name of each tab's child and ran to its end
+        Assert.Equal(-1f, Page_MainBtn.instance.mBtn_Etc.transform.position.z);
 
         // a session the server has ended: the page logs in again and asks for the dashboard once more
         m.logged_in = false;
