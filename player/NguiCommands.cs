@@ -47,9 +47,9 @@ public static class NguiCommands
     }
 
     /// <summary>
-    /// The scene's button for a handler: "OBJECT/ClickX" names the button whose UIButtonMessage sends
-    /// ClickX to OBJECT, as the scene wires it. The scene is not here, so the button is laid the first
-    /// time it is pressed.
+    /// The scene's button for a handler: "OBJECT/Method" names the button whose UIButtonMessage sends
+    /// Method (any method of OBJECT that a button message can call) to OBJECT, as the scene wires it.
+    /// The scene is not here, so the button is laid the first time it is pressed.
     /// </summary>
     static GameObject SceneButton(string name, int nth = 1)
     {
@@ -57,7 +57,7 @@ public static class NguiCommands
         if (slash <= 0) return null;
         string method = name.Substring(slash + 1);
         GameObject owner = Find(name.Substring(0, slash), nth);
-        if (owner == null || !(method.StartsWith("Click") || method.StartsWith("BTN_")) || !Answers(owner, method)) return null;
+        if (owner == null || !Answers(owner, method, true)) return null;
         foreach (Transform child in owner.transform)
             if (child.name == method && child.GetComponent<UIButtonMessage>() != null) return child.gameObject;
         GameObject button = new GameObject(method);
@@ -81,11 +81,13 @@ public static class NguiCommands
         return true;
     }
 
-    static bool Answers(GameObject g, string method)
+    /// <summary>Whether a component of the object has that method; by a button: one that a button message can call (no parameter, or the button's object).</summary>
+    static bool Answers(GameObject g, string method, bool byButton = false)
     {
         foreach (Component c in g.GetComponents(typeof(Component)))
             for (Type t = c.GetType(); t != null; t = t.BaseType)
-                if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == method))
+                if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == method
+                    && (!byButton || m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsAssignableFrom(typeof(GameObject)))))
                     return true;
         return false;
     }

@@ -1,5 +1,5 @@
 // The start: does Unity's part for the game. It lays out the run (Scene.Start), runs frames and reads
-// commands from standard input, one a line, until the end of input (see README.md).
+// commands from standard input, one a line, until the end of input or the game quits (see README.md).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +25,7 @@ public static class Program
             Console.WriteLine("> " + line.Trim());
             Run(a);
         }
+        Engine.Quit();
         Scene.Stop();
         return 0;
     }
