@@ -69,6 +69,9 @@ public static class Scene
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
         new[] { "mg_puzzle_cross", "GameUI", null },   // the battle's UI root is made when a battle starts ("GameUI")
         new[] { "PartyBossPanelControl", "GameUITarget", null },   // ... at the root: the panel is put away when the battle starts
+        // the e-mail popup's inputs submit nothing (the page's OnSubmit reads the nickname): its login button sends
+        new[] { "Page_Login/mObj_EmailInput", "functionName", null },
+        new[] { "Page_Login/mObj_EmailPassInput", "functionName", null },
         // the shop popups each answer the page that holds them ("Page/field" is the popup's object)
         new[] { "ShopManaRecuControl/ManaRecuPop", "PartyBossCon", null },
         new[] { "ShopManaRecuControl/CrystalBuyPop", "ShopInvenExtendCon", null },

@@ -31,6 +31,21 @@ public class BattleFlowTests
         return dir;
     }
 
+    [Fact]
+    public void BackKeyOpensTheQuickMenuAndTheMenuButtonPausesTheBattle()
+    {
+        JoinIntoTheTutorialBattle();
+        Run("key Escape", "wait 60");
+        Assert.True(MenuQuickMenuPop.instance.m_bShow);
+        Run("click MenuQuickMenuPop/ClickNoBTN", "wait 60");
+        Assert.False(MenuQuickMenuPop.instance.m_bShow);
+
+        Run("click GameUIManager/ShowMainMenu", "wait 60");
+        Assert.Contains("popup GameUIManager/MainMenuPop", Program.ScreenText());
+        Run("click MainMenuPop/ClickContinueBTN", "wait 60");
+        Assert.False(GameUIManager.instance.MainMenuPop.gameObject.activeSelf);
+    }
+
     /// <summary>The screen point of a board cell (column, row), as BattleScene lays the board out.</summary>
     static Vector3 Cell(int column, int row)
     {

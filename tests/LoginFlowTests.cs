@@ -72,6 +72,21 @@ public class LoginFlowTests
     }
 
     [Fact]
+    public void EMailLoginRefusesAWrongPasswordAndLogsTheMemberIn()
+    {
+        StartToLogin();
+        Run("click NewDownloadDataPopControl/ClickYesBTN", "wait 120");
+        Server.state.m_listMember.Add(new Member { mem_cd = "MAIL", mem_nnm = "Amy", mem_gold = 4321, email = "amy@example.com", email_pass = GameManager.instance.Md5Sum("secret") });
+        Run("click Page_Login/StartNickNameInputPopup_ShowOutAni", "wait 60", "type mObj_EmailInput amy@example.com",
+            "type mObj_EmailPassInput wrong", "click Page_Login/ServerCall_LoginByEMail", "wait 60");
+        Assert.Contains("label Page_Login/mWarning_Ok/mlb_GuideMessage/mlb_MainTxt: The e-mail or the password is wrong.", Program.ScreenText());
+
+        Run("click mWarning_Ok/ClickOk", "wait 30", "type mObj_EmailPassInput secret", "click Page_Login/ServerCall_LoginByEMail", "wait 60");
+        Assert.Equal("MAIL", CMData.instance.mPlayerInfo.m_sUserCode);
+        Assert.Equal(4321, CMData.instance.mPlayerInfo.m_nCurrentGold);
+    }
+
+    [Fact]
     public void ChosenMainCharacterIsKeptByTheServer()
     {
         StartToLogin();

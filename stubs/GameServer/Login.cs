@@ -16,7 +16,8 @@
 // login.php answers "1" with that block for a known mem_cd, "-1" for an unknown one and "-999"
 // in maintenance. join: empty nickname "-22", symbols "-23", taken "-21", mem_cd already a member
 // "-82" (the game takes it as success). nick_check: "1" free, else the same codes. restore: an
-// unknown nickname "-31".
+// unknown nickname "-31". email_login: "1" with the block of the member of that e-mail whose
+// email_pass is the hash the game sends of the password (GameManager.Md5Sum), else "-31".
 using System;
 using System.Collections.Generic;
 using LitJson;
