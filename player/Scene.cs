@@ -149,6 +149,14 @@ public static class Scene
                 ((Controller_Button)(c.GetType().GetField(b[1])?.GetValue(c) ?? c.transform.Find(b[1]).GetComponent<Controller_Button>()))
                     .SetButtonFunction(b[2] == null ? c.gameObject : GameObject.Find(b[2]), b[3], b[4]);
         BattleScene.Place(c);
+        // the loading screen's root, which LoadingControl destroys once the main scene is in: the control's object, with the exit popup
+        LoadingControl loading = c as LoadingControl;
+        if (loading != null)
+        {
+            UnityEngine.Object.DestroyImmediate(loading.MainOBJ);
+            loading.MainOBJ = loading.gameObject;
+            LoadExitPop.instance.transform.parent = loading.transform;
+        }
         // the main tabs' sprite and label carry the names NGUI gives its widgets, 12 characters or more (Page_MainBtn.InitBtn)
         Page_MainBtn tabs = c as Page_MainBtn;
         if (tabs != null)

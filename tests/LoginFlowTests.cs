@@ -47,8 +47,12 @@ public class LoginFlowTests
         Run("click NewDownloadDataPopControl/ClickYesBTN", "wait 120");
 
         Assert.True(File.Exists(Path.Combine(Application.dataPath, "assetbundle", "HomeBanner_Event.unity3d")));
-        dbAccess.instance.GetPatchVersion();
-        Assert.Equal("1.1", LoadingControl.instance.m_sClientPatchVersion);
+        // the loading screen is gone with the main scene in; the database keeps the new patch version
+        System.Data.IDataReader dr = dbAccess.instance.BasicQuery("SELECT PATCH_VER FROM TB_PATCH_VERSION");
+        Assert.True(dr.Read());
+        Assert.Equal("1.1", dr.GetString(0));
+        dr.Close();
+        Assert.Null(Object.FindObjectOfType(typeof(LoadExitPop)));
         Assert.NotNull(GameObject.Find("patch_base"));
         Assert.Equal(-50f, Page_Login.instance.transform.localPosition.z);
     }
