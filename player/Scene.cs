@@ -80,6 +80,9 @@ public static class Scene
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
         new[] { "mg_puzzle_cross", "GameUI", null },   // the battle's UI root is made when a battle starts ("GameUI")
         new[] { "PartyBossPanelControl", "GameUITarget", null },   // ... at the root: the panel is put away when the battle starts
+        // the e-mail popup's inputs submit nothing (the page's OnSubmit reads the nickname): its login button sends
+        new[] { "Page_Login/mObj_EmailInput", "functionName", null },
+        new[] { "Page_Login/mObj_EmailPassInput", "functionName", null },
         // the shop popups each answer the page that holds them ("Page/field" is the popup's object)
         new[] { "ShopManaRecuControl/ManaRecuPop", "PartyBossCon", null },
         new[] { "ShopManaRecuControl/CrystalBuyPop", "ShopInvenExtendCon", null },
@@ -157,6 +160,22 @@ public static class Scene
                 ((Controller_Button)(c.GetType().GetField(b[1])?.GetValue(c) ?? c.transform.Find(b[1]).GetComponent<Controller_Button>()))
                     .SetButtonFunction(b[2] == null ? c.gameObject : GameObject.Find(b[2]), b[3], b[4]);
         BattleScene.Place(c);
+        // the loading screen's root, which LoadingControl destroys once the main scene is in: the control's object, with the exit popup
+        LoadingControl loading = c as LoadingControl;
+        if (loading != null)
+        {
+            UnityEngine.Object.DestroyImmediate(loading.MainOBJ);
+            loading.MainOBJ = loading.gameObject;
+            LoadExitPop.instance.transform.parent = loading.transform;
+        }
+        // the main tabs' sprite and label carry the names NGUI gives its widgets, 12 characters or more (Page_MainBtn.InitBtn)
+        Page_MainBtn tabs = c as Page_MainBtn;
+        if (tabs != null)
+            foreach (Controller_Button tab in new[] { tabs.mBtn_Mission, tabs.mBtn_Hero, tabs.mBtn_Shop, tabs.mBtn_Gacha, tabs.mBtn_Friend, tabs.mBtn_Etc })
+            {
+                tab.mimg_btnSprite.name = "SlicedSprite (" + tab.name + ")";
+                tab.mlb_Label.name = "Label (" + tab.name + ")";
+            }
         var wait = c.GetType().GetField("WaitUIPosX", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         string type = c.GetType().Name;
         // the waiting overlays start where their Hide() puts them

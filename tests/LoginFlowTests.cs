@@ -47,8 +47,12 @@ public class LoginFlowTests
         Run("click NewDownloadDataPopControl/ClickYesBTN", "wait 120");
 
         Assert.True(File.Exists(Path.Combine(Application.dataPath, "assetbundle", "HomeBanner_Event.unity3d")));
-        dbAccess.instance.GetPatchVersion();
-        Assert.Equal("1.1", LoadingControl.instance.m_sClientPatchVersion);
+        // the loading screen is gone with the main scene in; the database keeps the new patch version
+        System.Data.IDataReader dr = dbAccess.instance.BasicQuery("SELECT PATCH_VER FROM TB_PATCH_VERSION");
+        Assert.True(dr.Read());
+        Assert.Equal("1.1", dr.GetString(0));
+        dr.Close();
+        Assert.Null(Object.FindObjectOfType(typeof(LoadExitPop)));
         Assert.NotNull(GameObject.Find("patch_base"));
         Assert.Equal(-50f, Page_Login.instance.transform.localPosition.z);
     }
@@ -69,6 +73,21 @@ public class LoginFlowTests
         Member joined = Server.state.m_listMember.Single(m => m.mem_nnm == "Hero1");
         Assert.Equal(joined.mem_cd, CMData.instance.mPlayerInfo.m_sUserCode);
         Assert.Equal("Hero1", CMData.instance.mPlayerInfo.m_sNickName);
+    }
+
+    [Fact]
+    public void EMailLoginRefusesAWrongPasswordAndLogsTheMemberIn()
+    {
+        StartToLogin();
+        Run("click NewDownloadDataPopControl/ClickYesBTN", "wait 120");
+        Server.state.m_listMember.Add(new Member { mem_cd = "MAIL", mem_nnm = "Amy", mem_gold = 4321, email = "amy@example.com", email_pass = GameManager.instance.Md5Sum("secret") });
+        Run("click Page_Login/StartNickNameInputPopup_ShowOutAni", "wait 60", "type mObj_EmailInput amy@example.com",
+            "type mObj_EmailPassInput wrong", "click Page_Login/ServerCall_LoginByEMail", "wait 60");
+        Assert.Contains("label Page_Login/mWarning_Ok/mlb_GuideMessage/mlb_MainTxt: The e-mail or the password is wrong.", Program.ScreenText());
+
+        Run("click mWarning_Ok/ClickOk", "wait 30", "type mObj_EmailPassInput secret", "click Page_Login/ServerCall_LoginByEMail", "wait 60");
+        Assert.Equal("MAIL", CMData.instance.mPlayerInfo.m_sUserCode);
+        Assert.Equal(4321, CMData.instance.mPlayerInfo.m_nCurrentGold);
     }
 
     [Fact]
@@ -101,6 +120,8 @@ public class LoginFlowTests
         Assert.Contains("label PlayerPanelControl/TextGold: " + m.mem_gold.ToString("N0"), screen);
         Assert.Contains("label PlayerPanelControl/TextCrysTal: " + m.mem_crystal, screen);
         Assert.Contains("label PlayerPanelControl/ManaText: " + m.curr_mana + "/", screen);
+        // the tabs' set-up (InitBtn) read the name of each tab's child and ran to its end
+        Assert.Equal(-1f, Page_MainBtn.instance.mBtn_Etc.transform.position.z);
 
         // a session the server has ended: the page logs in again and asks for the dashboard once more
         m.logged_in = false;
