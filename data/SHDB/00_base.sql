@@ -195,7 +195,7 @@ CREATE TABLE TB_MST_QST_INFO (
     HS_REWRD_POINT INTEGER NOT NULL DEFAULT 0,
     OPEN_YN TEXT NOT NULL DEFAULT 'Y'
 );
-INSERT INTO TB_MST_QST_INFO VALUES (1, 1, 1, 96001, 'F', '0', 2, 1, 3, 0, 100, 20, 5, 'Y');
+INSERT INTO TB_MST_QST_INFO VALUES (1, 1, 1, 96001, 'F', '0', 2, 1, 4, 0, 100, 20, 5, 'Y');
 INSERT INTO TB_MST_QST_INFO VALUES (2, 1, 2, 96002, 'W', '0', 2, 2, 3, 0, 120, 25, 5, 'Y');
 INSERT INTO TB_MST_QST_INFO VALUES (3, 1, 3, 96003, 'T', '0', 3, 3, 3, 1, 150, 30, 5, 'Y');
 INSERT INTO TB_MST_QST_INFO VALUES (4, 2, 1, 96004, 'L', '0', 3, 4, 3, 0, 180, 35, 5, 'Y');
@@ -205,7 +205,8 @@ INSERT INTO TB_MST_QST_INFO VALUES (7, 3, 1, 96007, 'W', '0', 4, 7, 4, 0, 300, 5
 INSERT INTO TB_MST_QST_INFO VALUES (8, 3, 2, 96008, 'T', '0', 5, 8, 5, 1, 350, 60, 5, 'Y');
 INSERT INTO TB_MST_QST_INFO VALUES (101, 101, 1, 96101, 'D', '0', 10, 1, 5, 3, 1000, 100, 10, 'Y');
 
--- master: stages of each quest (BOSS_YN '0' no boss)
+-- master: stages of each quest (BOSS_YN '0' no boss); quest 1, the tutorial's, has 4: its skill step
+-- clears stage 3, then its last texts lead to the boss
 CREATE TABLE TB_MST_STG_INFO (
     STG_SQ INTEGER PRIMARY KEY,
     MIS_SQ INTEGER NOT NULL,
@@ -219,7 +220,8 @@ CREATE TABLE TB_MST_STG_INFO (
 );
 INSERT INTO TB_MST_STG_INFO VALUES (1, 1, 1, 1, '0', 2, 10, 5, 'bg_field');
 INSERT INTO TB_MST_STG_INFO VALUES (2, 1, 1, 2, '0', 3, 10, 5, 'bg_field');
-INSERT INTO TB_MST_STG_INFO VALUES (3, 1, 1, 3, '1', 1, 30, 20, 'bg_field');
+INSERT INTO TB_MST_STG_INFO VALUES (3, 1, 1, 3, '0', 1, 10, 5, 'bg_field');
+INSERT INTO TB_MST_STG_INFO VALUES (7, 1, 1, 4, '1', 1, 30, 20, 'bg_field');
 INSERT INTO TB_MST_STG_INFO VALUES (4, 1, 2, 1, '0', 2, 12, 6, 'bg_lake');
 INSERT INTO TB_MST_STG_INFO VALUES (5, 1, 2, 2, '0', 3, 12, 6, 'bg_lake');
 INSERT INTO TB_MST_STG_INFO VALUES (6, 1, 2, 3, '1', 1, 35, 25, 'bg_lake');

@@ -2,7 +2,8 @@
 //
 // Quests: the table below holds the game's TB_MST_QST_INFO rows (qst_sq, mis_sq, enter_mana,
 // stg_cnt, bonus crystal, bonus gold, exp, helper points); a quest not in it is mission m, 3
-// stages, 3 mana. Stage n has n + 1 enemies from the partner heroes at level = qst_sq; the last
+// stages, 3 mana. Stage n has n + 1 enemies from the partner heroes at level = qst_sq (or the
+// set enemies of s_SetStages); the last
 // stage holds the boss (1/11/178 by qst_sq) alone. Clearing a mission's last quest clears it.
 // Special mission 101 is open all day; event missions: none (evt_array is empty).
 // battle_data (mis_sq, qst_sq, fnd_mem_cd, slot_1_mhro_sq..slot_5_mhro_sq) takes the mana ("-14"
@@ -23,7 +24,8 @@
 // the list is never empty.
 // result_data (bt_uuid) or result_data_re (bt_hash = MD5 of it) applies the win once and answers
 // hero_data [ { thro_sq, mhro_sq } ]; game_fail (bt_hash) ends the battle. Skills sent in
-// fighter_data: 1 AT01, 2 AT02, 3 AC01 (turn 5, option 1, value 150), leader 69 LS01 (value 150).
+// fighter_data: the hero's rows of the skill tables below, the same rows as the game's
+// TB_MST_BSC_SKL and TB_MST_LDR_SKL (data/SHDB/10_skill.sql): type, turn, cal_op, efct_val, dot_turn.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -32,15 +34,53 @@ using LitJson;
 
 namespace GameServer
 {
+	/// <summary>A skill row: SQ, SKL_TYPE, SKL_TURN, SKL_CAL_OP, SKL_EFCT_VAL, SKL_DOT_TURN.</summary>
+	public class SkillRow
+	{
+		public int sq, turn, cal_op, efct_val, dot_turn;
+		public string type;
+
+		public SkillRow(int sq, string type, int turn, int cal_op, int efct_val, int dot_turn)
+		{
+			this.sq = sq; this.type = type; this.turn = turn; this.cal_op = cal_op; this.efct_val = efct_val; this.dot_turn = dot_turn;
+		}
+	}
+
 	public static partial class Server
 	{
-		/// <summary>qst_sq, mis_sq, enter_mana, stg_cnt, bonus crystal, bonus gold, exp, helper points.</summary>
+		/// <summary>Active skills (a hero's bsc_skl_sq), as TB_MST_BSC_SKL.</summary>
+		static readonly SkillRow[] s_BscSkills =
+		{
+			new SkillRow(1, "AT01", 5, 1, 300, 0), new SkillRow(2, "AT01", 4, 1, 250, 0), new SkillRow(3, "AT04", 6, 1, 500, 0), new SkillRow(4, "AT02", 6, 1, 50, 3),
+			new SkillRow(5, "AT02", 5, 0, 800, 0), new SkillRow(6, "AT03", 7, 1, 200, 0), new SkillRow(7, "AT01", 8, 1, 100, 3), new SkillRow(8, "AR01", 4, 3, 300, 0),
+			new SkillRow(9, "AR01", 6, 3, 100, 3), new SkillRow(10, "AR02", 12, 0, 0, 0), new SkillRow(11, "AC01", 7, 4, 50, 3), new SkillRow(12, "AC02", 6, 6, 7, 0),
+			new SkillRow(13, "AC03", 6, 6, 50, 3), new SkillRow(14, "AC04", 5, 0, 60, 0), new SkillRow(15, "AC04", 8, 0, 20, 3), new SkillRow(16, "AC05", 7, 4, 30, 3),
+			new SkillRow(17, "AC06", 8, 0, 2, 0), new SkillRow(18, "AT10", 6, 0, 25, 3), new SkillRow(19, "AT11", 9, 0, 20, 0), new SkillRow(20, "AT12", 7, 20, 500, 0),
+			new SkillRow(21, "AT13", 9, 0, 2, 0), new SkillRow(22, "AT14", 6, 0, 200, 0), new SkillRow(23, "AT15", 7, 200, 200, 0), new SkillRow(24, "AT16", 8, 5, 0, 2),
+			new SkillRow(25, "AT17", 6, 0, 150, 0), new SkillRow(26, "AT18", 6, 100, 500, 0), new SkillRow(27, "AT19", 7, 0, 300, 0), new SkillRow(28, "AT20", 7, 150, 130, 3),
+			new SkillRow(29, "AT21", 8, 200, 5, 3),
+		};
+		/// <summary>Leader skills (a hero's ldr_skl_sq), as TB_MST_LDR_SKL.</summary>
+		static readonly SkillRow[] s_LdrSkills =
+		{
+			new SkillRow(61, "LS01", 0, 0, 150, 0), new SkillRow(62, "LS01", 0, 5, 130, 0), new SkillRow(63, "LS02", 0, 0, 150, 0), new SkillRow(64, "LS03", 0, 1, 50, 0),
+			new SkillRow(65, "LS04", 0, 3, 100, 0), new SkillRow(66, "LS05", 0, 0, 100, 0), new SkillRow(67, "LS06", 0, 50, 50, 0), new SkillRow(68, "LS07", 0, 0, 10, 0),
+			new SkillRow(69, "LS10", 0, 80, 50, 0), new SkillRow(70, "LS11", 0, 30, 200, 0), new SkillRow(71, "LS12", 0, 5, 150, 0), new SkillRow(72, "LS13", 0, 80, 150, 0),
+			new SkillRow(73, "LS14", 0, 4, 200, 0), new SkillRow(74, "LS15", 0, 4, 100, 0), new SkillRow(75, "LS16", 0, 0, 50, 0),
+		};
+		/// <summary>
+		/// qst_sq, mis_sq, enter_mana, stg_cnt, bonus crystal, bonus gold, exp, helper points. Quest 1
+		/// is the tutorial's: its skill step clears stage 3, then its last texts lead to the boss.
+		/// </summary>
 		static readonly int[][] s_Quests =
 		{
-			new int[] { 1, 1, 2, 3, 0, 100, 20, 5 }, new int[] { 2, 1, 2, 3, 0, 120, 25, 5 }, new int[] { 3, 1, 3, 3, 1, 150, 30, 5 },
+			new int[] { 1, 1, 2, 4, 0, 100, 20, 5 }, new int[] { 2, 1, 2, 3, 0, 120, 25, 5 }, new int[] { 3, 1, 3, 3, 1, 150, 30, 5 },
 			new int[] { 4, 2, 3, 3, 0, 180, 35, 5 }, new int[] { 5, 2, 3, 3, 0, 200, 40, 5 }, new int[] { 6, 2, 4, 4, 1, 250, 45, 5 },
 			new int[] { 7, 3, 4, 4, 0, 300, 50, 5 }, new int[] { 8, 3, 5, 5, 1, 350, 60, 5 }, new int[] { 101, 101, 10, 5, 3, 1000, 100, 10 },
 		};
+		/// <summary>Stages that hold set enemies: qst_sq, stg_no, enemy count, hro_sq (quest 1's stage 3:
+		/// one enemy of its element, which each main hero's skill clears at the tutorial's skill step).</summary>
+		static readonly int[][] s_SetStages = { new int[] { 1, 3, 1, 51 } };
 		/// <summary>Special missions, open all day.</summary>
 		static readonly int[] SpecialMissions = { 101 };
 
@@ -94,15 +134,16 @@ namespace GameServer
 			return boss[(qstsq - 1) % 3];
 		}
 
-		static void AddSkill(JsonData d, string prefix, int skillsq)
+		/// <summary>The skill's row of the table; no row (skill 0) sends an empty type and zeros.</summary>
+		static void AddSkill(JsonData d, string prefix, int skillsq, SkillRow[] table)
 		{
-			string type = skillsq == 69 ? "LS01" : (skillsq == 2 ? "AT02" : (skillsq == 3 ? "AC01" : "AT01"));
+			SkillRow row = Array.Find(table, r => r.sq == skillsq) ?? new SkillRow(skillsq, string.Empty, 0, 0, 0, 0);
 			d[prefix + "_sq"] = Str(skillsq);
-			d[prefix + "_turn"] = skillsq == 69 ? "0" : "5";
-			d[prefix + "_type"] = skillsq == 0 ? string.Empty : type;
-			d[prefix + "_cal_op"] = "1";
-			d[prefix + "_efct_val"] = "150";
-			d[prefix + "_dot_turn"] = "0";
+			d[prefix + "_turn"] = Str(row.turn);
+			d[prefix + "_type"] = row.type;
+			d[prefix + "_cal_op"] = Str(row.cal_op);
+			d[prefix + "_efct_val"] = Str(row.efct_val);
+			d[prefix + "_dot_turn"] = Str(row.dot_turn);
 		}
 
 		static JsonData EnemyData(int stg, int hrosq, int lv, bool drop, int dropGold)
@@ -195,7 +236,7 @@ namespace GameServer
 				return Error("-11", "No boss.");
 			HeroInfoRow row = HeroInfo(BossHero(qst));
 			JsonData d = Result("1");
-			JsonData boss = EnemyData(3, row.hro_sq, qst + 2, false, 0);
+			JsonData boss = EnemyData(QuestInfo(qst, req.GetInt("mis_sq"))[3], row.hro_sq, qst + 2, false, 0);
 			d["boss_data"] = boss;
 			return d;
 		}
@@ -252,8 +293,8 @@ namespace GameServer
 				f["t_hp"] = Str(HeroStat(row.hp, h.curr_lv));
 				f["t_atk"] = Str(HeroStat(row.atk, h.curr_lv));
 				f["t_heal"] = Str(HeroStat(row.heal, h.curr_lv));
-				AddSkill(f, "bsc_skl", row.bsc_skl_sq);
-				AddSkill(f, "ldr_skl", row.ldr_skl_sq);
+				AddSkill(f, "bsc_skl", row.bsc_skl_sq, s_BscSkills);
+				AddSkill(f, "ldr_skl", row.ldr_skl_sq, s_LdrSkills);
 				fighters.Add(f);
 			}
 			d["fighter_data"] = fighters;
@@ -272,7 +313,8 @@ namespace GameServer
 			int gold = 0;
 			for (int stg = 1; stg <= stgCnt; stg++)
 			{
-				int count = stg == stgCnt ? 1 : 1 + stg;
+				int[] set = Array.Find(s_SetStages, x => x[0] == qst && x[1] == stg);
+				int count = stg == stgCnt ? 1 : (set != null ? set[2] : 1 + stg);
 				JsonData s = Obj();
 				s["stg_no"] = Str(stg);
 				s["boss_yn"] = stg == stgCnt ? "1" : "0";
@@ -284,7 +326,7 @@ namespace GameServer
 				gold += 10 * qst + 5 * qst * count;
 				for (int e = 0; e < count; e++)
 				{
-					int hrosq = stg == stgCnt ? BossHero(qst) : s_HonorPool[s_Random.Next(s_HonorPool.Length)];
+					int hrosq = stg == stgCnt ? BossHero(qst) : (set != null ? set[3] : s_HonorPool[s_Random.Next(s_HonorPool.Length)]);
 					bool drop = stg != stgCnt && s_Random.Next(100) < 30;
 					enemies.Add(EnemyData(stg, hrosq, stg == stgCnt ? qst + 2 : qst, drop, 5 * qst));
 					if (drop)
