@@ -42,9 +42,10 @@ public class BattleFlowTests
 
     /// <summary>
     /// A move (x1, y1, x2, y2) along a row or a column that makes three of a kind (not hearts, 5) in a
-    /// line, read from the board: the dragged bubble swaps with each cell it passes.
+    /// line, read from the board: the dragged bubble swaps with each cell it passes (with burst
+    /// false, a move that makes none: a turn that hits nothing).
     /// </summary>
-    static int[] FindMove()
+    static int[] FindMove(bool burst = true)
     {
         int[][] board = Board().Split('\n', System.StringSplitOptions.RemoveEmptyEntries)
             .Select(row => row.Split(',').Select(c => c.Trim()).Where(c => c != "").Select(int.Parse).ToArray()).ToArray();
@@ -62,11 +63,13 @@ public class BattleFlowTests
                             (map[cy][cx], map[ny][nx]) = (map[ny][nx], map[cy][cx]);
                             cx = nx; cy = ny;
                         }
+                        bool bursts = false;
                         for (int j = 0; j < h; j++)
                             for (int i = 0; i < w; i++)
-                                if (map[j][i] < 5 && (i + 2 < w && map[j][i] == map[j][i + 1] && map[j][i] == map[j][i + 2]
-                                    || j + 2 < h && map[j][i] == map[j + 1][i] && map[j][i] == map[j + 2][i]))
-                                    return new[] { x, y, x2, y2 };
+                                bursts |= map[j][i] < 5 && (i + 2 < w && map[j][i] == map[j][i + 1] && map[j][i] == map[j][i + 2]
+                                    || j + 2 < h && map[j][i] == map[j + 1][i] && map[j][i] == map[j + 2][i]);
+                        if (bursts == burst)
+                            return new[] { x, y, x2, y2 };
                     }
         return new[] { 0, 0, 0, 1 };
     }
@@ -80,7 +83,7 @@ public class BattleFlowTests
         Assert.NotEmpty(EnemyManager.instance.GetEnemyList());
         Assert.NotNull(GameObject.Find("GameUI"));
         Assert.NotNull(GameObject.Find("0,0"));   // the board's bubbles
-        Assert.Equal("1/3", NguiCommands.Find("MenuAreaCon/StageText").GetComponent<UILabel>().text);
+        Assert.Equal("1/4", NguiCommands.Find("MenuAreaCon/StageText").GetComponent<UILabel>().text);
     }
 
     [Fact]
@@ -175,8 +178,8 @@ public class BattleFlowTests
         Run("click PartyBossPanelControl/ClickEnterBattle");
         Assert.True(Engine.RunUntil(() => UIManager.instance.bMainGameStart, 600));
         Engine.RunFrames(250);
-        // stage 1 of 3 holds the server's two enemies; the quest's 2 mana are taken
-        Assert.Equal("1/3", Label("MenuAreaCon/StageText"));
+        // stage 1 of 4 holds the server's two enemies; the quest's 2 mana are taken
+        Assert.Equal("1/4", Label("MenuAreaCon/StageText"));
         Assert.Equal(2, EnemyManager.instance.GetEnterEnemyList().Count);
         Assert.Equal(CMData.instance.mPlayerInfo.m_nMaxMana - 2 - 2, CMData.instance.mPlayerInfo.m_nCurrentMana);
     }
@@ -207,15 +210,74 @@ public class BattleFlowTests
         string full = Label("PlayerArea/HealthText");
 
         // each drag moves a bubble into three of a kind, as a player looks for: they burst and hit
-        for (int turn = 0; turn < 15 && (Label("PlayerArea/HealthText") == full || Label("MenuAreaCon/StageText") == "1/3"); turn++)
-        {
-            int[] swap = FindMove();
-            DragCommand.Drag(Cell(swap[0], swap[1]), Cell(swap[2], swap[3]));
-            Engine.RunFrames(300);
-        }
+        for (int turn = 0; turn < 15 && (Label("PlayerArea/HealthText") == full || Label("MenuAreaCon/StageText") == "1/4"); turn++)
+            Drag(FindMove());
 
         string[] hp = Label("PlayerArea/HealthText").Split(" / ");
         Assert.True(int.Parse(hp[0]) < int.Parse(hp[1]));   // the enemies hit back
-        Assert.NotEqual("1/3", Label("MenuAreaCon/StageText"));   // stage 1 cleared
+        Assert.NotEqual("1/4", Label("MenuAreaCon/StageText"));   // stage 1 cleared
+    }
+
+    static void Drag(int[] move)
+    {
+        DragCommand.Drag(Cell(move[0], move[1]), Cell(move[2], move[3]));
+        Engine.RunFrames(300);
+    }
+
+    [Fact]
+    public void TheTutorialShowsItsLastTextsThenItsBossStage()
+    {
+        JoinIntoTheTutorialBattle();
+        // the README's tutorial: its taps and drags, then the leader's skill at its skill step
+        Run("tap", "wait 10", "tap", "wait 10", "tap", "wait 10", "drag 349 332 349 260", "wait 300", "tap", "wait 30", "drag 421 187 58 187", "wait 400",
+            "tap", "wait 30", "tap", "wait 200", "tap", "wait 30", "tap", "wait 30", "drag 131 260 276 260", "wait 400",
+            "tap", "wait 30", "tap", "wait 200", "tap", "wait 30", "tap", "wait 30", "touch mg_dungeon/PlayerArea/0", "wait 60", "click UseSkillPop/ClickYesBTN", "wait 400");
+
+        // the skill clears stage 3, which is not the last: the tutorial's last two texts come
+        Assert.Equal("3/4", Label("MenuAreaCon/StageText"));
+        Assert.Equal(CMData.instance.GetText(92117), Label("GameTutoArea/TutoText"));
+        Run("tap", "wait 30");
+        Assert.Equal(CMData.instance.GetText(92118), Label("GameTutoArea/TutoText"));
+        Run("tap", "wait 200");
+        Assert.Equal("4/4", Label("MenuAreaCon/StageText"));
+
+        // the boss falls to drags; the last stage ends the tutorial
+        for (int turn = 0; turn < 8 && !GameUIManager.instance.StageClearPop.gameObject.activeInHierarchy; turn++)
+            Drag(FindMove());
+        Assert.True(GameUIManager.instance.StageClearPop.gameObject.activeInHierarchy);
+        Assert.Equal("N", CMDefineData.OPT_Game_tuto);
+    }
+
+    [Fact]
+    public void PartnerSkillsHealThePartyAndPoisonTheEnemiesForTheTurnsOfTheirRows()
+    {
+        ToThePartyAndBossScreen();
+        CMDefineData.OPT_Game_tuto = "N";
+        Run("click PartyBossPanelControl/ClickEnterBattle");
+        Assert.True(Engine.RunUntil(() => UIManager.instance.bMainGameStart, 600));
+        Engine.RunFrames(250);
+        // hero 55's skill as the server answers it: row 4 of TB_MST_BSC_SKL, a poison of 50% of ATK for 3 turns
+        SkillClass poison = SkillManager.instance.GetNormalSkill(4);
+        Assert.Equal(("AT02", 6, 1, 50, 3), (poison.m_sSkillType, poison.m_nSkillTurn, poison.m_nSkillCalculateOption, poison.m_nSkillEffectValue, poison.m_nSkillContinueTurn));
+        foreach (HeroClass enemy in EnemyManager.instance.GetEnterEnemyList()) enemy.m_nCurrentEnemyHP = 500;   // outlives the poison
+
+        // six turns that hit nothing fill the partners' gauges (6 turns each), then both skills
+        for (int turn = 0; turn < 6; turn++)
+            Drag(FindMove(false));
+        Run("touch mg_dungeon/PlayerArea/1", "wait 60", "click UseSkillPop/ClickYesBTN", "wait 200", "touch mg_dungeon/PlayerArea/2", "wait 60", "click UseSkillPop/ClickYesBTN", "wait 200");
+        EnemyControl target = NguiCommands.Find("EnemyAreaOBJ/0").GetComponent<EnemyControl>();
+        Assert.Equal("AR01", mg_dungeon.instance.m_PlayerBuffList.Single().m_classSkill.m_sSkillType);
+        Assert.Equal(3, target.m_EnemyDebuffList.Single().m_nBuffDebuffTurn);
+
+        // the poison takes 18 (50% of ATK 36) a turn for 3 turns; the heal and the poison then end
+        HeroClass poisoned = EnemyManager.instance.GetEnterEnemyList()[0];
+        long hp = poisoned.m_nCurrentEnemyHP;
+        for (int turn = 0; turn < 3; turn++)
+            Drag(FindMove(false));
+        Assert.Equal(hp - 3 * 18, poisoned.m_nCurrentEnemyHP);
+        Assert.Empty(mg_dungeon.instance.m_PlayerBuffList);
+        Assert.Empty(target.m_EnemyDebuffList);
+        Drag(FindMove(false));
+        Assert.Equal(hp - 3 * 18, poisoned.m_nCurrentEnemyHP);
     }
 }

@@ -256,7 +256,7 @@ INSERT INTO TB_MST_MAINCHAR VALUES (2, 2, 'main_kai');
 INSERT INTO TB_MST_MAINCHAR VALUES (3, 3, 'main_aria');
 
 -- master: heroes (ATTR F fire, W water, T tree, L light, D dark; skills: the skill tables' SQ)
--- (the partners 53 and 55 of a new member's party: skill 7, a buff on the party for 3 turns, and
+-- (the partners 53 and 55 of a new member's party: skill 9, a heal on the party each turn for 3 turns, and
 -- skill 4, a poison on the enemies for 3 turns)
 CREATE TABLE TB_MST_HERO (
     HRO_SQ INTEGER PRIMARY KEY,
@@ -298,7 +298,7 @@ INSERT INTO TB_MST_HERO (HRO_SQ, HRO_ID, HRO_NM_SQ, ATTR, CLS_LV, TRIBE_TYPE, TE
     (11, 'W_william_01_T3', 100010, 'W', 2, 'H', 'HP', 4, 2, 69, 20, 62, 42, 11, 100, 200, 150, 2, 'M', 'hero_atlas_01'),
     (178, 'T_robin_01_T4', 100177, 'T', 2, 'H', 'REC', 4, 3, 0, 20, 62, 42, 11, 100, 200, 150, 2, 'F', 'hero_atlas_02'),
     (51, 'F_dongdong_01_T4', 100050, 'F', 1, 'A', 'ATK', 2, 0, 0, 10, 39, 42, 9, 50, 100, 60, 1, 'M', 'hero_atlas_02'),
-    (53, 'W_dongdong_01_T4', 100052, 'W', 1, 'A', 'HP', 2, 7, 0, 10, 71, 36, 11, 50, 100, 60, 1, 'M', 'hero_atlas_02'),
+    (53, 'W_dongdong_01_T4', 100052, 'W', 1, 'A', 'HP', 2, 9, 0, 10, 71, 36, 11, 50, 100, 60, 1, 'M', 'hero_atlas_02'),
     (55, 'T_dongdong_01_T4', 100054, 'T', 1, 'A', 'HP', 2, 4, 0, 10, 71, 36, 11, 50, 100, 60, 1, 'M', 'hero_atlas_02');
 
 -- texts: one row per id, a column per language in ELocale order (KOR, TAI); "\n" is a line break
