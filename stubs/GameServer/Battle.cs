@@ -3,8 +3,8 @@
 // Quests: the table below holds the game's TB_MST_QST_INFO rows (qst_sq, mis_sq, enter_mana,
 // stg_cnt, bonus crystal, bonus gold, exp, helper points); a quest not in it is mission m, 3
 // stages, 3 mana. Stage n has n + 1 enemies from the partner heroes at level = qst_sq (or the
-// set enemies of s_SetStages); the last
-// stage holds the boss (1/11/178 by qst_sq) alone. Clearing a mission's last quest clears it.
+// set enemies of s_SetStages); the last stage holds the boss (1/11/178 by qst_sq) alone.
+// Clearing a mission's last quest clears it.
 // Special mission 101 is open all day; event missions: none (evt_array is empty).
 // battle_data (mis_sq, qst_sq, fnd_mem_cd, slot_1_mhro_sq..slot_5_mhro_sq) takes the mana ("-14"
 // when short) and answers: bt_uuid, mem_data { curr_mana, mem_crystal, mana_chan_dttm,
