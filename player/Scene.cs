@@ -15,7 +15,7 @@ public static class Scene
     {
         "GameManager", "dbAccess", "CMData", "SoundManager", "SoundManager_TW", "ServerManager",
         "DownLoadAssetBudle", "zalvanor", "LoadingPop", "LoadExitPop", "ServerCheckPop", "NewDownloadDataPopControl",
-        "Optimization", "LoadingControl",
+        "Optimization", "LoadingControl", "MetapsPluginAndroid", "Sample",
     };
 
     /// <summary>MainScene, loaded additively by LoadingControl: the managers, pages and popups.</summary>
@@ -31,6 +31,7 @@ public static class Scene
         "MenuGameLoadPop", "MenuItemBuyPop", "InventoryWarringPop", "MaxInvenOverPop", "ItemResultPop", "WatchResultPop",
         "ShopResultErrorPop", "FriendAddMercRewardPop", "GameCrystalShopPop", "TstoreEventListener", "Android_Debugtest",
         "mg_dungeon", "mg_puzzle_cross", "GameUIManager", "PlayerBuffManager", "EnemyManager",
+        "ReviewWritePop",
     };
 
     /// <summary>Empties the engine, lays out the run's folder and loads the first scene.</summary>
@@ -80,6 +81,12 @@ public static class Scene
         new[] { "PartyBossPanelControl/CrystalBuyPop", "ShopInvenExtendCon", null },
         new[] { "PartyBossPanelControl/CrystalBuyPop", "ShopManaRecuCon", null },
         new[] { "PartyBossPanelControl/CrystalBuyPop", "InvenWarring", null },
+    };
+
+    /// <summary>Fields that the scene points at another of its objects: { class, field, object }.</summary>
+    static readonly string[][] Links =
+    {
+        new[] { "ResultPanelControl", "ReviewWriteCon", "ReviewWritePop" },
     };
 
     /// <summary>Creates a placeholder object for each class of the list that the game has.</summary>
@@ -140,6 +147,13 @@ public static class Scene
                 GameObject child = old is Component ? ((Component)old).gameObject : old as GameObject;
                 if (f[2] == null && child != null && child.transform.parent == c.transform) UnityEngine.Object.DestroyImmediate(child);
                 field.SetValue(c, f[2] == null ? null : Engine.Setting(f[2], ""));
+            }
+        foreach (string[] l in Links)
+            if (l[0] == c.GetType().Name)
+            {
+                FieldInfo field = c.GetType().GetField(l[1]);
+                UnityEngine.Object.DestroyImmediate(((Component)field.GetValue(c)).gameObject);   // the placeholder the field got
+                field.SetValue(c, GameObject.Find(l[2]).GetComponent(field.FieldType));
             }
         foreach (string[] b in Buttons)
             if (b[0] == c.GetType().Name)

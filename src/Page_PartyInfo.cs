@@ -119,7 +119,8 @@ public class Page_PartyInfo : MonoBehaviour {
 
 	/// <summary>
 	/// The hero chosen in the list box goes into the slot that was tapped and the party is saved
-	/// (CMData keeps it in the member row). The empty card ("empty") takes a member out; the
+	/// (CMData keeps it in the member row) and sent to the server, whose member the next login
+	/// reads. The empty card ("empty") takes a member out; the
 	/// leader slot is never left empty.
 	/// </summary>
 	void Receive_PartyHero( HeroClass hero ) {
@@ -148,9 +149,16 @@ public class Page_PartyInfo : MonoBehaviour {
 		party[mn_SelectSlot - 1] = heroMSQ;
 
 		CMData.instance.SavePartyMember_fromEvolve( party[0], party[1], party[2], party[3], party[4] );
+		Page_StandBy.instance.Show();
+		ServerManager.instance.SCall_PartySave( gameObject, "Receive_PartySave" );
 
 		SettingPartyHeroList();
 		PageManager.instance.Refresh_MainBtnInfo();
+	}
+
+	void Receive_PartySave( string result ) {
+		Page_StandBy.instance.Hide();
+		Debug.Log( "Receive_PartySave -> " + result );
 	}
 
 	//==========================

@@ -112,7 +112,7 @@ public class ResultPanelControl : MonoBehaviour
 			 
 				if(CMData.instance.mPlayerInfo.m_isReview == false && m_bReviewCheck == true)
 				{
-					PageManager.instance.ShowMissionMenu();
+					ReviewWriteCon.ShowReviewPopup();
 					ResetResultPanel();
 				}
 				else

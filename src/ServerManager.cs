@@ -326,6 +326,13 @@ public class ServerManager : MonoBehaviour
 		}
 	}
 
+	public void SCall_PartySave(GameObject target, string callback)
+	{
+		WWWForm form = MakeForm();
+		AddPartyFields(form);
+		CallServer("/hero_part/party_save.php", form, target, callback);
+	}
+
 	public void SCall_EventMissionList(GameObject target, string callback)
 	{
 		CallServer("/mission_part/event_mission_list.php", MakeForm(), target, callback);

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: missions, mercenaries, boss and battle data, results.
+// Stand-in for the game's server: missions, mercenaries, boss and battle data, results, the party.
 //
 // Quests: the table below holds the game's TB_MST_QST_INFO rows (qst_sq, mis_sq, enter_mana,
 // stg_cnt, bonus crystal, bonus gold, exp, helper points); a quest not in it is mission m, 3
@@ -24,6 +24,8 @@
 // result_data (bt_uuid) or result_data_re (bt_hash = MD5 of it) applies the win once and answers
 // hero_data [ { thro_sq, mhro_sq } ]; game_fail (bt_hash) ends the battle. Skills sent in
 // fighter_data: 1 AT01, 2 AT02, 3 AC01 (turn 5, option 1, value 150), leader 69 LS01 (value 150).
+// party_save (slot_1_mhro_sq..slot_5_mhro_sq) sets the member's party as battle_data does and
+// answers "1", or "-11" when the leader is not one of the member's heroes.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -54,6 +56,7 @@ namespace GameServer
 			AddPage("/battle_part/result_data.php", Page_ResultData, true);
 			AddPage("/battle_part/result_data_re.php", Page_ResultData, true);
 			AddPage("/battle_part/game_fail.php", Page_GameFail, true);
+			AddPage("/hero_part/party_save.php", Page_PartySave, true);
 		}
 
 		static string Md5(string text)
@@ -200,6 +203,27 @@ namespace GameServer
 			return d;
 		}
 
+		/// <summary>The party the game sends becomes the member's party, for heroes it owns (a leader is needed).</summary>
+		static bool SetParty(Member m, Req req)
+		{
+			long[] slots = new long[5];
+			for (int i = 0; i < 5; i++)
+			{
+				long sq = req.GetLong("slot_" + (i + 1) + "_mhro_sq");
+				slots[i] = FindHero(m, sq) != null ? sq : 0;
+			}
+			if (slots[0] == 0)
+				return false;
+			m.slot_1 = slots[0]; m.slot_2 = slots[1]; m.slot_3 = slots[2]; m.slot_4 = slots[3]; m.slot_5 = slots[4];
+			return true;
+		}
+
+		/// <summary>party_save (slot_1_mhro_sq..slot_5_mhro_sq), sent when the party page changes the party.</summary>
+		static JsonData Page_PartySave(Req req)
+		{
+			return SetParty(req.m_Member, req) ? Result("1") : Error("-11", "No leader.");
+		}
+
 		static JsonData Page_BattleData(Req req)
 		{
 			Member m = req.m_Member;
@@ -216,17 +240,7 @@ namespace GameServer
 				m.mana_chan_dttm = Now();
 			m.curr_mana -= enterMana;
 
-			// The party the game sends becomes the member's party, for heroes it owns.
-			long[] slots = new long[5];
-			for (int i = 0; i < 5; i++)
-			{
-				long sq = req.GetLong("slot_" + (i + 1) + "_mhro_sq");
-				slots[i] = FindHero(m, sq) != null ? sq : 0;
-			}
-			if (slots[0] != 0)
-			{
-				m.slot_1 = slots[0]; m.slot_2 = slots[1]; m.slot_3 = slots[2]; m.slot_4 = slots[3]; m.slot_5 = slots[4];
-			}
+			SetParty(m, req);
 
 			m.bt_uuid = Guid.NewGuid().ToString("N");
 			m.bt_mis_sq = mis;

@@ -1,9 +1,11 @@
 // Stand-in for the Metaps offer wall SDK's Java side (net.metaps.sdk.UnityWrapper), which
 // MetapsPluginAndroid calls: setHandlerName, the SDK mode values, initialize, sendAction,
 // checkInvitation, runInstallReport, launchOfferWall, prepare, show, buildOfferFromJson,
-// finalizeOfferOnError. There are no offers here: the wall and the featured-app dialog answer, to
-// the handler object named by setHandlerName, that nothing can be shown, and no points are ever
-// granted. An offer built from JSON (appId, campaignId, packageName, scenario, appName,
+// finalizeOfferOnError. No Metaps server is reached from here: initialize and sendAction log what
+// they were given and answer the handler, as the SDK does when its request fails, InitializeFailed
+// and SendActionFailed with the reason. There are no offers here: the wall and the featured-app
+// dialog answer, to the handler object named by setHandlerName, that nothing can be shown, and no
+// points are ever granted. An offer built from JSON (appId, campaignId, packageName, scenario, appName,
 // rewardForUser, rewardForMedia, status) answers its getters from that JSON.
 using System;
 using LitJson;
@@ -23,8 +25,8 @@ public static class MetapsJava
         AndroidJavaObject.Register(cls, "setHandlerName", a => { s_sHandler = a[0].ToString(); return null; });
         AndroidJavaObject.Register(cls, "getSdkModeProductionValue", a => 0);
         AndroidJavaObject.Register(cls, "getSdkModeTestValue", a => 1);
-        AndroidJavaObject.Register(cls, "initialize", a => null);
-        AndroidJavaObject.Register(cls, "sendAction", a => null);
+        AndroidJavaObject.Register(cls, "initialize", a => Request("initialize", "InitializeFailed", a));
+        AndroidJavaObject.Register(cls, "sendAction", a => Request("sendAction", "SendActionFailed", a));
         AndroidJavaObject.Register(cls, "checkInvitation", a => null);
         AndroidJavaObject.Register(cls, "runInstallReport", a => null);
         AndroidJavaObject.Register(cls, "launchOfferWall", a => { Send("LaunchOfferWallFailed", "no offer wall"); return null; });
@@ -42,6 +44,14 @@ public static class MetapsJava
         AndroidJavaObject.Register(OfferClass, "getRewardForUser", a => GetInt("rewardForUser"));
         AndroidJavaObject.Register(OfferClass, "getRewardForMedia", a => GetInt("rewardForMedia"));
         AndroidJavaObject.Register(OfferClass, "getStatus", a => GetInt("status"));
+    }
+
+    /// <summary>A call that needs the Metaps server (client id, application id, key, ..., mode last).</summary>
+    static object Request(string call, string failed, object[] a)
+    {
+        Debug.Log("Metaps " + call + ": client " + a[0] + ", application " + a[1] + ", mode " + a[a.Length - 1]);
+        Send(failed, "net.metaps.sdk.MetapsException: " + call + " " + a[0] + "/" + a[1] + ": no Metaps server reachable");
+        return null;
     }
 
     static object BuildOffer(object[] a)
