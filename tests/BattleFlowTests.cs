@@ -218,4 +218,36 @@ public class BattleFlowTests
         Assert.True(int.Parse(hp[0]) < int.Parse(hp[1]));   // the enemies hit back
         Assert.NotEqual("1/3", Label("MenuAreaCon/StageText"));   // stage 1 cleared
     }
+
+    [Fact]
+    public void AFirstClearOfAMission3QuestAsksForAReviewAndYesGivesTheServersReward()
+    {
+        string dir = JoinIntoTheTutorialBattle();
+        Scene.Stop();
+        Scene.Start(dir);
+        Engine.RunFrames(1);
+        GameServer.Member m = GameServer.Server.state.m_listMember.Find(x => x.mem_nnm == "Hero1");
+        // missions 1 and 2 cleared: mission 3 and its quest 7 open
+        m.missions.Clear();
+        m.quests.Clear();
+        for (int i = 1; i <= 3; i++) m.missions.Add(new GameServer.MyMission { mis_sq = i, mis_state = i < 3 ? "CLR" : "ING" });
+        for (int q = 1; q <= 7; q++) m.quests.Add(new GameServer.MyQuest { mis_sq = (q + 2) / 3, qst_sq = q, qst_state = q < 7 ? "CLR" : "ING" });
+        m.mem_curr_mis = 3;
+        m.mem_curr_qst = 6;
+        Run("wait 30", "tap", "wait 200", "click MenuGameLoadPop/ClickNoBTN", "wait 60", "click mObj_NoticePopup/ClickOk", "wait 60",
+            "click mBtn_Hero", "wait 120", "click DragPanel/3", "wait 120", "click QuestPanelContol/7", "wait 120",
+            "click MercenaryPanelControl/DragPanel/0", "wait 120", "click PartyBossPanelControl/ClickEnterBattle");
+        Assert.True(Engine.RunUntil(() => UIManager.instance.bMainGameStart, 600));
+        UIManager.instance.ShowResult();   // what mg_dungeon does when the last stage is cleared
+        Assert.True(Engine.RunUntil(() => Engine.Logs.Any(l => l.Contains("/battle_part/result_data")), 300));
+        Run("wait 300", "tap", "wait 60", "tap", "wait 60", "tap", "wait 200");
+
+        Assert.Contains("popup ReviewWritePop", Program.ScreenText());
+        int gold = CMData.instance.mPlayerInfo.m_nCurrentGold;
+        Run("click ReviewWritePop/BTN_YES", "wait 120");
+        Assert.Contains(Engine.Logs, l => l.StartsWith("Application.OpenURL market://"));
+        Assert.True(m.is_review);
+        Assert.Equal(gold + 1000, CMData.instance.mPlayerInfo.m_nCurrentGold);
+        Assert.Contains("1000", Label("ReviewWritePop/ReviewWriteOK_Contents"));
+    }
 }

@@ -195,6 +195,30 @@ public class SocialTests
     }
 
     [Fact]
+    public void APartyChangeReachesTheServersMember()
+    {
+        StartMain();
+        Join("P1", "Partier");
+        ReplyCatcher catcher = new GameObject("ReplyCatcher").AddComponent<ReplyCatcher>();
+        ServerManager.instance.SCall_MainCharSelect(1, catcher.gameObject, "Got");   // a second choice answers the member as it is
+        Assert.True(Engine.RunUntil(() => catcher.m_sReply != null, 120));
+        CMData.instance.InsertMember(catcher.m_sReply);
+        InventoryManager.instance.InsertHero(catcher.m_sReply);
+        GameServer.Member m = GameServer.Server.state.m_listMember.Find(x => x.mem_cd == "P1");
+        long leader = m.slot_1, third = m.slot_3;
+
+        // the third hero made leader on the party page: its own slot empties
+        Page_PartyInfo party = Page_PartyInfo.instance;
+        party.SendMessage("ClickPartyThumbnail", party.mPartyThumbnail_1.gameObject);
+        Engine.RunFrames(30);
+        party.SendMessage("Receive_PartyHero", InventoryManager.instance.GetHero_one(third));
+
+        Assert.True(Engine.RunUntil(() => m.slot_1 == third, 120));
+        Assert.Equal(0L, m.slot_3);
+        Assert.NotEqual(leader, m.slot_1);
+    }
+
+    [Fact]
     public void FriendMailIsListedAndRefusingDropsIt()
     {
         StartMain();
