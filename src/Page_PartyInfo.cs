@@ -120,8 +120,7 @@ public class Page_PartyInfo : MonoBehaviour {
 	/// <summary>
 	/// The hero chosen in the list box goes into the slot that was tapped and the party is saved
 	/// (CMData keeps it in the member row) and sent to the server, whose member the next login
-	/// reads. The empty card ("empty") takes a member out; the
-	/// leader slot is never left empty.
+	/// reads. The empty card ("empty") takes a member out; the leader slot is never left empty.
 	/// </summary>
 	void Receive_PartyHero( HeroClass hero ) {
 		if( hero == null || mn_SelectSlot < 1 || mn_SelectSlot > 5 ) { return; }

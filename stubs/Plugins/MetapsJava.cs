@@ -5,8 +5,8 @@
 // they were given and answer the handler, as the SDK does when its request fails, InitializeFailed
 // and SendActionFailed with the reason. There are no offers here: the wall and the featured-app
 // dialog answer, to the handler object named by setHandlerName, that nothing can be shown, and no
-// points are ever granted. An offer built from JSON (appId, campaignId, packageName, scenario, appName,
-// rewardForUser, rewardForMedia, status) answers its getters from that JSON.
+// points are ever granted. An offer built from JSON (appId, campaignId, packageName, scenario,
+// appName, rewardForUser, rewardForMedia, status) answers its getters from that JSON.
 using System;
 using LitJson;
 using UnityEngine;
