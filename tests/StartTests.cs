@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,5 +20,18 @@ public class StartTests
         Assert.True(Engine.QuitRequested);
         // the game's OnApplicationQuit: dbAccess lets go of its database
         Assert.Contains("SQLite: SHDB.db closed", Engine.Logs);
+    }
+
+    [Fact]
+    public void EachStartInitializesTheAdSdkAndItsAnswersReachSamplesLog()
+    {
+        TestRun.Start();
+        Engine.RunFrames(2);
+
+        Assert.Contains(Engine.Logs, l => l.StartsWith("Metaps initialize: client YOUR_CLIENT_ID"));
+        Assert.Contains(Engine.Logs, l => l.StartsWith("Metaps sendAction: client YOUR_CLIENT_ID"));
+        string log = (string)typeof(Sample).GetField("infoLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Object.FindObjectOfType<Sample>());
+        Assert.Contains("Error in Metaps Wrapper net.metaps.sdk.MetapsException: initialize", log);
+        Assert.Contains("Error in Metaps Wrapper net.metaps.sdk.MetapsException: sendAction", log);
     }
 }
