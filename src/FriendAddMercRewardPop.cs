@@ -267,6 +267,7 @@ public class FriendAddMercRewardPop : MonoBehaviour
 	public void ClickNo()
 	{
 		m_bShowHeroInfo = false;
+		m_bFriend = true;   // No goes on as for a friend: no request is sent
 		Invoke("StopAniFriendAddMerc", 0.4f);
 		SoundManager.instance.PlaySound("ClickNormal", false);
 		MainAni.animation.Play("DisAppear_scaleMax1.1");

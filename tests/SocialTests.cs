@@ -223,6 +223,32 @@ public class SocialTests
         Assert.Empty(FriendRows());
     }
 
+    [Fact]
+    public void NoOnTheFriendOfferSendsNothingAndYesSendsTheRequest()
+    {
+        StartMain();
+        Join("member-bob", "Bob");
+        Join("member-amy", "Amy");
+        // Amy's battle had Bob's leader as its mercenary, as MercenaryPanelControl sets it.
+        HeroClass merc = InventoryManager.instance.DBLoad_VirtualHero_One(1);
+        merc.m_nMyHeroSQ = -1;
+        merc.m_sFriendType = "O";
+        merc.m_sMemCD = "member-bob";
+        PartyManager.instance.GetPartyList()[5].SetHero(merc);
+        int BobsRequests() { return GameServer.Server.state.m_listMail.Count(m => m.mem_cd == "member-bob" && m.send_type == "F"); }
+
+        // the offer after the result, as ResultPanelControl shows it
+        FriendAddMercRewardPop.instance.SettFriendAddMercRewardPop();
+        FriendAddMercRewardPop.instance.SendMessage("ClickNo");
+        Engine.RunFrames(60);
+        Assert.Equal(0, BobsRequests());
+
+        FriendAddMercRewardPop.instance.SettFriendAddMercRewardPop();
+        FriendAddMercRewardPop.instance.SendMessage("ClickYes");
+        Engine.RunFrames(60);
+        Assert.Equal(1, BobsRequests());
+    }
+
     // ---- the pages as the player reaches them, from the program's start -------------------------
 
     static void Run(params string[] lines)

@@ -21,7 +21,7 @@
 // mercenary_list: fnd_data [ the leader hero JSON of other members + friend ("F" friend, "O"
 // other), mem_nnm, mem_exp_sq, mem_cd, fnd_help_cnt ]; the server keeps a member "helper" so
 // the list is never empty.
-// result_data (bt_uuid) or result_data_re (bt_hash = MD5 of it) applies the win once and answers
+// result_data (bt_uuid) or result_data_re (bt_hash = GameManager.Md5Sum of it) applies the win once and answers
 // hero_data [ { thro_sq, mhro_sq } ]; game_fail (bt_hash) ends the battle. Skills sent in
 // fighter_data: 1 AT01, 2 AT02, 3 AC01 (turn 5, option 1, value 150), leader 69 LS01 (value 150).
 using System;
@@ -56,20 +56,25 @@ namespace GameServer
 			AddPage("/battle_part/game_fail.php", Page_GameFail, true);
 		}
 
-		static string Md5(string text)
+		/// <summary>What the game sends as bt_hash (GameManager.Md5Sum): SHA-1 of "ks" + the MD5 + "su", in hex.</summary>
+		static string Md5Sum(string text)
 		{
 			StringBuilder sb = new StringBuilder();
 			foreach (byte b in MD5.HashData(Encoding.UTF8.GetBytes(text)))
 				sb.Append(b.ToString("x2"));
+			string salted = "ks" + sb + "su";
+			sb.Clear();
+			foreach (byte b in SHA1.HashData(Encoding.ASCII.GetBytes(salted)))
+				sb.Append(b.ToString("x2"));
 			return sb.ToString();
 		}
 
-		/// <summary>The member's battle when the request names it by uuid or by its MD5.</summary>
+		/// <summary>The member's battle when the request names it by uuid or by its Md5Sum.</summary>
 		static bool IsMyBattle(Member m, Req req)
 		{
 			if (m.bt_uuid == string.Empty)
 				return false;
-			return req.Get("bt_uuid") == m.bt_uuid || req.Get("bt_hash") == Md5(m.bt_uuid);
+			return req.Get("bt_uuid") == m.bt_uuid || req.Get("bt_hash") == Md5Sum(m.bt_uuid);
 		}
 
 		static int[] QuestInfo(int qst, int mis)
@@ -411,7 +416,7 @@ namespace GameServer
 				if (m.recall.TryGetValue("B", out kept) && (req.Get("bt_uuid") != string.Empty || req.Get("bt_hash") != string.Empty))
 				{
 					JsonData old = JsonMapper.ToObject(kept);
-					if (old["bt_uuid"].ToString() == req.Get("bt_uuid") || Md5(old["bt_uuid"].ToString()) == req.Get("bt_hash"))
+					if (old["bt_uuid"].ToString() == req.Get("bt_uuid") || Md5Sum(old["bt_uuid"].ToString()) == req.Get("bt_hash"))
 						return old;
 				}
 				return Error("-11", "No battle.");

@@ -187,6 +187,9 @@ namespace GameServer
 				contentType = "application/json; charset=utf-8";
 			}
 
+			// The listener drops a kept-alive connection after 15 s idle, and a request the client sends
+			// on it just then fails ("An error occurred while sending the request"): each reply closes it.
+			ctx.Response.KeepAlive = false;
 			ctx.Response.ContentType = contentType;
 			ctx.Response.ContentLength64 = body.Length;
 			ctx.Response.OutputStream.Write(body, 0, body.Length);
