@@ -120,6 +120,22 @@ public class BattleFlowTests
     }
 
     [Fact]
+    public void TheResultRequestLeavesNoConnectionForTheServerToDrop()
+    {
+        JoinIntoTheTutorialBattle();
+        UIManager.instance.ShowResult();
+        Assert.True(Engine.RunUntil(() => Engine.Logs.Any(l => l.Contains("/battle_part/result_data")), 300));
+        Engine.RunFrames(60);
+
+        // The listener drops a connection 15 s idle, and a request sent on it just then fails: none is kept.
+        int port = int.Parse(System.Environment.GetEnvironmentVariable("GAME_SERVER_PORT"));
+        bool Open() => System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+            .Any(c => c.State == System.Net.NetworkInformation.TcpState.Established && c.RemoteEndPoint.Port == port);
+        for (int i = 0; i < 20 && Open(); i++) System.Threading.Thread.Sleep(100);
+        Assert.False(Open());
+    }
+
+    [Fact]
     public void ALeftBattleIsOfferedAgainAndResumingRestoresTheBoard()
     {
         string dir = JoinIntoTheTutorialBattle();
@@ -217,5 +233,32 @@ public class BattleFlowTests
         string[] hp = Label("PlayerArea/HealthText").Split(" / ");
         Assert.True(int.Parse(hp[0]) < int.Parse(hp[1]));   // the enemies hit back
         Assert.NotEqual("1/3", Label("MenuAreaCon/StageText"));   // stage 1 cleared
+    }
+
+    [Fact]
+    public void ContinueAfterALossSpendsACrystalAndFillsThePartysHealth()
+    {
+        GameServer.Member m = ToThePartyAndBossScreen();
+        CMDefineData.OPT_Game_tuto = "N";
+        Run("click PartyBossPanelControl/ClickEnterBattle");
+        Assert.True(Engine.RunUntil(() => UIManager.instance.bMainGameStart, 600));
+        Engine.RunFrames(250);
+        string full = Label("PlayerArea/HealthText");
+        Transform menu = GameUIManager.instance.ContinueMenuPop.transform;
+
+        // moves that burst nothing: the enemies hit back until the party falls and the continue menu shows
+        for (int turn = 0; turn < 40 && menu.position.x != 0; turn++)
+        {
+            DragCommand.Drag(Cell(0, 0), Cell(1, 0));
+            Engine.RunFrames(200);
+        }
+        Assert.Equal(0f, menu.position.x);
+        Assert.StartsWith("0 / ", Label("PlayerArea/HealthText"));
+        int crystals = m.mem_crystal;
+
+        Run("click ContinueMenuPop/ClickYesBTN", "wait 120");
+        Assert.Equal(crystals - 1, m.mem_crystal);   // the server's price of a continue
+        Assert.Equal(crystals - 1, CMData.instance.mPlayerInfo.m_nCurrentCrystal);
+        Assert.Equal(full, Label("PlayerArea/HealthText"));
     }
 }
