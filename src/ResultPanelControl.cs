@@ -677,7 +677,7 @@ public class ResultPanelControl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Setting m_bNodata makes the retry use the RE call, which sends an MD5 of the result code.
+	/// Setting m_bNodata makes the retry use the RE call, which sends the result code's GameManager.Md5Sum.
 	/// </summary>
 	void RetryPopupCall()
 	{

@@ -389,7 +389,7 @@ public class ServerManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The result again after a lost reply; resultcode is the MD5 of the bt_uuid.
+	/// The result again after a lost reply; resultcode is GameManager.Md5Sum of the bt_uuid.
 	/// </summary>
 	public void SCall_ResultDataRE(string resultcode, GameObject target, string callback)
 	{
