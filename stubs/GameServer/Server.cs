@@ -66,7 +66,7 @@ namespace GameServer
 		static string s_sPatchDir;
 		static State s_State;
 		static readonly object s_Lock = new object();
-		static readonly Random s_Random = new Random(7);
+		static Random s_Random;
 
 		delegate JsonData Page(Req req);
 		static Dictionary<string, Page> s_Pages;
@@ -78,6 +78,8 @@ namespace GameServer
 		public static void Start(int port, string stateDir)
 		{
 			Stop();
+			// each start draws the same sequence, so a run (and each test) repeats whatever ran before it
+			s_Random = new Random(7);
 			s_sStateDir = stateDir;
 			Directory.CreateDirectory(stateDir);
 			LoadState();
