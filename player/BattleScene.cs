@@ -25,6 +25,7 @@ public static class BattleScene
                 c.transform.Find(sprite).gameObject.tag = sprite;
         mg_puzzle_cross board = c as mg_puzzle_cross;
         if (board == null) return;
+        board.GameUI = board.transform;   // the battle's UI root, where the tutorial's area goes
         board.mapCountX = 6;
         board.mapCountY = 5;
         board.BubbleGap_x = 116f;

@@ -38,10 +38,15 @@ public static class Scene
         "MissionListPanelControl", "SpecialMissionListPanelControl", "QuestPanelContol", "MercenaryPanelControl",
         "PartyBossPanelControl", "PlayerPanelControl", "ResultPanelControl", "MenuQuickMenuPop",
         "MenuGameLoadPop", "MenuItemBuyPop", "InventoryWarringPop", "MaxInvenOverPop", "ItemResultPop", "WatchResultPop",
-        "ShopResultErrorPop", "FriendAddMercRewardPop", "GameCrystalShopPop", "TstoreEventListener", "Android_Debugtest",
-        "mg_dungeon", "mg_puzzle_cross", "GameUIManager", "PlayerBuffManager", "EnemyManager",
+        "ShopResultErrorPop", "FriendAddMercRewardPop", "TstoreEventListener", "Android_Debugtest", "EnemyManager",
         "ReviewWritePop",
     };
+
+    /// <summary>
+    /// The battle's UI, the prefab "GameUI" that the game instantiates from Resources when a battle starts
+    /// and destroys when it ends: one root carrying the battle's classes (its popups are GameUIManager's).
+    /// </summary>
+    public static readonly string[] GameUI = { "mg_dungeon", "mg_puzzle_cross", "GameUIManager", "PlayerBuffManager" };
 
     /// <summary>Empties the engine, lays out the run's folder and loads the first scene.</summary>
     public static void Start(string runDir)
@@ -49,6 +54,7 @@ public static class Scene
         Engine.Reset(runDir);
         GameServer.Server.Start(int.Parse(Engine.Setting("server_port", "18080")), Engine.Setting("server_state", Path.Combine(Engine.RunDir, "Server")));
         Engine.LevelLoader = level => Load(MainScene);
+        Engine.Prefabs["GameUI"] = root => Engine.LoadObjects(() => { foreach (string name in GameUI) root.AddComponent(Engine.FindType(name)); }, Place);
         Plugins.Register();
         // the battle's slots that the scene gives: buff and debuff icons, stones, bubble effects, party and drop thumbnails
         Engine.ArrayLengths["PlayerAreaControl.m_PlayerBuffSprList"] = 5;
@@ -79,8 +85,10 @@ public static class Scene
     {
         new[] { "ServerManager", "mUseURL", "server_url" },
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
-        new[] { "mg_puzzle_cross", "GameUI", null },   // the battle's UI root is made when a battle starts ("GameUI")
-        new[] { "PartyBossPanelControl", "GameUITarget", null },   // ... at the root: the panel is put away when the battle starts
+        // the battle's UI ("GameUI") is put at the root, wherever the battle starts: the panel is put away then
+        new[] { "PartyBossPanelControl", "GameUITarget", null },
+        new[] { "UIManager", "GameUITarget", null },
+        new[] { "SaveLoadManager", "GameUITarget", null },
         // the e-mail popup's inputs submit nothing (the page's OnSubmit reads the nickname): its login button sends
         new[] { "Page_Login/mObj_EmailInput", "functionName", null },
         new[] { "Page_Login/mObj_EmailPassInput", "functionName", null },

@@ -36,12 +36,12 @@ public class BattleFlowTests
     {
         JoinIntoTheTutorialBattle();
         Run("key Escape", "wait 60");
-        Assert.True(MenuQuickMenuPop.instance.m_bShow);
+        Assert.Equal(CMData.instance.GetText(92232), MenuQuickMenuPop.instance.Contents.text);
         Run("click MenuQuickMenuPop/ClickNoBTN", "wait 60");
         Assert.False(MenuQuickMenuPop.instance.m_bShow);
 
-        Run("click GameUIManager/ShowMainMenu", "wait 60");
-        Assert.Contains("popup GameUIManager/MainMenuPop", Program.ScreenText());
+        Run("click GameUI/ShowMainMenu", "wait 60");
+        Assert.Contains("popup GameUI/MainMenuPop", Program.ScreenText());
         Run("click MainMenuPop/ClickContinueBTN", "wait 60");
         Assert.False(GameUIManager.instance.MainMenuPop.gameObject.activeSelf);
     }
@@ -131,6 +131,7 @@ public class BattleFlowTests
         Engine.RunFrames(300);
 
         Assert.Equal(gold + btGold, CMData.instance.mPlayerInfo.m_nCurrentGold);
+        Assert.Null(GameObject.Find("GameUI"));   // the battle's UI ends with the battle
         // the experience counts up on the result screen to what the server gives
         int exp = ResultDataManager.instance.m_BattleData.m_nBT_Exp;
         Assert.True(exp > 0);
@@ -262,7 +263,7 @@ public class BattleFlowTests
         // the README's tutorial: its taps and drags, then the leader's skill at its skill step
         Run("tap", "wait 10", "tap", "wait 10", "tap", "wait 10", "drag 349 332 349 260", "wait 300", "tap", "wait 30", "drag 421 187 58 187", "wait 400",
             "tap", "wait 30", "tap", "wait 200", "tap", "wait 30", "tap", "wait 30", "drag 131 260 276 260", "wait 400",
-            "tap", "wait 30", "tap", "wait 200", "tap", "wait 30", "tap", "wait 30", "touch mg_dungeon/PlayerArea/0", "wait 60", "click UseSkillPop/ClickYesBTN", "wait 400");
+            "tap", "wait 30", "tap", "wait 200", "tap", "wait 30", "tap", "wait 30", "touch GameUI/PlayerArea/0", "wait 60", "click UseSkillPop/ClickYesBTN", "wait 400");
 
         // the skill clears stage 3, which is not the last: the tutorial's last two texts come
         Assert.Equal("3/4", Label("MenuAreaCon/StageText"));
@@ -295,7 +296,7 @@ public class BattleFlowTests
         // six turns that hit nothing fill the partners' gauges (6 turns each), then both skills
         for (int turn = 0; turn < 6; turn++)
             Drag(FindMove(false));
-        Run("touch mg_dungeon/PlayerArea/1", "wait 60", "click UseSkillPop/ClickYesBTN", "wait 200", "touch mg_dungeon/PlayerArea/2", "wait 60", "click UseSkillPop/ClickYesBTN", "wait 200");
+        Run("touch GameUI/PlayerArea/1", "wait 60", "click UseSkillPop/ClickYesBTN", "wait 200", "touch GameUI/PlayerArea/2", "wait 60", "click UseSkillPop/ClickYesBTN", "wait 200");
         EnemyControl target = NguiCommands.Find("EnemyAreaOBJ/0").GetComponent<EnemyControl>();
         Assert.Equal("AR01", mg_dungeon.instance.m_PlayerBuffList.Single().m_classSkill.m_sSkillType);
         Assert.Equal(3, target.m_EnemyDebuffList.Single().m_nBuffDebuffTurn);

@@ -190,6 +190,7 @@ public class ShopTests
 	{
 		GameServer.Member m = Begin(x => x.mem_crystal = 0);
 		// what the battle's start does (UIManager, when its resources are loaded)
+		Object.Instantiate(Resources.Load("GameUI"), new Vector3(3000, 0, 0), Quaternion.identity).name = "GameUI";
 		GameUIManager.instance.InitGameUI();
 		GameUIManager.instance.CreateGameShopList();
 

@@ -406,6 +406,9 @@ public class SocialTests
     public void LogoutFromTheQuickMenuEndsTheSession()
     {
         StartHome();
+        Run("key Escape", "wait 60");   // the home page's back key asks the same (no battle's UI answers it)
+        Assert.Equal(CMData.instance.GetText(92214), MenuQuickMenuPop.instance.Contents.text);
+        Run("click MenuQuickMenuPop/ClickNoBTN", "wait 60");
         Run("click mBtn_Etc", "wait 60", "click Obj_CommonMenuBtn(Clone)/ClickMe 7", "wait 30");
         Assert.Contains("popup MenuQuickMenuPop", Program.ScreenText());
 

@@ -481,7 +481,7 @@ INSERT INTO T_TEXT VALUES
     (92227, 'Progress on this device will be replaced.'),
     (92229, 'Names may not contain symbols or spaces.'),
     (92230, 'Please enter the name to restore.'),
-    (92232, 'Start the game?'),
+    (92232, 'Quit the game?'),
     (92240, 'Tip: Match five bubbles in a row for a big attack.'),
     (92241, 'Tip: Heroes of the attacking element deal more damage.'),
     (92242, 'Tip: Level up heroes with material heroes.'),

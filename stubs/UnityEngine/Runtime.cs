@@ -229,8 +229,10 @@ namespace UnityEngine
         internal static GameObject Prefab(string path)
         {
             Object o;
-            if (!s_cache.TryGetValue(path, out o) || !o)
-                s_cache[path] = o = Engine.PlaceholderAsset(Path.GetFileName(path));
+            Action<GameObject> fill;
+            if (s_cache.TryGetValue(path, out o) && o) return (GameObject)o;
+            s_cache[path] = o = Engine.PlaceholderAsset(Path.GetFileName(path));
+            if (Engine.Prefabs.TryGetValue(path, out fill)) fill((GameObject)o);
             return (GameObject)o;
         }
 
