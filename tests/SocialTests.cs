@@ -60,6 +60,24 @@ public class SocialTests
         return Object.FindObjectsOfType<Obj_MailListBtn>().Where(r => r != Page_MailBox.instance.mObj_MailListBtnPrefab).ToList();
     }
 
+    /// <summary>Bob and Amy join, and Amy asks Bob as a friend from the recommended members.</summary>
+    static void AmyAsksBob()
+    {
+        StartMain();
+        Join("member-bob", "Bob");
+        Join("member-amy", "Amy");
+        OpenFriendMenu("recommend");
+        FriendRows().Single(r => r.GetUserMemCD() == "member-bob").SendMessage("ClickFriendRequest");
+        Engine.RunFrames(30);
+    }
+
+    static void BobOpensHisMailbox()
+    {
+        PlayAs("member-bob");
+        Page_MailBox.instance.SetMenu("mailbox");
+        Engine.RunFrames(60);
+    }
+
     static void OpenFriendMenu(string menu)
     {
         Page_FriendList.instance.SetMenu("title");
@@ -86,9 +104,7 @@ public class SocialTests
         Assert.DoesNotContain(FriendRows(), r => r.GetUserMemCD() == "member-bob");
 
         // Bob gets a friend mail from Amy and accepts it in the mailbox.
-        PlayAs("member-bob");
-        Page_MailBox.instance.SetMenu("mailbox");
-        Engine.RunFrames(60);
+        BobOpensHisMailbox();
         Obj_MailListBtn request = MailRows().Single(r => r.GetUserMemCD() == "member-amy");
         Assert.Equal("F", request.GetMailSendType());
         request.SendMessage("ClickAccept");
@@ -110,15 +126,8 @@ public class SocialTests
     [Fact]
     public void DeletingAFriendRemovesTheRowAndTheFriendship()
     {
-        StartMain();
-        Join("member-bob", "Bob");
-        Join("member-amy", "Amy");
-        OpenFriendMenu("recommend");
-        FriendRows().Single(r => r.GetUserMemCD() == "member-bob").SendMessage("ClickFriendRequest");
-        Engine.RunFrames(30);
-        PlayAs("member-bob");
-        Page_MailBox.instance.SetMenu("mailbox");
-        Engine.RunFrames(60);
+        AmyAsksBob();
+        BobOpensHisMailbox();
         MailRows().Single(r => r.GetUserMemCD() == "member-amy").SendMessage("ClickAccept");
         Engine.RunFrames(30);
 
@@ -221,17 +230,8 @@ public class SocialTests
     [Fact]
     public void FriendMailIsListedAndRefusingDropsIt()
     {
-        StartMain();
-        Join("member-bob", "Bob");
-        Join("member-amy", "Amy");
-        // A friend request is a mail the server holds for Bob.
-        OpenFriendMenu("recommend");
-        FriendRows().Single(r => r.GetUserMemCD() == "member-bob").SendMessage("ClickFriendRequest");
-        Engine.RunFrames(30);
-
-        PlayAs("member-bob");
-        Page_MailBox.instance.SetMenu("mailbox");
-        Engine.RunFrames(60);
+        AmyAsksBob();   // a friend request is a mail the server holds for Bob
+        BobOpensHisMailbox();
         Obj_MailListBtn mail = MailRows().Single(r => r.GetUserMemCD() == "member-amy");
         Assert.Single(Page_MailBox.instance.mData_MailList, m => m.mSend_Type == "F");
 
@@ -250,19 +250,12 @@ public class SocialTests
     [Fact]
     public void AcceptingWithAFullFriendListIsRefusedAndKeepsTheRequest()
     {
-        StartMain();
-        Join("member-bob", "Bob");
-        Join("member-amy", "Amy");
-        OpenFriendMenu("recommend");
-        FriendRows().Single(r => r.GetUserMemCD() == "member-bob").SendMessage("ClickFriendRequest");
-        Engine.RunFrames(30);
+        AmyAsksBob();
         // Bob's friend list is full (10 at level 1): the server refuses his accept with -42.
         GameServer.Member bob = GameServer.Server.state.m_listMember.Single(m => m.mem_cd == "member-bob");
         bob.friends.AddRange(Enumerable.Range(0, 10).Select(i => "other-" + i));
 
-        PlayAs("member-bob");
-        Page_MailBox.instance.SetMenu("mailbox");
-        Engine.RunFrames(60);
+        BobOpensHisMailbox();
         MailRows().Single(r => r.GetUserMemCD() == "member-amy").SendMessage("ClickAccept");
         Engine.RunFrames(30);
         Assert.Single(MailRows(), r => r.GetUserMemCD() == "member-amy");
