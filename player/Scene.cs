@@ -85,7 +85,7 @@ public static class Scene
     {
         new[] { "ServerManager", "mUseURL", "server_url" },
         new[] { "NewDownloadDataPopControl", "Watch", null },   // no watch lies on the loading screen
-        // the battle's UI ("GameUI") is put at the root, wherever the battle starts: the panel is put away then
+        // the battle's UI ("GameUI") is put at the root, wherever the battle starts (the party panel is put away then)
         new[] { "PartyBossPanelControl", "GameUITarget", null },
         new[] { "UIManager", "GameUITarget", null },
         new[] { "SaveLoadManager", "GameUITarget", null },
