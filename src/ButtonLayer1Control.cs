@@ -37,7 +37,8 @@ public class ButtonLayer1Control : MonoBehaviour {
 			NumAlram.transform.localPosition =
                 new Vector3(Label.gameObject.transform.localPosition.x + (Label.relativeSize.x * Label.gameObject.transform.localScale.x / 2) + 50,
 				NumAlram.transform.localPosition.y, 0); 
-            Text_Alram.text= alramtxt; }
+            Text_Alram.text= alramtxt;
+            NumAlram.SetActiveRecursively(true); }
         else { NumAlram.gameObject.SetActiveRecursively(false); }
     }
     
