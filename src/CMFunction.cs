@@ -32,9 +32,9 @@ public static class CMFunction
         if (lastword >= 44032 && lastword <= 55203)
         {
             // The offset mod 28 is the final-consonant index; 0 means the syllable has no final
-            // consonant, and only then is the first text returned.
+            // consonant, and any other index returns the first text.
             su = (lastword - 44032) % 588 % 28;
-            if (su == 0) return attachtxt_isjonsung_true;
+            if (su != 0) return attachtxt_isjonsung_true;
         }
 
         return attachtxt_isjonsung_false;
