@@ -40,10 +40,11 @@ public class CameraShake : MonoBehaviour
 
 	public void StartShake()
 	{
-		isShake = true;
 		// The rest position is saved here. If the object moves while shaking, it snaps back to
 		// this spot at the end.
-		CurrentPos = transform.position ;
+		if ( isShake == false )
+			CurrentPos = transform.position ;
+		isShake = true;
 	}
 	/// <summary>
 	/// This restores the saved position and resets the timer, so the next shake gets the full
