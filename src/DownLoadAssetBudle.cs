@@ -58,7 +58,7 @@ public class DownLoadAssetBudle : MonoBehaviour
     {
         WWW www = new WWW(WebServerVersionPath);
         yield return www;
-        if (null != www)
+        if (string.IsNullOrEmpty(www.error) && www.text.Split('\n').Length > 1)
         {
             string tmptext = www.text;
             string[] splitTextArray = tmptext.Split('\n');
@@ -92,7 +92,7 @@ public class DownLoadAssetBudle : MonoBehaviour
     {
         WWW www = new WWW(WebServerPatchListPath);
         yield return www;
-        if (null != www)
+        if (string.IsNullOrEmpty(www.error))
         {
             string tmptext = www.text;
             string[] splitTextArray = tmptext.Split('\n');
@@ -102,6 +102,10 @@ public class DownLoadAssetBudle : MonoBehaviour
             m_PatchListInfo.Clear();
             for (int i = 0; i < splitTextArray.Length; i++)
             {
+                if (string.IsNullOrEmpty(splitTextArray[i].Trim()))
+                {
+                    continue;
+                }
                 PatchInfo sfile = new PatchInfo();
                 string[] tmp = splitTextArray[i].Split(':');
                 sfile.m_sVersion = tmp[0].ToString().Trim();
@@ -148,7 +152,7 @@ public class DownLoadAssetBudle : MonoBehaviour
         WWW download = new WWW(WebServerDownLoadPath + filename);
         yield return download;
 
-        if (download.isDone == true)
+        if (string.IsNullOrEmpty(download.error))
         {
             string filepath = string.Empty;
             string folder = string.Empty;
@@ -281,7 +285,7 @@ public class DownLoadAssetBudle : MonoBehaviour
         WWW download = new WWW(filepath);
         yield return download;
 
-        if (download.isDone == true)
+        if (download.isDone == true && download.assetBundle != null)
         {
             string[] tmp = filename.Split('.');
 
