@@ -133,6 +133,7 @@ public class GameContinueMenuPop : MonoBehaviour
 		m_bNodata = true;
 
 		Page_StandBy.instance.Hide();
+		mObj_ServerCallErrorPopup.transform.position = new Vector3( 0, mObj_ServerCallErrorPopup.transform.position.y, mObj_ServerCallErrorPopup.transform.position.z);
 		mObj_ServerCallErrorPopup.ShowPopup( CMData.instance.GetText( 92062 ), this.gameObject, string.Empty, string.Empty, string.Empty, "ClickRetry_FromPopup", "ClickCancel_FromPopup");
 	}
 	
