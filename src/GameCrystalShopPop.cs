@@ -343,7 +343,7 @@ public class GameCrystalShopPop : MonoBehaviour
 
     void RetryPopupCall()
     {
-        // m_bNodata makes a later retry or re-login skip resending the result report.
+        // m_bNodata makes a later re-login skip resending the result report; a retry resends it.
         m_bNodata = true;
         Page_StandBy.instance.Hide();
 
@@ -548,7 +548,7 @@ public class GameCrystalShopPop : MonoBehaviour
             {
                 CallServer_RequestChargeResultData(m_sSelectItem, m_sAccessKey, m_sResultCD);
             }
-            else { }
+            else { CallServer_RequestChargeResultData_RE(m_sSelectItem, m_sAccessKey, m_sResultCD); }
         }
     }
 
