@@ -254,6 +254,7 @@ public class GameUIManager : MonoBehaviour
 
 		SoundManager.instance.PlaySound("ClickNormal", false );
 		m_bShowPop = true;
+		CancelInvoke("MainMenuHideStart");
 		MainMenuPop.gameObject.SetActiveRecursively(true);
 		MainMenuPop.transform.position = new Vector3(0, MainMenuPop.transform.position.y, MainMenuPop.transform.position.z);
 		MainMenuPop.SettingOption();

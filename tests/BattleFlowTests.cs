@@ -44,6 +44,10 @@ public class BattleFlowTests
         Assert.Contains("popup GameUI/MainMenuPop", Program.ScreenText());
         Run("click MainMenuPop/ClickContinueBTN", "wait 60");
         Assert.False(GameUIManager.instance.MainMenuPop.gameObject.activeSelf);
+
+        // opened again before the last close has parked it
+        Run("click GameUI/ShowMainMenu", "wait 60", "click MainMenuPop/ClickContinueBTN", "click GameUI/ShowMainMenu", "wait 60");
+        Assert.True(GameUIManager.instance.MainMenuPop.gameObject.activeSelf);
     }
 
     /// <summary>The screen point of a board cell (column, row), as BattleScene lays the board out.</summary>
