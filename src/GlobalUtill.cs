@@ -28,7 +28,7 @@ public static class GlobalUtill
         {
             if (str == NamesArry[index])
             {
-                return (T)Enum.ToObject(typeof(T), index);
+                return (T)Enum.Parse(typeof(T), NamesArry[index]);
             }
         }
 
