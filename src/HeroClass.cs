@@ -209,6 +209,7 @@ public class HeroClass
 		m_bBongIn						= hero.m_bBongIn;	
 		m_nHeroNameSQ					= hero.m_nHeroNameSQ;
 		m_nSeachNum						= hero.m_nSeachNum;
+		m_sHeroName						= hero.m_sHeroName;
 		m_sAtt							= hero.m_sAtt;
 		m_nClassLV						= hero.m_nClassLV;
 		m_sTribeType					= hero.m_sTribeType;
