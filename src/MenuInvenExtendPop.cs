@@ -181,6 +181,11 @@ public class MenuInvenExtendPop : MonoBehaviour {
 			{
 				ShopInvenExtendCon.ShowCrystalPop();	
 			}
+			else if(InvenWarring != null)
+			{
+				m_bShowCrystalBuy = false;
+				HidePopStart();
+			}
 		}
 	}
 	
