@@ -214,7 +214,7 @@ public class MenuManaRecuPop : MonoBehaviour {
 	{		
 		if(MyGood != null)
 		{
-			m_bNodata = false;
+			m_bNodata = true;
 			
 			StartTimeOut(30.0f);
 			Page_StandBy.instance.Show();	
