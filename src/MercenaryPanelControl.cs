@@ -125,13 +125,13 @@ public class MercenaryPanelControl : MonoBehaviour
 			{
 				// Entry slide: the buttons ease from their start offset of +750 toward the stored
 				// targets. When the first button comes within 2 units, all are snapped to the
-				// target, since the lerp alone never quite lands. CurrentList must not be empty
-				// while this flag is set.
+				// target, since the lerp alone never quite lands. With an empty CurrentList the
+				// slide ends at once.
 				for(int i=0;i<CurrentList.Count;i++)
 				{
 					CurrentList[i].transform.position = new Vector3(Mathf.Lerp(CurrentList[i].transform.position.x, fCurrentSlidetPosX[i], Time.deltaTime * SlideAniSpeed), CurrentList[i].transform.position.y, CurrentList[i].transform.position.z);
 				}
-				if(CurrentList[0].transform.position.x <= fCurrentSlidetPosX[0]+2f)
+				if(CurrentList.Count == 0 || CurrentList[0].transform.position.x <= fCurrentSlidetPosX[0]+2f)
 				{
 					for(int i=0;i<CurrentList.Count;i++)
 					{
@@ -471,22 +471,27 @@ public class MercenaryPanelControl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// A fixed pool of MaxButtonDummy buttons, reused for every list. Both SetMercenaryListUI and
-	/// paging index into it with no bounds check, so more helpers than the pool size, or three
-	/// pages of PageBTNCount, would go past its end.
+	/// A pool of MaxButtonDummy buttons, reused for every list. SetMercenaryListUI adds buttons
+	/// when there are more helpers than the pool holds; paging indexes into it with no bounds
+	/// check, so three pages of PageBTNCount would go past its end.
 	/// </summary>
 	public void CreateDummyList()
 	{
 		for(int i=0;i<MaxButtonDummy;i++)
 		{			
-			GameObject newbox = (GameObject) Instantiate(MercenaryListBTN, DummyPos, this.transform.rotation);
-
-			newbox.transform.parent 			= DragPanel.transform;
-			UIButtonMessage tmp2tmp				= newbox.GetComponent("UIButtonMessage") as UIButtonMessage;
-			tmp2tmp.target 						= this.gameObject;
-			tmp2tmp.functionName 				= "ClickSelectMerceBTN";
-			DummyBTNList.Add(newbox);			
+			AddDummyBTN();
 		}
+	}
+	
+	private void AddDummyBTN()
+	{
+		GameObject newbox = (GameObject) Instantiate(MercenaryListBTN, DummyPos, this.transform.rotation);
+
+		newbox.transform.parent 			= DragPanel.transform;
+		UIButtonMessage tmp2tmp				= newbox.GetComponent("UIButtonMessage") as UIButtonMessage;
+		tmp2tmp.target 						= this.gameObject;
+		tmp2tmp.functionName 				= "ClickSelectMerceBTN";
+		DummyBTNList.Add(newbox);
 	}
 
 	public void SetMerPanelUI()
@@ -649,6 +654,8 @@ public class MercenaryPanelControl : MonoBehaviour
 		// -80 and so on.
 		for(int i=0;i < MercenaryManager.instance.MercenaryList.Count;i++)
 		{
+			if(i >= DummyBTNList.Count) AddDummyBTN();
+			
 			DummyBTNList[i].SetActiveRecursively(true);
 			
 			DummyBTNList[i].transform.position = new Vector3(posX, posY, temp.z);
