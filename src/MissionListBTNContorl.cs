@@ -180,6 +180,7 @@ public class MissionListBTNContorl : MonoBehaviour
 	/// </summary>
 	public void SetMission(MissionClass mission)
 	{
+		m_bStartMin = false;
 		if (mission.m_sType == "S")
 		{
 			UIImageButton comp = this.GetComponent("UIImageButton") as UIImageButton;
