@@ -184,8 +184,7 @@ public class MissionListPanelControl : MonoBehaviour {
             {
             }
             // Slide-in moves the buttons leftward, from target + 750 down to the target, so this
-            // finish test uses <=. It indexes CurrentList[0], which throws if the list is empty
-            // while the flag is set.
+            // finish test uses <=. An empty list finishes the slide-in at once.
             if (m_bInPage)
             {
 
@@ -193,7 +192,7 @@ public class MissionListPanelControl : MonoBehaviour {
                 {
                     CurrentList[i].transform.position = new Vector3(Mathf.Lerp(CurrentList[i].transform.position.x, fCurrentSlidetPosX[i], Time.deltaTime * SlideAniSpeed), CurrentList[i].transform.position.y, CurrentList[i].transform.position.z);
                 }
-                if (CurrentList[0].transform.position.x <= fCurrentSlidetPosX[0] + 2.0f)
+                if (CurrentList.Count == 0 || CurrentList[0].transform.position.x <= fCurrentSlidetPosX[0] + 2.0f)
                 {
                     for (int i = 0; i < CurrentList.Count; i++)
                     {
