@@ -78,8 +78,7 @@ public class Obj_OptionPopup : MonoBehaviour {
 		mStatus_Skill	= GameManager.instance.m_bAutoSkill;
 		mStatus_Help	= CMDefineData.OPT_Menu_tuto == "Y"?true:false;
 			
-		// The help buttons are not refreshed here, so they keep whatever state they were last left
-		// in.
+		// Every button pair, help included, is refreshed here to match the current setting.
 		if(mStatus_BGM)
 		{
 			mbtn_BGM_on.SetActive();
@@ -109,6 +108,16 @@ public class Obj_OptionPopup : MonoBehaviour {
 		{
 			mbtn_AutoSkill_on.Init();
 			mbtn_AutoSkill_off.SetActive();
+		}
+		if(mStatus_Help)
+		{
+			mbtn_Help_on.SetActive();
+			mbtn_Help_off.Init();
+		}
+		else
+		{
+			mbtn_Help_on.Init();
+			mbtn_Help_off.SetActive();
 		}
 	}
 	
