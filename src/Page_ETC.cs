@@ -455,6 +455,9 @@ public class Page_ETC : MonoBehaviour
 
     void LoadComplete_AttendanceCheckImg()
     {
+        if (mMenuName != "notice" || mObjListParent == null)
+            return;
+
         GameObject title = (GameObject)GameObject.Instantiate(Resources.Load("UI_OBJ/Obj_UISprite", typeof(GameObject)));
         title.gameObject.transform.parent = mObjListParent.transform;
         // The header sprite sits at y = -660 + 616 = -44.
@@ -784,7 +787,8 @@ public class Page_ETC : MonoBehaviour
     {
         Page_StandBy.instance.Hide();
 
-        mObj_ErrorPopup_retrycancel.ShowPopup( CMData.instance.GetText( 92062 ), gameObject, string.Empty, string.Empty, string.Empty, "CallServer_Recommend", "Click_ClosePopup" );
+        string retryFunc = (mMenuName == "code") ? "CallServer_CheckEventCode" : "CallServer_Recommend";
+        mObj_ErrorPopup_retrycancel.ShowPopup( CMData.instance.GetText( 92062 ), gameObject, string.Empty, string.Empty, string.Empty, retryFunc, "Click_ClosePopup" );
     }
 
     //추천인
