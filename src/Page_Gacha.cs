@@ -924,7 +924,8 @@ public class Page_Gacha : MonoBehaviour
     {
         UIAtlas atlas = GameManager.instance.LoadAtlas(mNewHero.m_sAtlasName);
         // If the atlas fails to load, no sprite is shown, but a tap still opens the hero info.
-        if (atlas != null)
+        // The shield may already be gone when the hero info opened before the download finished.
+        if (atlas != null && mSheild != null)
         {
             UISprite billSprite = (UISprite)Instantiate(Resources.Load("UI_OBJ/Obj_UISprite", typeof(UISprite)));
             billSprite.atlas = atlas;
