@@ -592,6 +592,8 @@ public class Page_HeroListBox : MonoBehaviour {
 			mSelectHeroList.Clear ();
 			mSelectHeroMSQlist_servercall.Clear ();
 			mHeroList.ResetSelectHeroList ();
+			misServerCall = false;
+			Page_StandBy.instance.Hide ();
 		}
 		else
 		{
@@ -857,6 +859,12 @@ public class Page_HeroListBox : MonoBehaviour {
 							
 				//gold update
 				CMData.instance.UpdateMember_intValue ( "MEM_GOLD", CMFunction.GetJsonStringToInt(sellresult ["mem_data"]["mem_gold"].ToString().Trim ()) );
+				
+				mSelectHeroList.Clear ();
+				mSelectHeroMSQlist_servercall.Clear ();
+				mHeroList.ResetSelectHeroList();
+				mlb_SelectNum.SetText_String ( CMData.instance.GetText ( 90045 ) + " : 0/6" );
+				mlb_SellMoney.SetText_String ( CMData.instance.GetText ( 90046 ) + " : 0" );
 			}
 			else
 			{
