@@ -447,7 +447,9 @@ public class Page_Home : MonoBehaviour {
 		}
 
 		// The slide in and the dashboard call run even when no banner could be made, so the page
-		// still appears.
+		// still appears. Nothing runs when the page was already torn down.
+		if(mObj_Parent == null)
+			return;
 		SeaneInOutAni(true);	//2017-03-07 바뀐 순서 적용해줌.
 		CallServer_Dashboard ();
 	}
@@ -514,17 +516,20 @@ public class Page_Home : MonoBehaviour {
 
 				CMData.instance.mNewGiftMailCount = CMFunction.GetJsonStringToInt(json["dash_data"]["g_mail_cnt"].ToString().Trim());
 				
-				UpdateMailCount(json["dash_data"]["g_mail_cnt"].ToString());
+				if(mObj_Parent != null)
+					UpdateMailCount(json["dash_data"]["g_mail_cnt"].ToString());
 				
 				// Gives score, text, then rank in brackets. Example: score 1200 and rank 5 give
 				// "1200<T92272> (5<T92273>)".
-				mlb_HeroStatus.SetText_String(CMFunction.GetJsonStringToInt(json["dash_data"]["hro_score"].ToString().Trim())
+				if(mObj_Parent != null)
+					mlb_HeroStatus.SetText_String(CMFunction.GetJsonStringToInt(json["dash_data"]["hro_score"].ToString().Trim())
 				                              + CMData.instance.GetText(DataTable.NTEXT.T92272) + " ("
 				                              + CMFunction.GetJsonStringToInt(json["dash_data"]["hro_rank"].ToString().Trim())
 				                              + CMData.instance.GetText(DataTable.NTEXT.T92273) + ")");
 
 				// Example: a dungeon score of 87 and rank 12 give "87% (12<T92273>)".
-				mlb_Dungeon.SetText_String(CMFunction.GetJsonStringToInt(json["dash_data"]["dungeon_score"].ToString().Trim())
+				if(mObj_Parent != null)
+					mlb_Dungeon.SetText_String(CMFunction.GetJsonStringToInt(json["dash_data"]["dungeon_score"].ToString().Trim())
 				                           + "% (" + CMFunction.GetJsonStringToInt(json["dash_data"]["dungeon_rank"].ToString().Trim()) + CMData.instance.GetText(DataTable.NTEXT.T92273) + ")");
 
 				//스페셜 미션 퀘스트 개수 표시하기
@@ -534,7 +539,8 @@ public class Page_Home : MonoBehaviour {
 				{
 					aText += "\n" + CMData.instance.GetText(DataTable.NTEXT.T10006);
 				}
-				mbtn_specialmission.SetButtonInfo(aText,670.0f, 130.0f, false, "btn02", "btn02_over", "btn02");
+				if(mObj_Parent != null)
+					mbtn_specialmission.SetButtonInfo(aText,670.0f, 130.0f, false, "btn02", "btn02_over", "btn02");
 
 
 				// 2016-08-11 긴 공지 문자열 저장용
