@@ -981,9 +981,9 @@ public class Page_Levelup : MonoBehaviour {
 			Page_HeroListBox.instance.StartSceneInAni();
 		}
 		else if( mMenuName == "herobox_selectfuel" ) {
-			// Fuel selection passes the base hero's id, so the list can take that hero into
-			// account.
-			Page_HeroListBox.instance.SetHeroBoxInfo( (int)CMDefine_HeroListBox_CallPos.levelup, "selectfuel_levelup", mSelectBaseHero.m_nMyHeroSQ );
+			// Fuel selection passes the base hero's id, or 0 when none is chosen, so the list can
+			// take that hero into account.
+			Page_HeroListBox.instance.SetHeroBoxInfo( (int)CMDefine_HeroListBox_CallPos.levelup, "selectfuel_levelup", ( null != mSelectBaseHero ) ? mSelectBaseHero.m_nMyHeroSQ : 0 );
 			Page_HeroListBox.instance.SetFunctionInfo( gameObject, "CallFunctionFromHeroList" );
 			Page_HeroListBox.instance.StartSceneInAni();
 		}

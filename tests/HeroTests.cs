@@ -242,6 +242,15 @@ public class HeroTests
 	}
 
 	[Fact]
+	public void TheFuelListOpensBeforeABaseHeroIsChosen()
+	{
+		Home(0, 0, (51, 1), (53, 1));
+		Play("click Page_MainBtn/mBtn_Shop", "wait 60", "click Page_CommonMenuBtnList/Click_Levelup", "wait 60",
+			"click Page_HeroListBox/ClickBack", "wait 60", "click Page_Levelup/ClickFuelThumbnail", "wait 60");
+		Assert.Contains("label Page_HeroListBox/mlb_FuelSelectNum/mlb_MainTxt: 0/5", Screen());
+	}
+
+	[Fact]
 	public void EvolveWithItsFuelChangesTheHero()
 	{
 		GameServer.Member m = Home(0, 0, (51, 10), (53, 1));
