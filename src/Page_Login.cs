@@ -85,7 +85,7 @@ public class Page_Login : MonoBehaviour {
 		this.gameObject.transform.localPosition = new Vector3(0f,0f,-50f);
 		
 		#region TEST_ACCOUNT
-		if(Application.platform == RuntimePlatform.IPhonePlayer)
+		if(Application.platform == RuntimePlatform.IPhonePlayer && string.IsNullOrEmpty(zalvanor.instance.PlayerInfo))
 		{
 			zalvanor.instance.PlayerInfo = "state:2\nsoc-user-id:YOUR_SOC_USER_ID\nuser-platform-id:YOUR_USER_PLATFORM_ID\nsession-key:YOUR_SESSION_KEY";
 		}
@@ -419,11 +419,11 @@ public class Page_Login : MonoBehaviour {
 	void Receive_NeckNameOverlapCheck ( string result )
 	{
 		Page_StandBy.instance.Hide();
-		JsonData jData = JsonMapper.ToObject(result);
+		JsonData jData = result != string.Empty ? JsonMapper.ToObject(result) : null;
 		
 		Debug.Log("Receive_NeckNameOverlapCheck Data : " + result);
 		
-		string bTemp = jData[ "result"].ToString() ;
+		string bTemp = jData != null ? jData[ "result"].ToString() : string.Empty ;
 		
 		
 		// Server result codes, shared by all receive handlers below. "1" is success. "-11" or an
