@@ -1021,7 +1021,7 @@ public class Page_MailBox : MonoBehaviour
         else
         {
             mObj_ErrorPopup_retrycancel.ShowPopup(CMData.instance.GetText(92062), this.gameObject, string.Empty, string.Empty, string.Empty
-                                               , "CallServer_MailList", "Click_ClosePopup");
+                                               , "CallServer_GiftList", "Click_ClosePopup");
         }
     }
 
@@ -1122,7 +1122,7 @@ public class Page_MailBox : MonoBehaviour
         else
         {
             mObj_ErrorPopup_retrycancel.ShowPopup(CMData.instance.GetText(92062), this.gameObject, string.Empty, string.Empty, string.Empty
-                                               , "CallServer_MailList", "Click_ClosePopup");
+                                               , "CallServer_GiftReceiveOne", "Click_ClosePopup");
         }
     }
 
@@ -1138,7 +1138,8 @@ public class Page_MailBox : MonoBehaviour
             Obj_MailListBtn mailListBtn = mObjList[i].GetComponent<Obj_MailListBtn>();
             mReserve_DeleteMailsq += (mailListBtn.GetMailSQ() + ",");
         }
-        mReserve_DeleteMailsq = mReserve_DeleteMailsq.Substring(0, mReserve_DeleteMailsq.Length - 1);
+        if (mReserve_DeleteMailsq.Length > 0)
+            mReserve_DeleteMailsq = mReserve_DeleteMailsq.Substring(0, mReserve_DeleteMailsq.Length - 1);
 
         Debug.Log("gift all receive mailsq : " + mReserve_DeleteMailsq);
 
@@ -1272,7 +1273,7 @@ public class Page_MailBox : MonoBehaviour
         else
         {
             mObj_ErrorPopup_retrycancel.ShowPopup(CMData.instance.GetText(92062), this.gameObject, string.Empty, string.Empty, string.Empty
-                                               , "CallServer_MailList", "Click_ClosePopup");
+                                               , "CallServer_GiftAllReceive", "Click_ClosePopup");
         }
     }
 
