@@ -610,6 +610,7 @@ public class SpecialMissionListPanelControl : MonoBehaviour
     {
 		// The 30 second timer starts with the standby screen; the matching Receive_ method stops
 		// it, and if no reply comes Update opens the retry popup.
+		m_bRecvSpecial = true;
 		StartTimeOut(30.0f);
 		Page_StandBy.instance.Show();
 		
