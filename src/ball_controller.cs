@@ -193,10 +193,12 @@ public class ball_controller : MonoBehaviour {
 				SoundManager.instance.PlaySound("Fever_Make", false);
 
 				transform.localScale = BubbleScale;
-				// BoomCreateSBubble and SBubble are used without a null check here, unlike in
+				// BoomCreateSBubble and SBubble are null-checked here, as in
 				// Start and HideBall.
-				BoomCreateSBubble.gameObject.SetActiveRecursively(true);
-				SBubble.gameObject.SetActiveRecursively(true);
+				if(BoomCreateSBubble)
+					BoomCreateSBubble.gameObject.SetActiveRecursively(true);
+				if(SBubble)
+					SBubble.gameObject.SetActiveRecursively(true);
 				m_fCreateSBubbleTime = 0f;
 				m_bSBubble = false;
 			}
