@@ -483,6 +483,8 @@ public class battle_EffectText : MonoBehaviour
 
 	public void Start_BounceAniOutFaidOut(int val)
 	{
+		backPos = gameObject.transform.position;
+
 		if(IsPossibleToStart(val))
 		{
 			AniType = ANITYPE.BOUNCEOUTFAIDOUT;		
@@ -577,6 +579,7 @@ public class battle_EffectText : MonoBehaviour
 		{
 			AniType = ANITYPE.FIXEDPLACEFADEOUT;					
 			MaxValue = maxval;
+			TotalValue = totalval;
 		}
 	}
 
