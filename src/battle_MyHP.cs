@@ -19,6 +19,7 @@ public class battle_MyHP : MonoBehaviour {
 	
 	//체력상하위치
 	private Vector3 mMyObjectPos;
+	private bool mShaking = false;
 	//체력총계
 	private int mTotalVal;
 	//체력포션중인 체력 MaxVal
@@ -110,7 +111,11 @@ public class battle_MyHP : MonoBehaviour {
 		
 		float shakeRange = 5.0f;
 		// Saved so that EndMove can return the bar to its resting place after the random shake.
-		mMyObjectPos = gameObject.transform.position;
+		if(!mShaking)
+		{
+			mMyObjectPos = gameObject.transform.position;
+		}
+		mShaking = true;
 		Vector3[] path = new Vector3[6];
 		float temp_x=0;
 		float temp_y=0;
@@ -174,6 +179,7 @@ public class battle_MyHP : MonoBehaviour {
 	private void EndMove()
 	{
 		gameObject.transform.position = mMyObjectPos;
+		mShaking = false;
 	}
 	
 }
