@@ -161,7 +161,7 @@ public class GameContinueMenuPop : MonoBehaviour
 		
 		if(Good != null)
 		{
-			m_bNodata = false;
+			m_bNodata = true;
 			
 			StartTimeOut( 30.0f );
 			

@@ -246,7 +246,7 @@ public class MenuInvenExtendPop : MonoBehaviour {
 	{		
 		if(MyGood != null)
 		{
-			m_bNodata = false;
+			m_bNodata = true;
 			
 			StartTimeOut(30.0f);
 			Page_StandBy.instance.Show();	
