@@ -209,7 +209,7 @@ public class MissionListPanelControl : MonoBehaviour {
                 {
                     CurrentList[i].transform.position = new Vector3(Mathf.Lerp(CurrentList[i].transform.position.x, fCurrentSlidetPosX[i], Time.deltaTime * SlideAniSpeed), CurrentList[i].transform.position.y, CurrentList[i].transform.position.z);
                 }
-                if (CurrentList[0].transform.position.x >= fCurrentSlidetPosX[0] - 2.0f)
+                if (CurrentList.Count == 0 || CurrentList[0].transform.position.x >= fCurrentSlidetPosX[0] - 2.0f)
                 {
                     for (int i = 0; i < CurrentList.Count; i++)
                     {
