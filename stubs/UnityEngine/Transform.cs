@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Transform: the hierarchy (parent, children, Find by name or path)
 // and position, rotation and scale, local and world. On a placeholder object, Find adds the missing
-// child as an empty placeholder, as DESIGN.md says of missing assets.
+// child as an empty placeholder, as a missing asset is.
 using System;
 using System.Collections;
 using System.Collections.Generic;
