@@ -423,8 +423,6 @@ public class Page_Login : MonoBehaviour {
 		
 		Debug.Log("Receive_NeckNameOverlapCheck Data : " + result);
 		
-		string bTemp = jData != null ? jData[ "result"].ToString() : string.Empty ;
-		
 		
 		// Server result codes, shared by all receive handlers below. "1" is success. "-11" or an
 		// empty code shows the server's err text, and its OK button retries. "-201" opens the
