@@ -347,6 +347,7 @@ public class GameCrystalShopPop : MonoBehaviour
         m_bNodata = true;
         Page_StandBy.instance.Hide();
 
+        mObj_ServerCallErrorPopup.transform.position = new Vector3(0f, mObj_ServerCallErrorPopup.transform.position.y, mObj_ServerCallErrorPopup.transform.position.z);
         mObj_ServerCallErrorPopup.ShowPopup(CMData.instance.GetText(92062), this.gameObject, string.Empty, string.Empty, string.Empty, "ClickRetry_FromPopup", "ClickCancel_FromPopup");
     }
 
@@ -412,6 +413,7 @@ public class GameCrystalShopPop : MonoBehaviour
             {
                 m_bNodata = true;
                 Page_StandBy.instance.Hide();
+                mObj_ServerCallErrorPopup.transform.position = new Vector3(0f, mObj_ServerCallErrorPopup.transform.position.y, mObj_ServerCallErrorPopup.transform.position.z);
                 mObj_ServerCallErrorPopup.ShowPopup(CMData.instance.GetText(92062), this.gameObject, string.Empty, string.Empty, string.Empty, "ClickRetry_FromPopup", "ClickCancel_FromPopup");
             }
             else
