@@ -251,7 +251,7 @@ public Obj_FadeInOut	mObj_FadeInOut;
 		ManaRecuPop.m_bShow		=	false;
 		
 		// Marks the boss-data phase so a relogin or retry is routed to CallServer_BossData until
-		// Receive_BossData finishes.
+		// Receive_BossData gets the boss or the no-boss answer.
 		m_bStartBossCheck = true;
 		
 		CallServer_BossData();
@@ -756,6 +756,7 @@ public void ResetPartyBossPanel()
 				
 				Page_StandBy.instance.Hide();
 				
+				m_bStartBossCheck = false;
 				ShowPartyBossStart();
 			} 
 			else if( WebData_JSON["result"].ToString() == "-11" )
@@ -764,6 +765,7 @@ public void ResetPartyBossPanel()
 				
 				Page_StandBy.instance.Hide();
 				
+				m_bStartBossCheck = false;
 				// The page is built first, then the boss fields are overwritten. SetPartyBossPanel
 				// does not touch the boss labels, so this order keeps the no-boss text.
 				ShowPartyBossStart();
@@ -801,10 +803,6 @@ public void ResetPartyBossPanel()
 			
 			mObj_ServerCallErrorPopup.ShowPopup(CMData.instance.GetText(92062), this.gameObject, string.Empty, string.Empty, string.Empty, "ClickRetry_FromPopup", "ClickCancel_FromPopup" );
 		}
-		
-		// Cleared after every reply, including errors. A retry after an error in this call
-		// therefore goes to the battle-data request.
-		m_bStartBossCheck = false;
 	}
 	
 #region - Time Out -
@@ -1647,7 +1645,7 @@ public void	CallServer_BattleData()
 	}
 	/// <summary>
 	/// Resumes whichever request was interrupted by the "0" result. m_bStartBossCheck is set in
-	/// ShowPartyBoss and cleared only at the end of Receive_BossData, so once boss data has
+	/// ShowPartyBoss and cleared only when Receive_BossData opens the page, so once boss data has
 	/// arrived, every later relogin or retry goes to the battle-data call instead.
 	/// </summary>
 	private	void	Receive_ResultLiteLogin()

@@ -221,6 +221,22 @@ public class BattleFlowTests
     }
 
     [Fact]
+    public void ASessionThatEndsBeforeTheBossRequestLogsInAgainAndAsksForTheBossAgain()
+    {
+        string dir = JoinIntoTheTutorialBattle();
+        Scene.Stop();
+        Scene.Start(dir);
+        Engine.RunFrames(1);
+        Run(ToThePartyAndBoss.Take(ToThePartyAndBoss.Length - 2).ToArray());
+        GameServer.Server.state.m_listMember.Find(x => x.mem_nnm == "Hero1").logged_in = false;   // the boss request answers "0"
+
+        Run("click MercenaryPanelControl/DragPanel/0", "wait 240");
+        Assert.Equal(2, Engine.Logs.Count(l => l.Contains("/battle_part/boss_data.php")));
+        Assert.DoesNotContain(Engine.Logs, l => l.Contains("/battle_part/battle_data.php"));
+        Assert.NotEqual(0, int.Parse(Label("PartyBossPanelControl/Boss_health_value")));
+    }
+
+    [Fact]
     public void AQuestWithoutEnoughManaIsRefusedWithTheManaPopup()
     {
         GameServer.Member m = ToThePartyAndBossScreen();
