@@ -402,7 +402,12 @@ public class SaveLoadManager : MonoBehaviour
 	{
 		// 게임정보
 		string filepath = string.Empty ;
-        if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            // iOS
+			filepath = Application.dataPath + "/../../Documents/GameData.txt";
+        }
+        else if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
         {
             // windows
 			filepath = Application.dataPath + "/GameData.txt";
@@ -413,8 +418,8 @@ public class SaveLoadManager : MonoBehaviour
 			filepath = Application.persistentDataPath + "/GameData.txt" ;
         }
 		
-		// On platforms other than Windows and Android the path is empty, so File.Exists fails and
-		// this is treated as no game data.
+		// On platforms other than iOS, Windows and Android the path is empty, so File.Exists fails
+		// and this is treated as no game data.
 		if( !File.Exists(filepath) )
 		{// 게임정보가 없으면 끄읏
 			m_bNoGameData = true ;
@@ -439,7 +444,12 @@ public class SaveLoadManager : MonoBehaviour
 		}
 		// 버블정보
 		string filepath2 = string.Empty ;
-        if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            // iOS
+			filepath2 = Application.dataPath + "/../../Documents/BubbleData.txt";
+        }
+        else if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
         {
             // windows
 			filepath2 = Application.dataPath + "/BubbleData.txt";
@@ -494,7 +504,12 @@ public class SaveLoadManager : MonoBehaviour
 	{
 		// 버블정보
 		string filepath = string.Empty ;
-        if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            // iOS
+			filepath = Application.dataPath + "/../../Documents/BubbleData.txt";
+        }
+        else if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
         {
             // windows
 			filepath = Application.dataPath + "/BubbleData.txt";
@@ -515,7 +530,12 @@ public class SaveLoadManager : MonoBehaviour
 		sw.Close();
 		// 게임정보
 		string filepath2 = string.Empty ;
-        if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            // iOS
+			filepath2 = Application.dataPath + "/../../Documents/GameData.txt";
+        }
+        else if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
         {
             // windows
 			filepath2 = Application.dataPath + "/GameData.txt";
