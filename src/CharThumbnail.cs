@@ -140,9 +140,8 @@ public class CharThumbnail : MonoBehaviour {
 			TileScale.z 			= 1.0f;	
 		}
 		
-		// This sets the name of the atlas object already assigned. It does not load or swap in
-		// another atlas.
-		mCharImg.atlas.name = atlasname;
+		// The atlas is looked up by name in the scene, as Obj_CharThumbnail does.
+		mCharImg.atlas = GameManager.instance.GetAtlasName(atlasname);
 		mCharImg.spriteName	= boxinfo.mSpriteName;
 		mCharImg.transform.localScale = tilesize;
 
