@@ -190,14 +190,15 @@ public class BattleFlowTests
 
     static string Label(string path) { return NguiCommands.Find(path).GetComponent<UILabel>().text; }
 
-    /// <summary>A new member (joined, the tutorial battle left) at the party and boss screen of quest 1-1.</summary>
-    static GameServer.Member ToThePartyAndBossScreen()
+    /// <summary>A new member (joined, the tutorial battle left) at the party and boss screen of quest 1-1,
+    /// or that many steps short of it.</summary>
+    static GameServer.Member ToThePartyAndBossScreen(int stepsShort = 0)
     {
         string dir = JoinIntoTheTutorialBattle();
         Scene.Stop();
         Scene.Start(dir);
         Engine.RunFrames(1);
-        Run(ToThePartyAndBoss);
+        Run(ToThePartyAndBoss.Take(ToThePartyAndBoss.Length - stepsShort).ToArray());
         return GameServer.Server.state.m_listMember.Find(x => x.mem_nnm == "Hero1");
     }
 
@@ -223,12 +224,7 @@ public class BattleFlowTests
     [Fact]
     public void ASessionThatEndsBeforeTheBossRequestLogsInAgainAndAsksForTheBossAgain()
     {
-        string dir = JoinIntoTheTutorialBattle();
-        Scene.Stop();
-        Scene.Start(dir);
-        Engine.RunFrames(1);
-        Run(ToThePartyAndBoss.Take(ToThePartyAndBoss.Length - 2).ToArray());
-        GameServer.Server.state.m_listMember.Find(x => x.mem_nnm == "Hero1").logged_in = false;   // the boss request answers "0"
+        ToThePartyAndBossScreen(2).logged_in = false;   // the boss request answers "0"
 
         Run("click MercenaryPanelControl/DragPanel/0", "wait 240");
         Assert.Equal(2, Engine.Logs.Count(l => l.Contains("/battle_part/boss_data.php")));
